@@ -1,0 +1,176 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.Resources;
+
+using Caltalor.Controller;
+using Caltalor.Model;
+using CaltalorNetLib;
+
+namespace Caltalor
+{
+	/// <summary>
+	/// UserEditAction の概要の説明です。
+	/// </summary>
+	public class UserEditAction : System.Web.UI.Page
+	{
+		protected System.Web.UI.WebControls.TextBox txtEmail;
+		protected System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator4;
+		protected System.Web.UI.WebControls.CustomValidator EmailUniqueCustomValidator;
+		protected System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator1;
+		protected System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
+		protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
+		protected System.Web.UI.WebControls.TextBox txtUserName;
+		protected System.Web.UI.WebControls.TextBox txtPassWord;
+		protected System.Web.UI.WebControls.Button btnConfirm;
+		protected System.Web.UI.WebControls.Label lbMess;
+		protected System.Web.UI.WebControls.TextBox txtDesc;		
+		protected System.Web.UI.WebControls.Literal literal2;
+		private System.Resources.ResourceManager rsMan;		//説明
+		protected System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator2;
+		#region Web フォーム デザイナで生成されたコード
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: この呼び出しは、ASP.NET Web フォーム デザイナで必要です。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// デザイナ サポートに必要なメソッドです。このメソッドの内容を
+		/// コード エディタで変更しないでください。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.btnConfirm.Click += new System.EventHandler(this.btnConfirm_Click);
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			UserInfo userInfo = new UserInfo();
+			UserInfo userInfoReturn = new UserInfo();
+			UserController userController = new UserController();
+
+			SystemAuthority.CheckAuthority(this.Page);
+			//session値取得
+			userInfo = (UserInfo)Session[Constant.LOGIN_USER];
+			if(userInfo != null)
+			{
+				//データを取得する
+				userInfoReturn = userController.DoLoad(userInfo.Id.ToString(), string.Empty);
+
+				Session["id"] = userInfoReturn.Id;
+			
+				//画面表示
+				this.txtUserName.Text = userInfoReturn.User_id;
+				this.txtPassWord.Text = userInfoReturn.Password;
+				this.txtEmail.Text = userInfoReturn.Mail;
+				this.txtDesc.Text = userInfoReturn.Description;
+			}
+			else
+			{
+				Response.Redirect("Admin/Login.aspx");
+			}
+		}
+
+		private void btnConfirm_Click(object sender, System.EventArgs e)
+		{
+			UserInfo userInfo = new UserInfo();		//hidden用の値を持つため
+			UserInfo userInfoForm = new UserInfo();	//画面値保持用
+			UserController userController = new UserController();
+			bool bRetrun = false;
+
+			SystemAuthority.CheckAuthority(this.Page);
+
+			//session値取得
+			userInfo = (UserInfo)Session[Constant.LOGIN_USER];
+
+			try
+			{
+				lbMess.Visible = false;
+				
+				userInfoForm.User_id = GetString( Request.Form["txtUserName"].ToString(),20);
+				bRetrun = userController.DoCheckExist(
+					userInfoForm, 
+					userInfo.Id.ToString());
+				if(bRetrun == false)
+				{
+					userInfoForm.Id = Session["id"].ToString();
+					userInfoForm.User_id = GetString(Request.Form["txtUserName"].ToString(),20);
+					//ConfirmPasswordが入力しない場合、原パスワードを利用
+					if(String.Empty.Equals(GetString(Request.Form["txtPassWord"].ToString(),20)))
+					{
+						userInfoForm.Password = userInfo.Password;
+					}
+					else
+					{
+						userInfoForm.Password = GetString(Request.Form["txtPassWord"].ToString(),20);
+					}	
+					
+					userInfoForm.Mail = GetString(Request.Form["txtEmail"].ToString(),100);
+					userInfoForm.Description = GetString(Request.Form["txtDesc"].ToString(),100);
+					
+					if(userInfo.Authority_id.ToString() == "0" )
+					{
+						userInfoForm.Authority_id = "0";
+					}
+					else
+					{
+						userInfoForm.Authority_id = "1";
+					}
+				
+					Session["info"]= userInfoForm;
+
+					Response.Redirect("UserEditConfirmAction.aspx", false);
+				}
+				else
+				{
+					lbMess.Visible = true;
+
+					//多言語処理の取得
+					rsMan = Application[Constant.APP_RESOURCE] as System.Resources.ResourceManager;
+
+					//文書翻訳
+					lbMess.Text = rsMan.GetString("userlist.action");
+							
+					userInfoForm = userController.DoLoad(userInfo.Id.ToString(), string.Empty);
+					//画面右側各項目に
+					this.txtUserName.Text = userInfoForm.User_id;
+					this.txtPassWord.Text = userInfoForm.Password;
+					this.txtEmail.Text = userInfoForm.Mail;
+					this.txtDesc.Text = userInfoForm.Description;
+				}
+			}
+			catch
+			{
+				//画面遷移
+				Response.Redirect("Error.aspx?errKey="+Server.UrlEncode("system.err.exception"));
+			}
+		}
+		
+		public string GetString(string inputString, int maxLength)
+		{
+			System.Text.StringBuilder returnStr = new System.Text.StringBuilder();
+			
+			if(inputString != null && inputString != String.Empty)
+			{
+				//trim belt, 先後のブランク削除
+				inputString = inputString.Trim();
+
+				if(inputString.Length > maxLength)
+				{
+					inputString = inputString.Substring(0, maxLength);
+				}
+			}
+			return inputString;
+		}
+	}
+}

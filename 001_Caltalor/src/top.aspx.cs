@@ -1,0 +1,319 @@
+namespace Caltalor
+{
+	using System;
+	using System.Collections;
+	using System.Data;
+	using System.Web; 
+	using System.Web.SessionState;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;	
+	using System.Resources;
+	using System.Data.SqlClient;
+	using Caltalor.Model;
+	using Caltalor.Controller;
+	using Caltalor.DBAccess;
+	
+	/// <summary>
+	/// Top の概要の説明です。
+	/// </summary>
+	public class Top : System.Web.UI.Page
+	{	
+		protected System.Web.UI.WebControls.Repeater repeater;
+		protected System.Web.UI.WebControls.Repeater repeater2;
+		protected System.Web.UI.WebControls.Repeater repeater3;
+		protected System.Data.SqlClient.SqlConnection dbConnection;	
+		protected System.Web.UI.WebControls.Literal literal;
+		protected System.Web.UI.WebControls.Literal literal2;
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// システム権限のチェックを行います。
+			SystemAuthority.CheckAuthority(this.Page);
+			Response.AddHeader("pragma","no-cache");
+			Response.AddHeader("cache-control","private");
+			Response.CacheControl="no-cache";
+			// 一番最初のアクセスのみ処理を行う
+			if(!IsPostBack)
+			{
+				// 最新の記事のリピータの処理
+				RepeaterNew();
+				// 環境設定からTop画面に受け渡す処理
+				BindData();
+			}
+		}
+		private void RepeaterNew()
+		{	string CONN_STRING = string.Empty;
+			string SQLstrMessage = string.Empty;
+			string SQLstrComment1 = string.Empty;
+			string SQLstrbackTrack = string.Empty;
+			UserInfo objUser = new UserInfo();
+			CategoryController categoryController  = new CategoryController();
+			// ユーザー情報の取得
+			objUser = Session[Constant.LOGIN_USER] as UserInfo;
+			
+			// 一般ユーザーの時
+			if(objUser.Authority_id == Constant.AUTHOR_USER)
+			{	SQLstrMessage = "select TOP 5 a.id,a.title,a.update_date from  message as a, comment as b where a.id =b.message_id  and user_id=@user_id order by a.update_date DESC";
+				SQLstrComment1 = "select TOP 5 b.message_id,b.content,b.update_date from message as a, comment as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC";
+				SQLstrbackTrack = "select TOP 5 b.message_id,b.title,b.update_date from message as a, track_back as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC";
+			}
+			// 管理者ユーザの時
+			else if(objUser.Authority_id == Constant.AUTHOR_ADMIN)
+			{	SQLstrMessage = "select TOP 5 id,title,update_date from  message order by update_date DESC";
+				SQLstrComment1 = "select TOP 5 message_id,content,update_date from  comment order by update_date DESC";
+				SQLstrbackTrack = "select TOP 5 message_id,title,update_date from  track_back order by update_date DESC";
+			}
+			CONN_STRING = SqlDbAccess.CONN_STRING_NON_DTC;
+
+			dbConnection = new SqlConnection(CONN_STRING);				
+			SqlDataAdapter myCommand = new SqlDataAdapter(SQLstrMessage,dbConnection);	//messageをロード
+			SqlDataAdapter myCommand2 = new SqlDataAdapter(SQLstrComment1,dbConnection);//commentをロード
+			SqlDataAdapter myCommand3 = new SqlDataAdapter(SQLstrbackTrack,dbConnection);//track_backをロード
+			if(objUser.Authority_id == Constant.AUTHOR_USER)
+			{
+				myCommand.SelectCommand.Parameters.AddWithValue("@user_id", objUser.Id);
+				myCommand2.SelectCommand.Parameters.AddWithValue("@user_id", objUser.Id);
+				myCommand3.SelectCommand.Parameters.AddWithValue("@user_id", objUser.Id);
+			}
+			DataSet ds = new DataSet();
+			DataSet ds2 = new DataSet();
+            DataSet ds3 = new DataSet();
+
+			myCommand.Fill(ds,"message");
+			myCommand2.Fill(ds2,"comment");
+			myCommand3.Fill(ds3,"track_back");
+			
+			DataTable dt   = ds.Tables[0];
+			DataTable dt2  = ds2.Tables[0];
+            DataTable dt3  = ds3.Tables[0];
+    
+			DataRowCollection dRows  = dt.Rows;
+			DataRowCollection dRows2 = dt2.Rows;
+            DataRowCollection dRows3 = dt3.Rows;
+
+			string[] ReplDateMessage = new string[dRows.Count];
+			string[] ReplTitleMessage =new string[dRows.Count];	//件名 = message.title
+			string[] ReplUpdateDateMessage = new string[dRows.Count];
+
+			string[] ReplDateMessage2 = new string[dRows2.Count];
+			string[] ReplDateContentMessage2 = new string[dRows2.Count];	//内容 = comment.content
+			string[] ReplDateMessage3 = new string[dRows2.Count];			
+			string[] ReplDateMessage4 = new string[dRows3.Count];
+			string[] ReplDateContentMessage3 = new string[dRows3.Count];    //件名 = trackback.title(MessageのDetail画面ではContext)
+			string[] ReplDateMessage5 = new string[dRows3.Count];
+
+			for(int count = 0; count < dRows.Count; count++  )
+			{	// 件名
+				ReplDateMessage[count] = (dRows[count][0].ToString());
+				if(ReplDateMessage[count].Length >=10)
+				{
+					ReplDateMessage[count] = ReplDateMessage[count].Substring(0,10);
+				}
+				
+				ReplTitleMessage[count] = (dRows[count][1].ToString());
+				if(ReplTitleMessage[count].Length >=10)
+				{
+					ReplTitleMessage[count] = ReplTitleMessage[count].Substring(0,10);
+				}
+				ReplTitleMessage[count] = HttpUtility.HtmlEncode(ReplTitleMessage[count]);
+				
+				ReplUpdateDateMessage[count] = (dRows[count][2].ToString());
+				if(ReplUpdateDateMessage[count].Length >=10)
+				{
+					ReplUpdateDateMessage[count] = ReplUpdateDateMessage[count].Substring(0,10);
+				}
+			}
+			
+			for(int count = 0; count < dRows2.Count; count++  )
+			{
+				ReplDateMessage2[count] = (dRows2[count][0].ToString());
+				if(ReplDateMessage2[count].Length >=10)
+				{
+					ReplDateMessage2[count] = ReplDateMessage2[count].Substring(0,10);
+				}
+				
+				ReplDateContentMessage2[count] =(dRows2[count][1].ToString());
+				if(ReplDateContentMessage2[count].Length >=10)
+				{
+					ReplDateContentMessage2[count] = ReplDateContentMessage2[count].Substring(0,10);
+				}
+				ReplDateContentMessage2[count] = HttpUtility.HtmlEncode(ReplDateContentMessage2[count]);
+				
+				ReplDateMessage3[count] = (dRows2[count][2].ToString());
+				if(ReplDateMessage3[count].Length >=10)
+				{
+					ReplDateMessage3[count] = ReplDateMessage3[count].Substring(0,10);
+				}
+			}
+            
+            for(int count = 0; count < dRows3.Count; count++  )
+			{
+				ReplDateMessage4[count] = (dRows3[count][0].ToString());
+				if(ReplDateMessage4[count].Length >=10)
+				{
+					ReplDateMessage4[count] = ReplDateMessage4[count].Substring(0,10);
+				}
+				
+				ReplDateContentMessage3[count] =(dRows3[count][1].ToString());
+				if(ReplDateContentMessage3[count].Length >=10)
+				{
+					ReplDateContentMessage3[count] = ReplDateContentMessage3[count].Substring(0,10);
+				}
+				ReplDateContentMessage3[count] = HttpUtility.HtmlEncode(ReplDateContentMessage3[count]);
+				
+				ReplDateMessage5[count] = (dRows3[count][2].ToString());
+				if(ReplDateMessage5[count].Length >=10)
+				{
+					ReplDateMessage5[count] = ReplDateMessage5[count].Substring(0,10);
+				}
+			}
+
+			DataTable x = new DataTable();
+			DataRow r;
+
+			DataTable x2 = new DataTable();
+			DataRow r2;
+
+            DataTable x3 = new DataTable();
+
+			x.Columns.Add(new DataColumn("id",typeof(String)));
+			x.Columns.Add(new DataColumn("update_date",typeof(String)));
+
+			x2.Columns.Add(new DataColumn("id",typeof(String)));
+			x2.Columns.Add(new DataColumn("update_date",typeof(String)));	
+
+            x3.Columns.Add(new DataColumn("id",typeof(String)));
+			x3.Columns.Add(new DataColumn("update_date",typeof(String)));	
+
+			DataRow r3;
+            String RDUrl1 = Request.Url.ToString();
+            String p    = RDUrl1.Replace("Top.aspx", "Home.aspx");
+			for(int count = 0; count < dRows.Count; count ++)
+			{
+				r = x.NewRow();
+
+                if (count % 2 ==0)
+					{
+						r[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\""+ p +"?eid=" + ReplDateMessage[count] +"\" target=blank>"+ReplTitleMessage[count]+"</font></td>";
+						r[1]="<td  align=right bgcolor=#e9e9e9 width=50%><font size=3>"+ReplUpdateDateMessage[count]+"</font></td>";
+					}
+					else
+					{
+						r[0]="<td align=left width=50%><font size=3><a href=\""+ p+"?eid=" + ReplDateMessage[count] +"\" target=blank>"+ReplTitleMessage[count]+"</font></td>";
+						r[1]="<td  align=right width=50%><font size=3>"+ReplUpdateDateMessage[count]+"</font></td>";
+					}
+				
+
+				x.Rows.Add(r);
+			}
+
+			for(int count = 0; count < dRows2.Count; count ++)
+			{
+				r2 = x2.NewRow();
+                    
+                if (count % 2 ==0)
+					{
+						r2[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\"" +p+"?eid=" + ReplDateMessage2[count] +"#comments\" target=blank>"+ReplDateContentMessage2[count]+"</td>";
+						r2[1]="<td align=right  bgcolor=#e9e9e9 width=50%><font size=3>"+ReplDateMessage3[count] + "</td>";
+					}
+					else
+					{
+						r2[0]="<td align=left width=50%><font size=3><a href=\""+p+"?eid=" + ReplDateMessage2[count] +"#comments\" target=blank>"+ReplDateContentMessage2[count]+"</td>";
+						r2[1]="<td align=right width=50%><font size=3>"+ReplDateMessage3[count] + "</td>";
+					}
+				
+
+				x2.Rows.Add(r2);
+			}
+            
+            for(int count = 0; count < dRows3.Count; count ++)
+			{
+				r3 = x3.NewRow();
+
+				if (count % 2 ==0)
+					{
+						r3[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\""+p+"?eid=" + ReplDateMessage4[count] +"#trackback\" target=blank>"+ReplDateContentMessage3[count]+"</td>";
+						r3[1]="<td align=right  bgcolor=#e9e9e9 width=50%><font size=3>"+ReplDateMessage5[count] + "</td>";
+					}
+					else
+					{
+						r3[0]="<td align=left width=50%><font size=3><a href=\""+ p+"?eid=" + ReplDateMessage4[count] +"#trackback\" target=blank>"+ReplDateContentMessage3[count]+"</td>";
+						r3[1]="<td align=right width=50%><font size=3>"+ReplDateMessage5[count] + "</td>";
+					}
+
+				x3.Rows.Add(r3);
+			}
+			
+			DataView myDataView  = new DataView(x);
+			this.repeater.DataSource	= myDataView;
+			this.repeater.DataBind();
+			DataView myDataView2 = new DataView(x2);
+			this.repeater2.DataSource	= myDataView2;
+			this.repeater2.DataBind();
+            DataView myDataView3 = new DataView(x3);
+			this.repeater3.DataSource	= myDataView3;
+			this.repeater3.DataBind();
+		}
+		private void BindData()
+		{
+			long totalRec = 0;
+			string sort = "id";
+			string whereSql = string.Empty;
+			ArrayList arrL = new ArrayList();
+			TemplateController categoryController  = new TemplateController();
+			ConfigureInfo configureInfo = new ConfigureInfo();
+			ConfigureController configureController = new ConfigureController();
+
+			arrL = categoryController.DoLoadList(whereSql, sort, 0, out totalRec);
+			totalRec = 0;
+
+			arrL = new ArrayList();
+			arrL = configureController.DoLoadList(whereSql,sort, 0, out totalRec);
+	
+			if(totalRec > 0)
+			{
+				configureInfo = arrL[0] as ConfigureInfo;
+			}
+            configureInfo.Weblog_name = configureInfo.Weblog_name.Replace("&","&amp;");
+            configureInfo.Weblog_name = configureInfo.Weblog_name.Replace("<","&lt;");
+            configureInfo.Weblog_name = configureInfo.Weblog_name.Replace(">","&gt;");
+			this.literal.Text = configureInfo.Weblog_name;
+		}
+		#region Web フォーム デザイナで生成されたコード
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: この呼び出しは、ASP.NET Web フォーム デザイナで必要です。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// デザイナ サポートに必要なメソッドです。このメソッドの内容を
+		/// コード エディタで変更しないでください。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.repeater.ItemCommand += new System.Web.UI.WebControls.RepeaterCommandEventHandler(this.repeater_ItemCommand);
+			this.repeater2.ItemCommand += new System.Web.UI.WebControls.RepeaterCommandEventHandler(this.repeater2_ItemCommand);
+			this.repeater3.ItemCommand += new System.Web.UI.WebControls.RepeaterCommandEventHandler(this.repeater3_ItemCommand);
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+
+		#endregion
+
+		private void repeater_ItemCommand(object source, System.Web.UI.WebControls.RepeaterCommandEventArgs e)
+		{
+		}
+
+		private void repeater3_ItemCommand(object source, System.Web.UI.WebControls.RepeaterCommandEventArgs e)
+		{
+		}
+
+		private void repeater2_ItemCommand(object source, System.Web.UI.WebControls.RepeaterCommandEventArgs e)
+		{
+		}
+	}
+}

@@ -1,0 +1,153 @@
+using System;
+
+namespace Caltalor.BLL
+{
+	/// <summary>
+	/// Paged comment lists; Length is refreshed only by the loads that copy StartFrom and MaxItems.
+	/// </summary>
+	public class CommentList
+	{
+        private int _maxItems;
+        private long _startFrom, _length;
+
+		public CommentList()
+        {
+        }
+
+        public int MaxItems
+        {
+            set
+            {
+                _maxItems = value;
+            }
+            get
+            {
+                return _maxItems;
+            }
+        }
+        public long StartFrom
+        {
+            set
+            {
+                _startFrom = value;
+            }
+            get
+            {
+                return _startFrom;
+            }
+        }
+        public long Length
+        {
+            get
+            {
+                return _length;
+            }
+        }
+
+		public System.Collections.IList DoLoad(string whereStr, string orderStr)
+		{
+			System.Collections.IList res = new System.Collections.ArrayList();
+			Caltalor.DAL.CommentDataList o = new Caltalor.DAL.CommentDataList();
+			try
+			{
+				o.StartFrom = _startFrom;
+				o.MaxItems = _maxItems;
+				o.DoLoad(whereStr, orderStr);
+				_length = o.Length;
+				res = o.ListData;
+				return res;
+			}
+			catch(Exception e)
+			{
+				throw e;
+			}	
+		}
+
+		public void DoDelete(string whereStr)
+		{
+			Caltalor.DAL.CommentDataList o = new Caltalor.DAL.CommentDataList();
+			try
+			{
+				o.DoDelete(whereStr);
+			}
+			catch(Exception e)
+			{
+				throw e;
+			}
+		}
+
+		/// <summary>
+		/// Applies to every row matched by whereStr; no check is made on the filter.
+		/// </summary>
+		public void DoUpdateMessage(string whereStr)
+		{
+			Caltalor.DAL.CommentDataList o = new Caltalor.DAL.CommentDataList();
+			try
+			{
+				o.DoUpdateMessage(whereStr);
+			}
+			catch(Exception e)
+			{
+				throw e;
+			}
+		}
+
+		/// <summary>
+		/// Uses the data layer's DoLoadComment with the current paging values and updates Length.
+		/// </summary>
+		public System.Collections.IList DoLoadRecentComment()
+		{
+			System.Collections.IList res = new System.Collections.ArrayList();
+			Caltalor.DAL.CommentDataList o = new Caltalor.DAL.CommentDataList();
+			try
+			{
+				o.StartFrom = _startFrom;
+				o.MaxItems = _maxItems;
+				o.DoLoadComment();
+				_length = o.Length;
+				res = o.ListData;
+				return res;
+			}
+			catch(Exception e)
+			{
+				throw e;
+			}	
+		}
+
+		/// <summary>
+		/// Unpaged search; the three strings go to the data layer unchanged and Length is not
+		/// updated.
+		/// </summary>
+		public System.Collections.IList DoLoadFullTextSearch(string whereStr, string type, string public_comment)
+		{
+			System.Collections.IList res = new System.Collections.ArrayList();
+			Caltalor.DAL.CommentDataList o = new Caltalor.DAL.CommentDataList();
+			try
+			{
+				o.DoLoadFullTextSearch(whereStr, type, public_comment);
+				res = o.ListData;
+				return res;
+			}
+			catch(Exception e)
+			{
+				throw e;
+			}	
+		}
+
+		/// <summary>
+		/// Like DoUpdateMessage, works on all rows matched by whereStr.
+		/// </summary>
+		public void DoUpdateMessagePublic(string whereStr)
+		{
+			Caltalor.DAL.CommentDataList o = new Caltalor.DAL.CommentDataList();
+			try
+			{
+				o.DoUpdateMessagePublic(whereStr);
+			}
+			catch(Exception e)
+			{
+				throw e;
+			}
+		}
+	} //class
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Data.SqlClient;
+using Caltalor.DAL;
+using System.Collections;
+
+namespace Caltalor.BLL
+{
+	/// <summary>
+	/// Summary description for UserList.
+	/// </summary>
+	public class UserList
+	{
+		private int _maxItems;
+		private long _startFrom;
+		private long _length;
+		//コンストラクタ
+		public UserList() 
+		{
+		}
+		/// <summary>
+		/// 数値指定
+		/// </summary>
+		public int MaxItems 
+		{
+			get { return _maxItems; }
+			set { _maxItems = value; }
+		}
+		/// <summary>
+		/// 指定数値以後
+		/// </summary>
+		public long StartFrom 
+		{
+			get { return _startFrom; }
+			set { _startFrom = value; }
+		}
+		/// <summary>
+		/// データーベースから相対する数値
+		/// </summary>
+		public long Length 
+		{
+			get { return _length; }
+		}
+		/// <summary>
+		/// データーベースから読み込む
+		/// </summary>
+		/// <param name="whereStr"></param>
+		/// <param name="orderStr"></param>
+		/// <returns></returns>
+		public IList DoLoad(string whereStr, string orderStr) 
+		{
+			IList rtnList = new ArrayList();		
+			Caltalor.DAL.UserDataList tableList = new Caltalor.DAL.UserDataList();
+
+			try 
+			{
+				//続き
+				tableList.StartFrom = _startFrom;
+				//最大アイテム数字
+				tableList.MaxItems = _maxItems;
+				tableList.DoLoad(whereStr, orderStr);
+				//データーベースから相対する数値
+				_length = tableList.Length;
+				//データー
+				rtnList = tableList.ListData;
+			} 
+			catch (Exception ex) 
+			{
+				throw ex;
+			}
+			return rtnList;
+		}
+
+		/// <summary>
+		/// データーベースから読み込む
+		/// </summary>
+		/// <param name="whereStr"></param>
+		/// <param name="orderStr"></param>
+		/// <returns></returns>
+		public IList DoLoadUser(string whereStr, string orderStr) 
+		{
+			IList rtnList = new ArrayList();		
+			Caltalor.DAL.UserDataList tableList = new Caltalor.DAL.UserDataList();
+
+			try 
+			{
+				//続き
+				tableList.StartFrom = _startFrom;
+				//最大アイテム数字
+				tableList.MaxItems = _maxItems;
+				tableList.DoLoadUser(whereStr, orderStr);
+				//データーベースから相対する数値
+				_length = tableList.Length;
+				//データー
+				rtnList = tableList.ListData;
+			} 
+			catch (Exception ex) 
+			{
+				throw ex;
+			}
+			return rtnList;
+		}
+		/// <summary>
+		/// データーベースの削除
+		/// </summary>
+		/// <param name="whereStr"></param>
+		public void DoDelete(string whereStr) 
+		{
+			Caltalor.DAL.UserDataList tableList = new Caltalor.DAL.UserDataList();
+
+			try 
+			{
+				tableList.DoDelete(whereStr);
+			} 
+			catch (Exception ex) 
+			{
+				throw ex;
+			}
+		}
+		/// <summary>
+		/// データーベースから読み込む
+		/// </summary>
+		/// <param name="whereStr"></param>
+		/// <param name="orderStr"></param>
+		/// <returns></returns>
+		public IList DoLoadByFormat(string whereStr, string orderStr) 
+		{
+			IList rtnList = new ArrayList();		
+			Caltalor.DAL.UserDataList logList = new Caltalor.DAL.UserDataList();
+
+			try 
+			{
+				logList.StartFrom = _startFrom;
+				logList.MaxItems = _maxItems;
+				logList.DoLoadByFormat(whereStr, orderStr);
+				_length = logList.Length;
+				rtnList = logList.ListData;
+			} 
+			catch (Exception ex) 
+			{
+				throw ex;
+			}
+			return rtnList;
+		}
+	}
+}

@@ -1,0 +1,254 @@
+namespace Caltalor.DAL
+{
+    using System;
+    using System.Data;
+    using System.Data.SqlClient;
+    using System.Text;
+    using Caltalor.DBAccess;
+    using Caltalor.Model;
+    using CaltalorNetLib;
+
+    public class CommentData
+    {
+        private const string _SQL_INSERT = "insert into comment(message_id,actor,email,url,content,ip,browser_flatform,status,create_date,update_date)  values (";
+        private const string _SQL_SELECT = "select id,message_id,actor,email,url,content,ip,browser_flatform,status,create_date from  comment ";
+        private const string _SQL_UPDATE = "update comment set ";
+        private const string _SQL_DELETE = "delete from comment ";
+
+        public CommentData()
+        {
+        }
+
+        
+        public void DoDelete(CommentInfo info)
+        {
+            StringBuilder sql = new StringBuilder();
+            sql.Append("delete from comment ");
+            sql.Append(" where id='" + ConvertUtil.SqlLiteral(info.Id) + "' ");
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
+                {
+                    connection.Open();
+                    using (SqlTransaction transaction = connection.BeginTransaction())
+                    {
+                        try
+                        {
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, sql.ToString(), base.GetType().Name);
+                            transaction.Commit();
+                        }
+                        catch (Exception exception)
+                        {
+                            transaction.Rollback();
+                            throw exception;
+                        }
+                    }
+                }
+            }
+            catch (Exception exception2)
+            {
+                throw exception2;
+            }
+        }
+
+        public bool DoCheckExist(CommentInfo info)
+        {
+            StringBuilder builder = new StringBuilder();
+            builder.Append("select id,message_id,actor,email,url,content,ip,browser_flatform,status,create_date from  comment ");
+            builder.Append(" where id='" + ConvertUtil.SqlLiteral(info.Id) + "' ");
+            try
+            {
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                {
+                    if (!reader.HasRows)
+                    {
+                        return false;
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                throw exception;
+            }
+            return true;
+        }
+
+        public CommentInfo DoLoad(string whereStr, string orderStr)
+        {
+            CommentInfo info = null;
+            StringBuilder builder = new StringBuilder();
+            builder.Append("select id,message_id,actor,email,url,content,ip,browser_flatform,status,create_date from  comment ");
+            builder.Append(whereStr);
+            if (orderStr.Trim() == string.Empty)
+            {
+                orderStr = " order by id";
+            }
+            builder.Append(orderStr);
+            try
+            {
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                {
+                    if (reader.HasRows)
+                    {
+                        reader.Read();
+                        info = new CommentInfo();
+                        info.Id = reader["id"].ToString();
+                        info.Message_id = reader["message_id"].ToString();
+                        info.Actor = reader["actor"].ToString();
+                        info.Email = reader["email"].ToString();
+                        info.Url = reader["url"].ToString();
+                        info.Content = reader["content"].ToString();
+                        info.Ip = reader["ip"].ToString();
+                        info.Browser_flatform = reader["browser_flatform"].ToString();
+                        info.Status = reader["status"].ToString();
+                        info.Create_date = reader["create_date"].ToString();
+                    }
+                    reader.Close();
+                }
+            }
+            catch (Exception exception)
+            {
+                throw exception;
+            }
+            return info;
+        }
+
+        public void DoInsert(CommentInfo info, bool permited)
+        {
+            StringBuilder builder = new StringBuilder();
+            StringBuilder builder2 = new StringBuilder();
+            builder2.Append("insert into comment(message_id,actor,email,url,content,ip,browser_flatform,status,create_date,update_date)  values (");
+            builder2.Append("'" + ConvertUtil.SqlLiteral(info.Message_id) + "'");
+            info.Actor = ConvertUtil.TagsReplaceStr2(info.Actor);
+            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Actor) + "'");
+            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Email) + "'");
+            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Url) + "'");
+            info.Content = ConvertUtil.TagsReplaceStr2(info.Content);
+            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Content) + "'");
+            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Ip) + "'");
+            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Browser_flatform) + "'");
+            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Status) + "'");
+            builder2.Append(",getdate()");
+            builder2.Append(",getdate()");
+            builder2.Append(")");
+            builder.Append("update message set comment_count=comment_count+1");
+            builder.Append(" where id='" + ConvertUtil.SqlLiteral(info.Message_id) + "'");
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
+                {
+                    connection.Open();
+                    using (SqlTransaction transaction = connection.BeginTransaction())
+                    {
+                        try
+                        {
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder2.ToString(), base.GetType().Name);
+                            if (permited)
+                            {
+                                SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder.ToString(), base.GetType().Name);
+                            }
+                            transaction.Commit();
+                        }
+                        catch (Exception exception)
+                        {
+                            transaction.Rollback();
+                            throw exception;
+                        }
+                    }
+                }
+            }
+            catch (Exception exception2)
+            {
+                throw exception2;
+            }
+        }
+
+        public void DoUpdate(CommentInfo info, string whereStr)
+        {
+            StringBuilder builder = new StringBuilder();
+            builder.Append("update comment set ");
+            builder.Append(" id = '" + ConvertUtil.SqlLiteral(info.Id) + "' ");
+            builder.Append(", message_id = '" + ConvertUtil.SqlLiteral(info.Message_id) + "' ");
+            builder.Append(", actor = N'" + ConvertUtil.SqlLiteral(info.Actor) + "' ");
+            builder.Append(", email = N'" + ConvertUtil.SqlLiteral(info.Email) + "' ");
+            builder.Append(", url = N'" + ConvertUtil.SqlLiteral(info.Url) + "' ");
+            builder.Append(", content = N'" + ConvertUtil.SqlLiteral(info.Content) + "' ");
+            builder.Append(", ip = N'" + ConvertUtil.SqlLiteral(info.Ip) + "' ");
+            builder.Append(", browser_flatform = N'" + ConvertUtil.SqlLiteral(info.Browser_flatform) + "' ");
+            builder.Append(", status = N'" + ConvertUtil.SqlLiteral(info.Status) + "' ");
+            builder.Append(", create_date = '" + ConvertUtil.SqlLiteral(info.Create_date) + "' ");
+            if (whereStr.Trim() == string.Empty)
+            {
+                builder.Append(" where id='" + ConvertUtil.SqlLiteral(info.Id) + "' ");
+            }
+            else
+            {
+                builder.Append(whereStr);
+            }
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
+                {
+                    connection.Open();
+                    using (SqlTransaction transaction = connection.BeginTransaction())
+                    {
+                        try
+                        {
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder.ToString(), base.GetType().Name);
+                            transaction.Commit();
+                        }
+                        catch (Exception exception)
+                        {
+                            transaction.Rollback();
+                            throw exception;
+                        }
+                    }
+                }
+            }
+            catch (Exception exception2)
+            {
+                throw exception2;
+            }
+        }
+
+        public void DoUpdateStatus(CommentInfo info, string whereStr)
+        {
+            StringBuilder builder = new StringBuilder();
+            builder.Append("update comment set ");
+            builder.Append("status = N'" + ConvertUtil.SqlLiteral(info.Status) + "' ");
+            if (whereStr.Trim() == string.Empty)
+            {
+                builder.Append(" where id='" + ConvertUtil.SqlLiteral(info.Id) + "' ");
+            }
+            else
+            {
+                builder.Append(whereStr);
+            }
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
+                {
+                    connection.Open();
+                    using (SqlTransaction transaction = connection.BeginTransaction())
+                    {
+                        try
+                        {
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder.ToString(), base.GetType().Name);
+                            transaction.Commit();
+                        }
+                        catch (Exception exception)
+                        {
+                            transaction.Rollback();
+                            throw exception;
+                        }
+                    }
+                }
+            }
+            catch (Exception exception2)
+            {
+                throw exception2;
+            }
+        }
+
+    }
+}

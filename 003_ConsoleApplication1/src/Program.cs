@@ -1,0 +1,16 @@
+using System;
+
+namespace ConsoleApplication1
+{
+    class Program
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+            // The licence value must be the first argument; the program needs at least one
+            // argument.
+            string result = Licence1.Code.Check(args[0]);
+            Console.WriteLine(result);
+        }
+    }
+}
