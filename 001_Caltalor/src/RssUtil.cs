@@ -19,7 +19,7 @@ namespace Caltalor{
 	using Caltalor.Model;
 	using Caltalor.Controller;
 	using System.Data.SqlClient;
-	using Caltalor.Business;
+	using Caltalor.BLL;
 	using System.Resources;
 	using CaltalorNetLib;
 

@@ -6,7 +6,7 @@ namespace Caltalor
 	using System.Web.UI.WebControls;
 	using System.Web.SessionState;
 	using Caltalor.Model;
-	using Licence;
+	using Licence1;
 
 	/// <summary>
 	/// システムで使用する共通クラスの操作性を禁止する。

@@ -6,8 +6,6 @@ using System.Data.SqlClient;
 using CaltalorNetLib;
 using Caltalor.DBAccess;
 using Caltalor.Model;
-using Caltalor.Exceptions;
-using Caltalor.Resource;
 
 
 namespace Caltalor.DAL

@@ -5,10 +5,8 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 
-using Caltalor.Resource;
 using Caltalor.DBAccess;
 using Caltalor.Model;
-using Caltalor.Exceptions;
 
 
 namespace Caltalor.DAL
