@@ -3,4 +3,4 @@
 set -e
 export DEBIAN_FRONTEND=noninteractive
 apt-get update
-apt-get install -y --no-install-recommends mono-devel mono-fastcgi-server4 nginx-light mariadb-server
+apt-get install -y --no-install-recommends mono-devel mono-fastcgi-server4 nginx-light mariadb-server curl

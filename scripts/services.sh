@@ -2,6 +2,7 @@
 start_services() {
     mkdir -p "$RUN_DIR"
     start_database
+    start_site
 }
 
 stop_services() {
