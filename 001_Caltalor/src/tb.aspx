@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="false" Codebehind="TrackBackHandler.aspx.cs" Inherits="Caltalor.TrackBackHandler" ValidateRequest="false" %>
