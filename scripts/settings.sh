@@ -2,7 +2,7 @@
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 RUN_DIR=${RUN_DIR:-$ROOT/run}
 export MONO_IOMAP=${MONO_IOMAP:-all}
-XUNIT_CONSOLE=${XUNIT_CONSOLE:-$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe}
+XUNIT_CONSOLE=${XUNIT_CONSOLE:-${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe}
 # Database: a private MariaDB on a socket under RUN_DIR, and the SQL Server stand-in before it.
 export TDS_PORT=${TDS_PORT:-14330}
 export DB_SOCKET=${DB_SOCKET:-$RUN_DIR/mariadb.sock}
