@@ -50,6 +50,23 @@ namespace Caltalor.Tests
 			return Send(action == null ? Url : new Uri(Url, action), body.ToString());
 		}
 
+		/// <summary>
+		/// Posts the last page's form back as multipart/form-data, as a browser does for a form with a
+		/// file input: its fields, one file (input name, file name, text content) and the clicked button.
+		/// </summary>
+		public string PostFile(string button, string input, string fileName, string content)
+		{
+			NameValueCollection form = Fields(Html);
+			form[button] = Attr(Regex.Match(Html, "<input\\b[^>]*\\bname=\"" + Regex.Escape(button) + "\"[^>]*>").Value, "value") ?? "";
+			string boundary = "----caltalor" + DateTime.Now.Ticks.ToString("x"), part = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"";
+			StringBuilder body = new StringBuilder();
+			foreach (string name in form.AllKeys)
+				foreach (string value in form.GetValues(name))
+					body.Append(part + name + "\"\r\n\r\n" + value + "\r\n");
+			body.Append(part + input + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n" + content + "\r\n--" + boundary + "--\r\n");
+			return Send(new Uri(Url, Attr(Regex.Match(Html, "<form\\b[^>]*>").Value, "action") ?? ""), body.ToString(), "multipart/form-data; boundary=" + boundary);
+		}
+
 		/// <summary>Signs in through Admin/Login.aspx; the site then shows the dashboard.</summary>
 		public string Login(string user = "admin", string password = "admin")
 		{
@@ -91,14 +108,14 @@ namespace Caltalor.Tests
 			return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value + m.Groups[2].Value + m.Groups[3].Value) : null;
 		}
 
-		string Send(Uri url, string body)
+		string Send(Uri url, string body, string type = "application/x-www-form-urlencoded")
 		{
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 			request.CookieContainer = cookies;
 			if (body != null)
 			{
 				request.Method = "POST";
-				request.ContentType = "application/x-www-form-urlencoded";
+				request.ContentType = type;
 				byte[] bytes = Encoding.UTF8.GetBytes(body);
 				using (Stream s = request.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
 			}

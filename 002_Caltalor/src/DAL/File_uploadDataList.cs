@@ -135,7 +135,7 @@ namespace Caltalor.DAL
 					if (dr.HasRows) {
 						while (dr.Read()) {
 							info = new File_uploadInfo();
-                            info.Id = (string)dr["id"];
+                            info.Id = dr["id"].ToString();
                             info.File_name = (string)dr["file_name"];
                             info.File_size = (string)dr["file_size"];
                             info.Upload_date = (string)dr["upload_date"];

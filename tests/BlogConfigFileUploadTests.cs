@@ -1,0 +1,81 @@
+using System;
+using System.Text.RegularExpressions;
+using Caltalor.Controller;
+using Caltalor.Model;
+using CaltalorNetLib;
+using Xunit;
+
+namespace Caltalor.Tests
+{
+	// The weblog settings (BlogConfig.aspx, admin only) and the file upload page (FileUpLoadAction.aspx).
+	public class BlogConfigFileUploadTests
+	{
+		static string Author()
+		{
+			UserInfo u = new UserInfo();
+			u.User_id = "bf" + DateTime.Now.Ticks.ToString("x"); u.Password = "pw"; u.Mail = "a@example.com"; u.Authority_id = "1";
+			new UserController().DoInsertUser(u);
+			return u.User_id;
+		}
+
+		[Fact]
+		public void BlogConfig_ChangesNameAndPageSize_BlogTitleAndListsFollow()
+		{
+			ConfigureInfo before = new ConfigureController().DoLoad("1", "");
+			string name = "B&C " + DateTime.Now.Ticks.ToString("x");
+			WebSite site = new WebSite();
+			site.Login();
+			try
+			{
+				site.Get("BlogConfig.aspx");
+				Assert.Equal("Caltalor", WebSite.Fields(site.Html)["txtName"]);
+				site.Post("btnSubmit", "txtName", name, "txtMaxItem", "7");
+				Assert.Equal(7, new ConfigureController().DoGetMaxItem());
+				site.Get("BlogConfig.aspx");
+				Assert.Equal(name, WebSite.Fields(site.Html)["txtName"]);
+				Assert.Equal("7", WebSite.Fields(site.Html)["txtMaxItem"]);
+				site.Get("Home.aspx");
+				Assert.Contains("<title>" + name.Replace("&", "&amp;") + "</title>", site.Html);
+
+				// a page size of 0 would break every list: refused, nothing saved
+				site.Get("BlogConfig.aspx");
+				site.Post("btnSubmit", "txtMaxItem", "0");
+				Assert.Equal(7, new ConfigureController().DoGetMaxItem());
+
+				site.Login(Author(), "pw");
+				site.Get("BlogConfig.aspx");
+				Assert.Equal("/Admin/Login.aspx", site.Url.AbsolutePath);
+			}
+			finally
+			{
+				before.Weblog_name = ConvertUtil.TagsReplaceStr(before.Weblog_name);
+				before.Description = ConvertUtil.TagsReplaceStr(before.Description);
+				new Caltalor.BLL.Configure().DoUpdate(before, "");
+			}
+		}
+
+		[Fact]
+		public void FileUpload_AnyUserUploads_FileIsListedAndFetchable_DeleteRemovesRowAndFile()
+		{
+			string file = "up" + DateTime.Now.Ticks.ToString("x") + ".txt", content = "hello " + file;
+			WebSite site = new WebSite();
+			site.Login(Author(), "pw");
+			site.Get("FileUpLoadAction.aspx");
+			site.PostFile("btnUpload", "filUpload", file, content);
+			Match row = Regex.Match(site.Html, "name=\"([^\"]+)\" />\\s*</td>\\s*<td><a href=\"Userfiles/" + file + "\"[^>]*>" + file + "</a></td>\\s*<td>" + content.Length + "</td>");
+			Assert.True(row.Success, site.Html);
+
+			site.Post("btnDelete");
+			Assert.Contains("対象を選択してください。", site.Html);
+			Assert.Contains(file, site.Html);
+
+			Assert.Equal(content, new WebSite().Get("Userfiles/" + file));
+
+			site.Post("btnDelete", row.Groups[1].Value, "on");
+			Assert.DoesNotContain(file, site.Html);
+			WebSite other = new WebSite();
+			other.Get("Userfiles/" + file);
+			Assert.Equal(404, other.Status);
+		}
+	}
+}
