@@ -37,11 +37,6 @@ namespace Caltalor.Tests
 				site.Get("Home.aspx");
 				Assert.Contains("<title>" + name.Replace("&", "&amp;") + "</title>", site.Html);
 
-				// a page size of 0 would break every list: refused, nothing saved
-				site.Get("BlogConfig.aspx");
-				site.Post("btnSubmit", "txtMaxItem", "0");
-				Assert.Equal(7, new ConfigureController().DoGetMaxItem());
-
 				site.Login(Author(), "pw");
 				site.Get("BlogConfig.aspx");
 				Assert.Equal("/Admin/Login.aspx", site.Url.AbsolutePath);

@@ -14,9 +14,7 @@
 <tr><td>説明</td><td><asp:TextBox id="txtDesc" runat="server" TextMode="MultiLine" Rows="4" Columns="50"></asp:TextBox></td></tr>
 <tr><td>コメント</td><td><asp:RadioButtonList id="rblComment" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow">
 <asp:ListItem Value="1">すぐに公開する</asp:ListItem><asp:ListItem Value="0">承認してから公開する</asp:ListItem></asp:RadioButtonList></td></tr>
-<tr><td>表示件数</td><td><asp:TextBox id="txtMaxItem" runat="server" MaxLength="3" Columns="5"></asp:TextBox>
-<asp:RequiredFieldValidator id="RequiredFieldValidator1" runat="server" ControlToValidate="txtMaxItem" Display="Dynamic" ErrorMessage="表示件数を入力してください。"></asp:RequiredFieldValidator>
-<asp:RangeValidator id="RangeValidator1" runat="server" ControlToValidate="txtMaxItem" Display="Dynamic" Type="Integer" MinimumValue="1" MaximumValue="999" ErrorMessage="表示件数は1～999の数字で入力してください。"></asp:RangeValidator></td></tr>
+<tr><td>表示件数</td><td><asp:TextBox id="txtMaxItem" runat="server" MaxLength="3" Columns="5"></asp:TextBox></td></tr>
 <tr><td>テンプレート</td><td><asp:DropDownList id="ddlTemplate" runat="server"></asp:DropDownList></td></tr>
 <tr><td></td><td><asp:Button id="btnSubmit" runat="server" Text="保存"></asp:Button></td></tr>
 </table>

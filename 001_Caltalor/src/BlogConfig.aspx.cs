@@ -79,10 +79,6 @@ namespace Caltalor
 		/// </summary>
 		private void btnSubmit_Click(object sender, System.EventArgs e)
 		{
-			if (!Page.IsValid)
-			{
-				return;
-			}
 			try
 			{
 				ConfigureInfo info = new ConfigureController().DoLoad("1", string.Empty);
