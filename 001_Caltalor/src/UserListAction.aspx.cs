@@ -53,6 +53,7 @@ namespace Caltalor
 		{    
 			this.btnNewUser.Click += new System.EventHandler(this.btnNewUser_Click);
 			this.btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
+			this.btnEdit.Click += new System.EventHandler(this.btnEdit_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
 
 		}
@@ -460,11 +461,12 @@ namespace Caltalor
 			{
 				if(!String.Empty.Equals(Session["SelectedList"].ToString()))
 				{
-					Response.Redirect("UserListEditAction.aspx", false);
+					Response.Redirect("UserListEditAction.aspx?id=" + Session["SelectedList"].ToString().Split(',')[0], false);
 				}
 				else
 				{
 					Label1.Visible = true;
+					rsMan = Application[Constant.APP_RESOURCE] as System.Resources.ResourceManager;
 					Label1.Text = rsMan.GetString("user.message.erro");
 				}
 			}
