@@ -108,6 +108,7 @@ namespace Caltalor
 
 				// Bind category data.
 				BindCategoryData();
+				BindPingData(0, string.Empty);
 
 				// Read the ID from the request parameters.
 				if (Request.Params["id"] != null && !Request.Params["id"].Equals(string.Empty))
