@@ -19,6 +19,7 @@ namespace Caltalor
 		public static void CheckAuthority(Page page)
 		{
 			string strAuthority = string.Empty;
+			page.PreRender += new EventHandler(Page_PreRender);
 
 			if (page.Session[Constant.LOGIN_USER] != null)
 			{
@@ -34,6 +35,7 @@ namespace Caltalor
 
 		public static void CheckAdmin(Page page)
 		{
+			page.PreRender += new EventHandler(Page_PreRender);
 			if (page.Session[Constant.LOGIN_USER] != null)
 			{
 				UserInfo info = page.Session[Constant.LOGIN_USER] as UserInfo;
@@ -50,5 +52,28 @@ namespace Caltalor
 			}
 		}
 
+		/// <summary>
+		/// メニュー(literal2)の作成：システム管理者だけのメニューは管理者のみ表示する
+		/// </summary>
+		private static void Page_PreRender(object sender, EventArgs e)
+		{
+			Page page = (Page)sender;
+			Literal literal2 = page.FindControl("literal2") as Literal;
+			if (literal2 == null)
+			{
+				return;
+			}
+			UserInfo info = page.Session[Constant.LOGIN_USER] as UserInfo;
+			bool isAdmin = info != null && info.Authority_id.Equals(Constant.AUTHOR_ADMIN);
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			for (int i = 0; i < Constant.LINK_STR.Length; i++)
+			{
+				if (Constant.ONLY_ADMIN[i] == 0 || isAdmin)
+				{
+					sb.Append("<a href=\"" + Constant.LINK_STR[i] + "\">" + Constant.TEXT_STR[i] + "</a>　");
+				}
+			}
+			literal2.Text = sb.ToString();
+		}
 	}
 }
