@@ -650,7 +650,7 @@ namespace Caltalor
                     {
                         // 日付
                         try {
-                            DateTime dt = DateTime.Parse(mainInfo.Create_date);
+                            DateTime dt = DateTime.Parse(info.Create_date);
                             rcLoop = rcLoop.Replace("m", dt.ToString("MM"));
                             rcLoop = rcLoop.Replace("d", dt.ToString("dd"));
                         } 
@@ -856,7 +856,7 @@ namespace Caltalor
 						// 日付
 						try 
 						{
-							DateTime dt = DateTime.Parse(mainInfo.Create_date);
+							DateTime dt = DateTime.Parse(info.Create_date);
 							rbLoop = rbLoop.Replace("m", dt.ToString("MM"));
 							rbLoop = rbLoop.Replace("d", dt.ToString("dd"));
 						}
