@@ -478,9 +478,9 @@ namespace Caltalor
 		{
 			string strRep = string.Empty;
 			
-			if(strRep.Length > Constant.NUMBER_CHAR_CONTENT_MESSAGE)
+			if(inputStr.Length > Constant.NUMBER_CHAR_CONTENT_MESSAGE)
 			{
-				strRep = strRep.Substring(0, Constant.NUMBER_CHAR_CONTENT_MESSAGE) + "...";
+				strRep = inputStr.Substring(0, Constant.NUMBER_CHAR_CONTENT_MESSAGE) + "...";
 			}
 			else
 			{
