@@ -76,7 +76,7 @@ namespace Caltalor
 				if (!string.Empty.Equals(strId) && strId != null)
 				{
 					info = controller.DoLoad(strId);
-					item = this.ddlCategory.Items.FindByText(info.Parent_id);
+					item = this.ddlCategory.Items.FindByValue(info.Parent_id);
 					intCategory = this.ddlCategory.Items.IndexOf(item);
 					this.ddlCategory.SelectedIndex = intCategory;
 					this.lbSubcategory_name.Text = info.Name;
