@@ -8,7 +8,7 @@ dotnet build Caltalor.slnx
 trap stop_services EXIT
 start_services
 set +e
-mono "$XUNIT_CONSOLE" tests/bin/Debug/net48/Caltalor.Tests.dll -parallel none -xml "$RUN_DIR/tests.xml"
+timeout 1800 mono "$XUNIT_CONSOLE" tests/bin/Debug/net48/Caltalor.Tests.dll -parallel none -xml "$RUN_DIR/tests.xml"
 status=$?
 python3 - "$RUN_DIR/tests.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
