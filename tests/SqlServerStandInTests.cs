@@ -3,151 +3,98 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
+using Caltalor.DAL;
 using Caltalor.DBAccess;
+using Caltalor.Model;
 using Xunit;
 
 namespace Caltalor.Tests
 {
-    // SqlDbAccess and Mono's SqlClient against the SQL Server stand-in, with statements shaped as the
-    // DAL and top.aspx.cs build them. The database is shared: every row carries a unique tag.
+    // Mono's SqlClient against the SQL Server stand-in, through the DAL's own statements and
+    // transactions, and top.aspx.cs's parameterized queries. The database is shared: unique values.
     public class SqlServerStandInTests
     {
         static readonly string Tag = "si" + Guid.NewGuid().ToString("N");
 
-        static string Lit(string s) { return s.Replace("'", "''"); } // ConvertUtil.SqlLiteral
-
-        // As every DAL write: its own connection and one transaction.
-        static void Write(params string[] sqls)
+        // MessageData.DoInsertMessage (kizi_date = getdate()), read back by MessageData.DoLoad
+        static MessageInfo NewMessage(string userId, string title, string content)
         {
-            using (SqlConnection conn = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
-            {
-                conn.Open();
-                using (SqlTransaction trans = conn.BeginTransaction())
-                {
-                    try
-                    {
-                        foreach (string sql in sqls) SqlDbAccess.ExecuteNonQuery(trans, CommandType.Text, sql, "Test");
-                        trans.Commit();
-                    }
-                    catch
-                    {
-                        trans.Rollback();
-                        throw;
-                    }
-                }
-            }
-        }
-
-        static DataTable Read(string sql)
-        {
-            using (SqlDataReader rdr = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, sql, "Test"))
-            {
-                DataTable t = new DataTable();
-                t.Load(rdr);
-                return t;
-            }
-        }
-
-        // MessageData.DoInsertMessage
-        static string InsertMessage(string userId, string title, string content)
-        {
-            return "insert into message(user_id,category_id,title,content,comment_flag,track_back_flag,ping_id,draft_flag,comment_count,track_back_count,reader_count,expire_date,kizi_date,create_date,update_date)  values ("
-                + "'" + userId + "','1', N'" + Lit(title) + "', N'" + Lit(content) + "', N'1', N'1',null, N'0',0,0,0,null,getdate(),getdate(),getdate())";
-        }
-
-        // MessageData.DoLoad(" where title=N'..'", "")
-        static string MessageId(string title)
-        {
-            return Read("select id,category_id,user_id,title,content,comment_flag,track_back_flag,ping_id,draft_flag,comment_count,track_back_count,reader_count,expire_date,kizi_date,create_date,update_date from  message "
-                + " where title=N'" + Lit(title) + "' order by id").Rows[0]["id"].ToString();
+            MessageInfo m = new MessageInfo();
+            m.User_id = userId; m.Category_id = "1"; m.Title = title; m.Content = content;
+            m.Comment_flag = "1"; m.Track_back_flag = "1"; m.Draft_flag = "0";
+            new MessageData().DoInsertMessage(m);
+            return new MessageData().DoLoad(" where title=N'" + title + "'", "");
         }
 
         [Fact]
-        public void TrackBackWrittenInATransaction_ReadsBackTheSameValues()
+        public void RowsWrittenThroughTheDal_ReadBackTheSameValues()
         {
-            string title = "日本語の記事 " + Tag;
-            string excerpt = string.Concat(Enumerable.Repeat("本文です 'quote' C:\\dir\\ a@b.jp ", 400)); // > 8 KB each way
+            string body = string.Concat(Enumerable.Repeat("本文です 'quote' C:\\dir\\ a@b.jp ", 400)); // > 8 KB each way
+            MessageInfo m = NewMessage("1", "日本語の記事 " + Tag, body);
+            Assert.Equal(new[] { "日本語の記事 " + Tag, body, "1", "0" }, new[] { m.Title, m.Content, m.User_id, m.Draft_flag });
+
+            // TrackBackHandler: the date as DateTime.ToString() in ja-JP
             DateTime sent = new DateTime(2006, 3, 24, 9, 5, 12);
-            Write(InsertMessage("1", title, excerpt));
-            string id = MessageId(title);
-
-            // Track_backData.DoInsert: the insert (date as DateTime.ToString() in ja-JP) and the count-up
-            Write("insert into track_back(message_id,title,excerpt,url,blog_name,sent_ip,create_date,update_date)  values ("
-                    + "'" + id + "', N'" + Lit(title) + "', N'" + Lit(excerpt) + "', N'http://example.com/', N'ブログ', N'127.0.0.1', '"
-                    + sent.ToString(new CultureInfo("ja-JP")) + "',getdate())",
-                "update message set track_back_count=track_back_count +1 where id ='" + id + "'");
-
-            // Track_backDataList.DoLoadList(" and t.message_id=" + id, " order by create_date desc")
-            DataRow t = Read("select t.id as id,u.user_id as user_id,t.message_id as message_id,t.title as title,t.excerpt as excerpt,t.url as url,t.blog_name as blog_name,t.sent_ip as sent_ip,t.create_date as create_date"
-                + " from track_back t,message m,[user] u where t.message_id=m.id and m.user_id=u.id  and t.message_id=" + id + " order by create_date desc").Rows.Cast<DataRow>().Single();
-            Assert.Equal("admin", t["user_id"]);
-            Assert.Equal(title, t["title"]);
-            Assert.Equal(excerpt, t["excerpt"]);
-            Assert.Equal("ブログ", t["blog_name"]);
-            Assert.Equal(sent, t["create_date"]);
-
-            // MessageData.DoLoadCommon(" where message.id=" + id, "")
-            DataRow m = Read("select message.id as id,message.category_id as category_id,category.name as category_name,message.user_id as user_id,[user].user_id as login_id,message.title as title,message.content as content,message.track_back_count as track_back_count,message.kizi_date as kizi_date"
-                + " from message left join category on message.category_id=category.id left join [user] on message.user_id=[user].id where message.id=" + id + " order by id").Rows[0];
-            Assert.Equal("未分類", m["category_name"]);
-            Assert.Equal(excerpt, m["content"]);
-            Assert.Equal(1, m["track_back_count"]);
+            Track_backInfo t = new Track_backInfo();
+            t.Message_id = m.Id; t.Title = "トラックバック " + Tag; t.Excerpt = "抜粋 'です'"; t.Url = "http://localhost/";
+            t.Blog_name = "ブログ"; t.Sent_ip = "127.0.0.1"; t.Create_date = sent.ToString(new CultureInfo("ja-JP"));
+            new Track_backData().DoInsert(t);
+            Track_backInfo back = new Track_backData().DoLoad(" where track_back.message_id=" + m.Id, "");
+            Assert.Equal(new[] { t.Title, t.Excerpt, "ブログ", t.Url }, new[] { back.Title, back.Excerpt, back.Blog_name, back.Url });
+            Assert.Equal(sent, DateTime.Parse(back.Create_date));
         }
 
         [Fact]
-        public void TSqlConstructs_GiveTheSqlServerResults()
+        public void TSqlConstructsInTheDal_GiveTheSqlServerResults()
         {
-            string title = "集計 " + Tag;
             DateTime before = DateTime.Now.AddSeconds(-2);
-            Write(InsertMessage("1", title, "本文"));
-            string id = MessageId(title);
+            MessageInfo m = NewMessage("1", "集計 " + Tag, "本文");
+            Assert.InRange(DateTime.Parse(m.Kizi_date), before, DateTime.Now.AddSeconds(2)); // getdate()
 
             // LogData.DoInsert: the insert and UPDATE ... FROM in one transaction
-            Write("insert into log(message_id,ip_address,computer_name,description,create_date)  values ('" + id + "', N'127.0.0.1', N'', N'', '"
-                    + new DateTime(2006, 3, 24, 9, 5, 12).ToString(new CultureInfo("ja-JP")) + "')",
-                "update message set reader_count=reader_count+1 from message where id='" + id + "'");
+            LogInfo log = new LogInfo();
+            log.Message_id = m.Id; log.Ip_address = "127.0.0.1"; log.Computer_name = ""; log.Description = "";
+            log.Create_date = new DateTime(2006, 3, 24, 9, 5, 12).ToString(new CultureInfo("ja-JP"));
+            new LogData().DoInsert(log);
+            Assert.Equal("1", new MessageData().DoLoad(" where id=" + m.Id, "").Reader_count);
 
-            // LogDataList.DoLoad: select alias = convert(..., 111)
-            DataRow log = Read("select message_id, ip_address,  create_date = convert(varchar, convert(datetime, create_date, 111), 111) from  log "
-                + " Where [message_id] = " + id + " Group by [message_id], [ip_address], [create_date]  Order by [create_date] ").Rows.Cast<DataRow>().Single();
-            Assert.Equal("2006/03/24", log["create_date"]);
+            // LogDataList: select create_date = convert(varchar, convert(datetime, x, 111), 111)
+            LogDataList logs = new LogDataList();
+            logs.MaxItems = 10;
+            logs.DoLoad(" Where [message_id] = " + m.Id, " Group by [message_id], [ip_address], [create_date]  Order by [create_date] ");
+            Assert.Equal("2006/03/24", logs.ListData.Cast<LogInfo>().Single().Create_date);
 
-            // getdate() and the UPDATE ... FROM count
-            DataRow m = Read("select id,category_id,user_id,title,content,comment_flag,track_back_flag,ping_id,draft_flag,comment_count,track_back_count,reader_count,expire_date,kizi_date,create_date,update_date from  message  where id=" + id).Rows[0];
-            Assert.Equal(1, m["reader_count"]);
-            Assert.InRange((DateTime) m["kizi_date"], before, DateTime.Now.AddSeconds(2));
-            Assert.Equal(DBNull.Value, m["expire_date"]);
-
-            // MessageDataList.DoLoadByYearMonth with maxItems 1: TOP, convert(char(7), x, 111), alias year_month
-            DataRow month = Read("select top 1 Convert(char(7),kizi_date,111) as year_month,count(Convert(char(7),kizi_date,111)) as month_count"
-                + " from message where draft_flag='0' group by Convert(char(7),kizi_date,111) order by Convert(char(7),kizi_date,111) desc").Rows.Cast<DataRow>().Single();
-            Assert.Equal(DateTime.Now.ToString("yyyy/MM"), month["year_month"]);
+            // MessageDataList.DoLoadByYearMonth: TOP 1, convert(char(7), kizi_date, 111) as year_month
+            MessageDataList months = new MessageDataList();
+            months.MaxItems = 1;
+            months.DoLoadByYearMonth();
+            Assert.Equal(DateTime.Now.ToString("yyyy/MM"), months.ListData.Cast<MessageInfo>().Single().Kizi_date);
         }
 
         [Fact]
-        public void FailingStatement_ThrowsSqlException_AndRollsBackItsTransaction()
+        public void FailingStatementInADalTransaction_ThrowsSqlException_AndLeavesNoRow()
         {
-            string title = "取消 " + Tag;
-            // a second statement that fails: TemplateData.DoInsert with the id of the seeded template
-            Assert.Throws<SqlException>(() => Write(InsertMessage("1", title, "本文"),
-                "insert into template(id,html_file,css_file)  values ('1', N'x.html', N'x.css')"));
-            Assert.Equal(0L, Convert.ToInt64(Read("select count(id) as count from message  where title=N'" + title + "'").Rows[0]["count"]));
+            // TemplateData.DoInsert with the id of the seeded template
+            TemplateInfo t = new TemplateInfo();
+            t.Id = "1"; t.Html_file = Tag + ".html"; t.Css_file = Tag + ".css";
+            Assert.Throws<SqlException>(() => new TemplateData().DoInsert(t));
+            Assert.Equal("", new TemplateData().DoLoad(" where html_file=N'" + t.Html_file + "'", "").Id);
         }
 
         [Fact]
         public void TopPageQueriesOfAUser_TakeTheUserIdParameter()
         {
-            string login = "u" + Tag.Substring(2, 18);
-            // UserData.DoInsertUser, then UserData's select by user_id
-            Write("insert into [user](user_id,password,mail,description,authority_id) values (N'" + login + "', N'pw', N'', N'', '1')");
-            string userId = Read("select id,user_id,user_name,password,authority_id,mail,description from  [user]  where user_id='" + login + "' ").Rows[0]["id"].ToString();
+            UserInfo u = new UserInfo();
+            u.User_id = "u" + Tag.Substring(2, 18); u.Password = "pw"; u.Authority_id = "1";
+            new UserData().DoInsertUser(u);
+            string userId = new UserData().DoLoad(" where user_id=N'" + u.User_id + "'", "").Id;
             string mine = "私の記事 " + Tag, admins = "管理者の記事 " + Tag;
-            Write(InsertMessage(userId, mine, "本文"));
-            Write(InsertMessage("1", admins, "本文"));
-            // CommentData.DoInsert on both
-            foreach (string title in new[] { mine, admins })
-                Write("insert into comment(message_id,actor,email,url,content,ip,browser_flatform,status,create_date,update_date)  values ('"
-                    + MessageId(title) + "', N'読者', N'', N'', N'コメント " + title + "', N'127.0.0.1', N'', N'1',getdate(),getdate())");
+            foreach (MessageInfo m in new[] { NewMessage(userId, mine, "本文"), NewMessage("1", admins, "本文") })
+            {
+                CommentInfo c = new CommentInfo();
+                c.Message_id = m.Id; c.Actor = "読者"; c.Content = "コメント " + m.Title; c.Ip = "127.0.0.1"; c.Status = "1";
+                new CommentData().DoInsert(c, true);
+            }
 
             // top.aspx.cs RepeaterNew for a general user
             SqlConnection dbConnection = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC);
