@@ -128,12 +128,7 @@ namespace CaltalorNetLib
 		/// </summary>
 		public static string GetYear(string date)
 		{
-			DateTime dt;
-			if (!DateTime.TryParse(date, out dt))
-			{
-				return string.Empty;
-			}
-			return dt.Year.ToString();
+			return GetPart(date, 'y');
 		}
 
 		/// <summary>
@@ -141,12 +136,7 @@ namespace CaltalorNetLib
 		/// </summary>
 		public static string GetMonth(string date)
 		{
-			DateTime dt;
-			if (!DateTime.TryParse(date, out dt))
-			{
-				return string.Empty;
-			}
-			return dt.Month.ToString();
+			return GetPart(date, 'M');
 		}
 
 		/// <summary>
@@ -154,12 +144,7 @@ namespace CaltalorNetLib
 		/// </summary>
 		public static string GetDay(string date)
 		{
-			DateTime dt;
-			if (!DateTime.TryParse(date, out dt))
-			{
-				return string.Empty;
-			}
-			return dt.Day.ToString();
+			return GetPart(date, 'd');
 		}
 
 		/// <summary>
@@ -167,12 +152,7 @@ namespace CaltalorNetLib
 		/// </summary>
 		public static string GetHour(string date)
 		{
-			DateTime dt;
-			if (!DateTime.TryParse(date, out dt))
-			{
-				return string.Empty;
-			}
-			return dt.Hour.ToString();
+			return GetPart(date, 'H');
 		}
 
 		/// <summary>
@@ -180,12 +160,27 @@ namespace CaltalorNetLib
 		/// </summary>
 		public static string GetMinute(string date)
 		{
+			return GetPart(date, 'm');
+		}
+
+		/// <summary>
+		/// 日付の年(y)・月(M)・日(d)・時(H)・分(m)を数字（ゼロ埋めなし）で返します。日付でない場合は空文字です。
+		/// </summary>
+		private static string GetPart(string date, char part)
+		{
 			DateTime dt;
 			if (!DateTime.TryParse(date, out dt))
 			{
 				return string.Empty;
 			}
-			return dt.Minute.ToString();
+			switch (part)
+			{
+				case 'y': return dt.Year.ToString();
+				case 'M': return dt.Month.ToString();
+				case 'd': return dt.Day.ToString();
+				case 'H': return dt.Hour.ToString();
+				default: return dt.Minute.ToString();
+			}
 		}
 
 		/// <summary>

@@ -70,10 +70,7 @@ namespace Caltalor.Controller
 		public ArrayList DoLoadFullTextSearch(string search)
 		{
 			// 登録時と同じ変換
-			search = search.Replace("&", "&amp;");
-			search = search.Replace("<", "&lt;");
-			search = search.Replace(">", "&gt;");
-			string like = " like N'%" + ConvertUtil.SqlLiteral(search) + "%'";
+			string like = " like N'%" + ConvertUtil.SqlLiteral(ConvertUtil.TagsReplaceStr2(search)) + "%'";
 
 			ArrayList rtnList = new ArrayList();
 			rtnList.AddRange(new Caltalor.BLL.MessageList().DoLoadFullTextSearch(
