@@ -10,14 +10,6 @@ namespace Caltalor.Tests
 	// The weblog settings (BlogConfig.aspx, admin only) and the file upload page (FileUpLoadAction.aspx).
 	public class BlogConfigFileUploadTests
 	{
-		static string Author()
-		{
-			UserInfo u = new UserInfo();
-			u.User_id = "bf" + DateTime.Now.Ticks.ToString("x"); u.Password = "pw"; u.Mail = "a@example.com"; u.Authority_id = "1";
-			new UserController().DoInsertUser(u);
-			return u.User_id;
-		}
-
 		[Fact]
 		public void BlogConfig_ChangesNameAndPageSize_BlogTitleAndListsFollow()
 		{
@@ -37,7 +29,7 @@ namespace Caltalor.Tests
 				site.Get("Home.aspx");
 				Assert.Contains("<title>" + name.Replace("&", "&amp;") + "</title>", site.Html);
 
-				site.Login(Author(), "pw");
+				site.Login(Seed.User("bf" + DateTime.Now.Ticks.ToString("x")).User_id, "pw");
 				site.Get("BlogConfig.aspx");
 				Assert.Equal("/Admin/Login.aspx", site.Url.AbsolutePath);
 			}
@@ -54,7 +46,7 @@ namespace Caltalor.Tests
 		{
 			string file = "up" + DateTime.Now.Ticks.ToString("x") + ".txt", content = "hello " + file;
 			WebSite site = new WebSite();
-			site.Login(Author(), "pw");
+			site.Login(Seed.User("bf" + DateTime.Now.Ticks.ToString("x")).User_id, "pw");
 			site.Get("FileUpLoadAction.aspx");
 			site.PostFile("btnUpload", "filUpload", file, content);
 			Match row = Regex.Match(site.Html, "name=\"([^\"]+)\" />\\s*</td>\\s*<td><a href=\"Userfiles/" + file + "\"[^>]*>" + file + "</a></td>\\s*<td>" + content.Length + "</td>");

@@ -125,10 +125,7 @@ namespace Caltalor.Tests
         {
             string d = NewCategory(Tag + "D", "1");
             MessageController mc = new MessageController();
-            MessageInfo m = new MessageInfo();
-            m.Category_id = d; m.User_id = "1"; m.Title = Tag + "entry"; m.Content = "body";
-            m.Comment_flag = "1"; m.Track_back_flag = "1"; m.Draft_flag = "0";
-            mc.DoInsertMessage(m);
+            Seed.Entry(Tag + "entry", "body", category: d);
             WebSite site = Admin();
 
             site.Get("CategoryListAction.aspx");
@@ -150,12 +147,7 @@ namespace Caltalor.Tests
         public void ProhibitUserFromCategory_ThenAllowAgain()
         {
             string c = NewCategory(Tag + "PR", "1");
-            UserInfo u = new UserInfo();
-            u.User_id = Tag + "u"; u.Password = "pw"; u.Mail = "u@example.com"; u.Authority_id = "1";
-            UserController uc = new UserController();
-            uc.DoInsertUser(u);
-            long n;
-            string uid = ((UserInfo) uc.DoLoadList(" where user_id=N'" + u.User_id + "'", "", 0, out n)[0]).Id;
+            string uid = Seed.User(Tag + "u").Id;
             WebSite site = Admin();
             site.Get("CategoryPrivilege.aspx");
             for (int i = 2; !site.Html.Contains("doAction('" + c + "'") && i <= 10; i++) Click(site, "lblPage" + i);
@@ -177,11 +169,8 @@ namespace Caltalor.Tests
         [Fact]
         public void NonAdmin_IsSentToLogin()
         {
-            UserInfo u = new UserInfo();
-            u.User_id = Tag + "na"; u.Password = "pw"; u.Mail = "na@example.com"; u.Authority_id = "1";
-            new UserController().DoInsertUser(u);
             WebSite site = new WebSite();
-            site.Login(u.User_id, "pw");
+            site.Login(Seed.User(Tag + "na").User_id, "pw");
             foreach (string page in new[] { "CategoryListAction", "CategoryEditAction", "CategoryEditConfirmAction", "SubCategoryEditAction",
                 "SubCategoryEditConfirmAction", "CategoryConfirmListAction", "CategoryPrivilege" })
             {

@@ -17,37 +17,6 @@ namespace Caltalor.Tests
 			return "ｚ" + DateTime.Now.Ticks.ToString("x");
 		}
 
-		static string NewEntry(string title, string user = "1")
-		{
-			MessageController mc = new MessageController();
-			MessageInfo m = new MessageInfo();
-			m.User_id = user; m.Category_id = "1"; m.Title = title; m.Content = "body";
-			m.Comment_flag = "1"; m.Track_back_flag = "1"; m.Draft_flag = "0";
-			mc.DoInsertMessage(m);
-			long total;
-			return ((MessageInfo)mc.DoLoadListByFormat(" where title=N'" + title + "'", "", 0, out total)[0]).Id;
-		}
-
-		static string NewComment(string entry, string actor, string status)
-		{
-			CommentInfo c = new CommentInfo();
-			c.Message_id = entry; c.Actor = actor; c.Content = "text of " + actor; c.Status = status; c.Ip = "127.0.0.1";
-			CommentController cc = new CommentController();
-			cc.DoInsert(c);
-			long total;
-			return ((CommentInfo)cc.DoLoadList(" where actor=N'" + actor + "'", "", 0, out total)[0]).Id;
-		}
-
-		static string NewTrackBack(string entry, string title, string excerpt)
-		{
-			Track_backInfo t = new Track_backInfo();
-			t.Message_id = entry; t.Title = title; t.Excerpt = excerpt; t.Url = "http://localhost/" + title;
-			t.Blog_name = "blog"; t.Sent_ip = "127.0.0.1"; t.Create_date = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
-			Track_backController tc = new Track_backController();
-			tc.DoInsert(t);
-			return ((Track_backInfo)tc.DoLoadListDelete(" where title=N'" + title + "'")[0]).Id;
-		}
-
 		static MessageInfo Entry(string id)
 		{
 			return new MessageController().DoLoad(id, "");
@@ -103,8 +72,8 @@ namespace Caltalor.Tests
 		[Fact]
 		public void CommentList_SortsAndPages_KeepingTheSortOnTheNextPage()
 		{
-			string tag = NewTag(), entry = NewEntry(tag);
-			for (int i = 0; i < 12; i++) NewComment(entry, tag + i.ToString("00"), "1");
+			string tag = NewTag(), entry = Seed.Entry(tag, "body");
+			for (int i = 0; i < 12; i++) Seed.Comment(entry, tag + i.ToString("00"), "text");
 
 			SortedPages("CommentListAction.aspx", "comment.actor", tag);
 		}
@@ -112,8 +81,8 @@ namespace Caltalor.Tests
 		[Fact]
 		public void CommentChange_PublishesAndHidesTheSelected_AfterTheConfirmPage_CountFollows()
 		{
-			string tag = NewTag(), entry = NewEntry(tag);
-			string a = NewComment(entry, tag + "a", "0"), b = NewComment(entry, tag + "b", "0");
+			string tag = NewTag(), entry = Seed.Entry(tag, "body");
+			string a = Seed.Comment(entry, tag + "a", "text", "0"), b = Seed.Comment(entry, tag + "b", "text", "0");
 			Assert.Equal("0", Entry(entry).Comment_count);
 
 			WebSite site = new WebSite();
@@ -137,9 +106,9 @@ namespace Caltalor.Tests
 		[Fact]
 		public void CommentDelete_RemovesTheSelected_AfterTheConfirmPage_CountFollows()
 		{
-			string tag = NewTag(), entry = NewEntry(tag);
-			string a = NewComment(entry, tag + "a", "1"), b = NewComment(entry, tag + "b", "0");
-			NewComment(entry, tag + "c", "1");
+			string tag = NewTag(), entry = Seed.Entry(tag, "body");
+			string a = Seed.Comment(entry, tag + "a", "text"), b = Seed.Comment(entry, tag + "b", "text", "0");
+			Seed.Comment(entry, tag + "c", "text");
 			Assert.Equal("2", Entry(entry).Comment_count);
 
 			WebSite site = new WebSite();
@@ -176,14 +145,9 @@ namespace Caltalor.Tests
 		public void Lists_ForAnAuthor_ShowOnlyTheAuthorsOwnEntries()
 		{
 			string tag = NewTag();
-			UserInfo u = new UserInfo();
-			u.User_id = tag; u.Password = "pw"; u.Mail = "a@example.com"; u.Authority_id = "1";
-			UserController uc = new UserController();
-			uc.DoInsertUser(u);
-			long total;
-			string mine = NewEntry(tag + "m", ((UserInfo)uc.DoLoadList(" where user_id=N'" + tag + "'", "", 0, out total)[0]).Id), other = NewEntry(tag + "o");
-			NewComment(mine, tag + "cm", "1"); NewComment(other, tag + "co", "1");
-			NewTrackBack(mine, tag + "tm", "e"); NewTrackBack(other, tag + "to", "e");
+			string mine = Seed.Entry(tag + "m", "body", user: Seed.User(tag).Id), other = Seed.Entry(tag + "o", "body");
+			Seed.Comment(mine, tag + "cm", "text"); Seed.Comment(other, tag + "co", "text");
+			Seed.TrackBack(mine, tag + "tm", "e"); Seed.TrackBack(other, tag + "to", "e");
 
 			WebSite site = new WebSite();
 			site.Login(tag, "pw");
@@ -198,9 +162,9 @@ namespace Caltalor.Tests
 		[Fact]
 		public void TrackBackList_SortsAndPages_ShorteningLongExcerpts()
 		{
-			string tag = NewTag(), entry = NewEntry(tag);
+			string tag = NewTag(), entry = Seed.Entry(tag, "body");
 			string excerpt = new string('x', 99) + "y-cut-off-" + new string('w', 40);
-			for (int i = 0; i < 12; i++) NewTrackBack(entry, tag + i.ToString("00"), i == 11 ? excerpt : "short");
+			for (int i = 0; i < 12; i++) Seed.TrackBack(entry, tag + i.ToString("00"), i == 11 ? excerpt : "short");
 
 			string first = SortedPages("TrackBackListAction.aspx", "track_back.title", tag);
 			Assert.Contains(new string('x', 99) + "y...", first);
@@ -210,9 +174,9 @@ namespace Caltalor.Tests
 		[Fact]
 		public void TrackBackDelete_RemovesTheSelected_AfterTheConfirmPage_CountFollows()
 		{
-			string tag = NewTag(), entry = NewEntry(tag);
-			string a = NewTrackBack(entry, tag + "a", "one");
-			NewTrackBack(entry, tag + "b", "two");
+			string tag = NewTag(), entry = Seed.Entry(tag, "body");
+			string a = Seed.TrackBack(entry, tag + "a", "one");
+			Seed.TrackBack(entry, tag + "b", "two");
 			Assert.Equal("2", Entry(entry).Track_back_count);
 
 			WebSite site = new WebSite();
@@ -231,7 +195,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void ReaderList_ShowsTheVisitOfTheEntryPage_AndPages()
 		{
-			string tag = NewTag(), entry = NewEntry(tag);
+			string tag = NewTag(), entry = Seed.Entry(tag, "body");
 			WebSite site = new WebSite();
 			site.Get("Home.aspx?eid=" + entry);
 			Assert.Equal("1", Entry(entry).Reader_count);
@@ -256,7 +220,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void TrackBackPing_ToTbAspx_IsStoredOnTheEntry_AndAnsweredWithErrorZero()
 		{
-			string tag = NewTag(), entry = NewEntry(tag);
+			string tag = NewTag(), entry = Seed.Entry(tag, "body");
 			WebSite site = new WebSite();
 			site.Html = "<form action=\"tb.aspx/" + entry + "\"></form>";
 			site.Url = new Uri(WebSite.BaseUrl);

@@ -11,43 +11,6 @@ namespace Caltalor.Tests
     public class ControllerTests
     {
         static readonly string Tag = "ct" + DateTime.Now.Ticks.ToString("x");
-        static readonly string Now = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
-
-        static string NewUser(string login)
-        {
-            UserController uc = new UserController();
-            UserInfo u = new UserInfo();
-            u.User_id = login; u.Password = "pw"; u.Mail = login + "@example.com"; u.Authority_id = "1";
-            uc.DoInsertUser(u);
-            long n;
-            return ((UserInfo) uc.DoLoadList(" where user_id=N'" + login + "'", "", 0, out n)[0]).Id;
-        }
-
-        static MessageInfo NewMessage(string userId, string title, string draft)
-        {
-            MessageController mc = new MessageController();
-            MessageInfo m = new MessageInfo();
-            m.Category_id = "1"; m.User_id = userId; m.Title = title; m.Content = "<p>body</p>";
-            m.Comment_flag = "1"; m.Track_back_flag = "1"; m.Draft_flag = draft;
-            mc.DoInsertMessage(m);
-            long n;
-            return (MessageInfo) mc.DoLoadListByFormat(" where title=N'" + title + "'", "", 0, out n)[0];
-        }
-
-        static void NewComment(string messageId, string status, string content)
-        {
-            CommentInfo c = new CommentInfo();
-            c.Message_id = messageId; c.Status = status; c.Actor = "guest"; c.Content = content; c.Ip = "127.0.0.1";
-            new CommentController().DoInsert(c);
-        }
-
-        static void NewTrackBack(string messageId, string title)
-        {
-            Track_backInfo t = new Track_backInfo();
-            t.Message_id = messageId; t.Title = title; t.Excerpt = "excerpt"; t.Url = "http://localhost/";
-            t.Blog_name = "blog"; t.Sent_ip = "127.0.0.1"; t.Create_date = Now;
-            new Track_backController().DoInsert(t);
-        }
 
         static string Count(string messageId, Func<MessageInfo, string> field)
         {
@@ -92,7 +55,7 @@ namespace Caltalor.Tests
             Assert.Equal(tree.Count, total);
             Assert.Equal(((CategoryInfo) tree[1]).Id, ((CategoryInfo) admin[0]).Id);
 
-            string uid = NewUser(Tag + "cu");
+            string uid = Seed.User(Tag + "cu").Id;
             Assert.Equal("-1", cc.GetProhibitListCategory(uid));
             Assert.Contains(cc.DoLoadCategory("-1").Cast<CategoryInfo>(), c => c.Id == p);
             Category_privilegeInfo cp = new Category_privilegeInfo();
@@ -109,10 +72,10 @@ namespace Caltalor.Tests
         public void Comment_CountsOnlyPublicAndPages()
         {
             CommentController cc = new CommentController();
-            string m = NewMessage(NewUser(Tag + "cmu"), Tag + "cm", "0").Id;
-            NewComment(m, "1", Tag + "a");
-            NewComment(m, "0", Tag + "b");
-            NewComment(m, "1", Tag + "c");
+            string m = Seed.Entry(Tag + "cm", user: Seed.User(Tag + "cmu").Id);
+            Seed.Comment(m, "guest", Tag + "a");
+            Seed.Comment(m, "guest", Tag + "b", "0");
+            Seed.Comment(m, "guest", Tag + "c");
             Assert.Equal("2", Count(m, x => x.Comment_count));
 
             long total;
@@ -161,7 +124,7 @@ namespace Caltalor.Tests
         public void Log_CountsReadersOncePerDayAndPages()
         {
             LogController lc = new LogController();
-            string m = NewMessage(NewUser(Tag + "lu"), Tag + "lm", "0").Id;
+            string m = Seed.Entry(Tag + "lm", user: Seed.User(Tag + "lu").Id);
             for (int i = 0; i < 3; i++)
             {
                 LogInfo li = new LogInfo();
@@ -186,37 +149,35 @@ namespace Caltalor.Tests
         {
             MessageController mc = new MessageController();
             string login = Tag + "mu";
-            string uid = NewUser(login);
-            MessageInfo m0 = NewMessage(uid, Tag + "m0", "0");
-            MessageInfo m1 = NewMessage(uid, Tag + "m1", "0");
-            MessageInfo m2 = NewMessage(uid, Tag + "m2", "0");
-            MessageInfo draft = NewMessage(uid, Tag + "m2draft", "1");
+            string uid = Seed.User(login).Id;
+            string m0 = Seed.Entry(Tag + "m0", user: uid), m1 = Seed.Entry(Tag + "m1", user: uid), m2 = Seed.Entry(Tag + "m2", user: uid);
+            string draft = Seed.Entry(Tag + "m2draft", draft: "1", user: uid);
 
-            Assert.Equal(Tag + "m0", mc.DoLoad(m0.Id, "").Title);
-            Assert.Equal(Tag + "m0", mc.DoLoad(m0.Id, uid).Title);
-            Assert.Null(mc.DoLoad(m0.Id, "-1"));
-            Assert.Equal(login, mc.DoLoadCommon(m0.Id, "").User_name);
+            Assert.Equal(Tag + "m0", mc.DoLoad(m0, "").Title);
+            Assert.Equal(Tag + "m0", mc.DoLoad(m0, uid).Title);
+            Assert.Null(mc.DoLoad(m0, "-1"));
+            Assert.Equal(login, mc.DoLoadCommon(m0, "").User_name);
 
             // 0-based offsets in the admin list and the blog list
             long total;
             ArrayList list = mc.DoLoadListByFormat(" where title like N'" + Tag + "m%'", " order by id", 1, out total);
             Assert.Equal(4, total);
-            Assert.Equal(m1.Id, ((MessageInfo) list[0]).Id);
+            Assert.Equal(m1, ((MessageInfo) list[0]).Id);
             list = mc.DoLoadMessageList(" where title like N'" + Tag + "m%' and draft_flag=0", " order by message.id", 1, out total);
             Assert.Equal(3, total);
-            Assert.Equal(new[] { m1.Id, m2.Id }, list.Cast<MessageInfo>().Select(x => x.Id));
+            Assert.Equal(new[] { m1, m2 }, list.Cast<MessageInfo>().Select(x => x.Id));
             Assert.Equal(login, ((MessageInfo) list[0]).User_name);
 
             // search: the entry, a public comment and a trackback; no draft, no hidden comment
-            NewComment(m0.Id, "1", "re " + Tag + "m2");
-            NewComment(m1.Id, "0", "re " + Tag + "m2");
-            NewTrackBack(m1.Id, "tb " + Tag + "m2");
+            Seed.Comment(m0, "guest", "re " + Tag + "m2");
+            Seed.Comment(m1, "guest", "re " + Tag + "m2", "0");
+            Seed.TrackBack(m1, "tb " + Tag + "m2");
             FullTextSearchInfo[] found = mc.DoLoadFullTextSearch(Tag + "m2").Cast<FullTextSearchInfo>().ToArray();
-            Assert.Equal(new[] { "0:" + m2.Id, "1:" + m0.Id, "2:" + m1.Id }, found.Select(f => f.Type + ":" + f.Message_id));
+            Assert.Equal(new[] { "0:" + m2, "1:" + m0, "2:" + m1 }, found.Select(f => f.Type + ":" + f.Message_id));
 
             ArrayList days = mc.GetDayInArrange(DateTime.Now.Year, DateTime.Now.Month);
-            Assert.Contains(days.Cast<MessageInfo>(), d => d.Id == m0.Id && d.Kizi_date == DateTime.Now.Day.ToString());
-            Assert.DoesNotContain(days.Cast<MessageInfo>(), d => d.Id == draft.Id);
+            Assert.Contains(days.Cast<MessageInfo>(), d => d.Id == m0 && d.Kizi_date == DateTime.Now.Day.ToString());
+            Assert.DoesNotContain(days.Cast<MessageInfo>(), d => d.Id == draft);
             Assert.NotEmpty(mc.DoLoadByYearMonth(0, out total));
         }
 
@@ -225,8 +186,8 @@ namespace Caltalor.Tests
         {
             Track_backController tc = new Track_backController();
             string login = Tag + "tu";
-            string m = NewMessage(NewUser(login), Tag + "tm", "0").Id;
-            for (int i = 0; i < 3; i++) NewTrackBack(m, Tag + "t" + i);
+            string m = Seed.Entry(Tag + "tm", user: Seed.User(login).Id);
+            for (int i = 0; i < 3; i++) Seed.TrackBack(m, Tag + "t" + i);
             Assert.Equal("3", Count(m, x => x.Track_back_count));
 
             long total;
@@ -250,8 +211,8 @@ namespace Caltalor.Tests
         public void User_ChecksLoadsUpdatesPagesAndDeletes()
         {
             UserController uc = new UserController();
-            string a = NewUser(Tag + "ua");
-            string b = NewUser(Tag + "ub");
+            string a = Seed.User(Tag + "ua").Id;
+            string b = Seed.User(Tag + "ub").Id;
             UserInfo probe = new UserInfo();
             probe.User_id = Tag + "ua";
             Assert.True(uc.DoCheckExistUser(probe));

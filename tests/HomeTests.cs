@@ -16,38 +16,6 @@ namespace Caltalor.Tests
 		static readonly string Tag = "hm" + DateTime.Now.Ticks.ToString("x");
 		static int seq;
 
-		static string Entry(string title, string content, DateTime kizi, string draft = "0", string user = "1", string category = "1")
-		{
-			MessageController mc = new MessageController();
-			MessageInfo m = new MessageInfo();
-			m.User_id = user; m.Category_id = category; m.Title = title; m.Content = content;
-			m.Comment_flag = "1"; m.Track_back_flag = "1"; m.Draft_flag = draft;
-			mc.DoInsertMessage(m);
-			long n;
-			m.Id = ((MessageInfo) mc.DoLoadListByFormat(" where title=N'" + title + "'", "", 0, out n)[0]).Id;
-			m.Kizi_date = kizi.ToString("yyyy/MM/dd HH:mm:ss");
-			mc.DoUpdate(m);
-			return m.Id;
-		}
-
-		static string Comment(string eid, string actor, string content, string status = "1")
-		{
-			CommentInfo c = new CommentInfo();
-			c.Message_id = eid; c.Actor = actor; c.Content = content; c.Status = status; c.Email = ""; c.Url = "";
-			CommentController cc = new CommentController();
-			cc.DoInsert(c);
-			long n;
-			return ((CommentInfo) cc.DoLoadList(" where content=N'" + content + "'", "", 0, out n)[0]).Id;
-		}
-
-		static void TrackBack(string eid, string title, DateTime date)
-		{
-			Track_backInfo t = new Track_backInfo();
-			t.Message_id = eid; t.Title = title; t.Excerpt = "excerpt " + title; t.Url = "http://localhost/tb";
-			t.Blog_name = "blog " + title; t.Sent_ip = "127.0.0.1"; t.Create_date = date.ToString("yyyy/MM/dd HH:mm:ss");
-			new Track_backController().DoInsert(t);
-		}
-
 		static string Unique(string prefix)
 		{
 			return prefix + (++seq) + "_" + Tag;
@@ -66,10 +34,10 @@ namespace Caltalor.Tests
 			DateTime now = DateTime.Now;
 			string longBody = "<p>" + new string('x', 190) + "<b>yyyyyyyyyyyyyyyyyyyy</b></p>";
 			string older = Unique("older"), draft = Unique("draft"), newest = Unique("newest");
-			for (int i = 6; i > 2; i--) Entry(Unique("mid"), "body", now.AddSeconds(-i));
-			Entry(draft, "body", now.AddSeconds(-2), "1");
-			Entry(older, "<p>short body</p>", now.AddSeconds(-1));
-			string id = Entry(newest, longBody, now);
+			for (int i = 6; i > 2; i--) Seed.Entry(Unique("mid"), "body", now.AddSeconds(-i));
+			Seed.Entry(draft, "body", now.AddSeconds(-2), "1");
+			Seed.Entry(older, "<p>short body</p>", now.AddSeconds(-1));
+			string id = Seed.Entry(newest, longBody, now);
 
 			WebSite site = new WebSite();
 			site.Get("Home.aspx");
@@ -92,11 +60,11 @@ namespace Caltalor.Tests
 		public void EntryPage_ShowsFullBodyApprovedCommentsTrackbacksAndTrackbackUrl_DraftOrUnknownGoesHome()
 		{
 			string body = "<p>" + new string('z', 300) + "</p>";
-			string id = Entry(Unique("entry"), body, DateTime.Now.AddDays(-400));
+			string id = Seed.Entry(Unique("entry"), body, DateTime.Now.AddDays(-400));
 			string ok = Unique("approved"), held = Unique("held"), tb = Unique("tb");
-			Comment(id, "reader", ok);
-			Comment(id, "reader", held, "0");
-			TrackBack(id, tb, DateTime.Now);
+			Seed.Comment(id, "reader", ok);
+			Seed.Comment(id, "reader", held, "0");
+			Seed.TrackBack(id, tb);
 
 			WebSite site = new WebSite();
 			site.Get("Home.aspx?eid=" + id);
@@ -109,7 +77,7 @@ namespace Caltalor.Tests
 			Assert.Contains("トラックバックURL: " + WebSite.BaseUrl + "tb.aspx/" + id, site.Html);
 			Assert.Contains("<input type=\"hidden\" name=\"c_eid\" value=\"" + id + "\">", site.Html);
 
-			string draft = Entry(Unique("draft"), "body", DateTime.Now.AddDays(-400), "1");
+			string draft = Seed.Entry(Unique("draft"), "body", DateTime.Now.AddDays(-400), "1");
 			foreach (string eid in new string[] { draft, "99999999", "abc" })
 			{
 				site.Get("Home.aspx?eid=" + eid);
@@ -121,12 +89,8 @@ namespace Caltalor.Tests
 		public void Filters_ByCategoryMonthDayAuthorProfileAndSearch()
 		{
 			string login = Unique("au");
-			UserInfo u = new UserInfo();
-			u.User_id = login; u.Password = "pw"; u.Mail = login + "@example.com"; u.Authority_id = "1"; u.Description = "about " + login;
-			UserController uc = new UserController();
-			uc.DoInsertUser(u);
+			string uid = Seed.User(login, "about " + login).Id;
 			long n;
-			string uid = ((UserInfo) uc.DoLoadList(" where user_id=N'" + login + "'", "", 0, out n)[0]).Id;
 			string cat = Unique("cat");
 			CategoryInfo ci = new CategoryInfo();
 			ci.Name = cat; ci.Parent_id = "1"; ci.Sort_no = "0";
@@ -135,10 +99,10 @@ namespace Caltalor.Tests
 			foreach (CategoryInfo c in new CategoryController().DoLoadListForMenu("", "", 0, out n)) if (c.Name == cat) cid = c.Id;
 
 			string a = Unique("a"), b = Unique("b"), word = Unique("word");
-			string aid = Entry(a, "text " + word, new DateTime(2001, 2, 3, 10, 0, 0), "0", uid, cid);
-			string bid = Entry(b, "text", new DateTime(2001, 2, 14, 10, 0, 0));
-			Comment(bid, "reader", "comment " + word);
-			TrackBack(bid, "trackback " + word, DateTime.Now);
+			string aid = Seed.Entry(a, "text " + word, new DateTime(2001, 2, 3, 10, 0, 0), "0", uid, cid);
+			string bid = Seed.Entry(b, "text", new DateTime(2001, 2, 14, 10, 0, 0));
+			Seed.Comment(bid, "reader", "comment " + word);
+			Seed.TrackBack(bid, "trackback " + word);
 
 			WebSite site = new WebSite();
 			Func<string, string> get = q => site.Get("Home.aspx?" + q);
@@ -182,12 +146,12 @@ namespace Caltalor.Tests
 			foreach (CategoryInfo c in cc.DoLoadListForMenu("", "", 0, out n)) if (c.Name == sub) sid = c.Id;
 
 			string title = Unique("side");
-			string id = Entry(title, "body", new DateTime(2002, 3, 5, 9, 0, 0), "0", "1", cid);
-			Entry(Unique("side"), "body", new DateTime(2002, 3, 5, 9, 0, 0), "0", "1", sid);
-			Entry(Unique("side"), "body", new DateTime(2002, 3, 6, 9, 0, 0), "1", "1", sid);
+			string id = Seed.Entry(title, "body", new DateTime(2002, 3, 5, 9, 0, 0), "0", "1", cid);
+			Seed.Entry(Unique("side"), "body", new DateTime(2002, 3, 5, 9, 0, 0), "0", "1", sid);
+			Seed.Entry(Unique("side"), "body", new DateTime(2002, 3, 6, 9, 0, 0), "1", "1", sid);
 			// two comments and two trackbacks of one entry, on other days, newer than any other
 			DateTime d1 = DateTime.Now.AddDays(30), d2 = DateTime.Now.AddDays(31);
-			string c1 = Comment(id, "first", Unique("c")), c2 = Comment(id, "second", Unique("c"));
+			string c1 = Seed.Comment(id, "first", Unique("c")), c2 = Seed.Comment(id, "second", Unique("c"));
 			using (SqlConnection conn = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
 			{
 				conn.Open();
@@ -199,8 +163,8 @@ namespace Caltalor.Tests
 					cmd.ExecuteNonQuery();
 				}
 			}
-			TrackBack(id, Unique("t"), d1);
-			TrackBack(id, Unique("t"), d2);
+			Seed.TrackBack(id, Unique("t"), date: d1);
+			Seed.TrackBack(id, Unique("t"), date: d2);
 
 			WebSite site = new WebSite();
 			site.Get("Home.aspx?month=200203");
@@ -225,7 +189,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void PostComment_StoresAndShowsIt_RememberMeFillsTheForm()
 		{
-			string id = Entry(Unique("post"), "body", DateTime.Now.AddDays(-400));
+			string id = Seed.Entry(Unique("post"), "body", DateTime.Now.AddDays(-400));
 			string text = Unique("コメント");
 			WebSite site = new WebSite();
 			site.Get("Home.aspx?eid=" + id);
@@ -245,7 +209,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void PostComment_EmptyNameOrBodyAndMalformedMailAreRefusedWithTheirMessages_TypedValuesKept()
 		{
-			string id = Entry(Unique("bad"), "body", DateTime.Now.AddDays(-400));
+			string id = Seed.Entry(Unique("bad"), "body", DateTime.Now.AddDays(-400));
 			WebSite site = new WebSite();
 			site.Get("Home.aspx?eid=" + id);
 			site.Post(null, "c_name", "", "c_email", "not-a-mail", "c_url", "http://example.com/", "c_mes", "typed body");
@@ -268,7 +232,7 @@ namespace Caltalor.Tests
 		{
 			Caltalor.BLL.Configure configure = new Caltalor.BLL.Configure();
 			ConfigureInfo conf = configure.DoLoad(" where id=1", "");
-			string id = Entry(Unique("mod"), "body", DateTime.Now.AddDays(-400));
+			string id = Seed.Entry(Unique("mod"), "body", DateTime.Now.AddDays(-400));
 			string text = Unique("held");
 			conf.Comment_flag = "0";
 			configure.DoUpdate(conf, " where id=1");
@@ -304,8 +268,8 @@ namespace Caltalor.Tests
 		public void Feeds_Rss10AndRss20_AreWellFormedAndListPublishedEntries()
 		{
 			string title = Unique("feed"), draft = Unique("feeddraft");
-			string id = Entry(title, "<p>feed body</p>", DateTime.Now.AddDays(-400));
-			Entry(draft, "body", DateTime.Now.AddDays(-400), "1");
+			string id = Seed.Entry(title, "<p>feed body</p>", DateTime.Now.AddDays(-400));
+			Seed.Entry(draft, "body", DateTime.Now.AddDays(-400), "1");
 			string link = Home + "?eid=" + id;
 
 			WebSite site = new WebSite();

@@ -28,17 +28,6 @@ namespace Caltalor.Tests
 			return ((CategoryInfo) cc.DoLoadList(" where name=N'" + name + "'", " order by id", 0, 1, out total)[0]).Id;
 		}
 
-		static string NewEntry(string title, string category, string trackBackFlag)
-		{
-			MessageController mc = new MessageController();
-			MessageInfo m = new MessageInfo();
-			m.Category_id = category; m.User_id = "1"; m.Title = title; m.Content = "<p>body</p>";
-			m.Comment_flag = "1"; m.Track_back_flag = trackBackFlag; m.Draft_flag = "0";
-			mc.DoInsertMessage(m);
-			long total;
-			return ((MessageInfo) mc.DoLoadListByFormat(" where title=N'" + title + "'", "", 0, out total)[0]).Id;
-		}
-
 		static MessageInfo Load(string id)
 		{
 			return new MessageController().DoLoad(id, "");
@@ -112,7 +101,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void Edit_ChangesTitleBodyCategoryDateAndPermissions_BadDateIsRefused()
 		{
-			string id = NewEntry(Tag + "e", "1", "1");
+			string id = Seed.Entry(Tag + "e");
 			string cat = NewCategory(Tag + "e");
 			WebSite site = LoggedIn();
 			site.Get("MessageUpdateAction.aspx?id=" + id);
@@ -138,7 +127,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void Edit_SendsTrackbackToAnEntryOfThisBlog_UnknownOrClosedEntriesAreRefused()
 		{
-			string a = NewEntry(Tag + "ta", "1", "1"), b = NewEntry(Tag + "tb", "1", "1"), closed = NewEntry(Tag + "tc", "1", "0");
+			string a = Seed.Entry(Tag + "ta"), b = Seed.Entry(Tag + "tb"), closed = Seed.Entry(Tag + "tc", trackBack: "0");
 			string tb = WebSite.BaseUrl + "tb.aspx/";
 			WebSite site = LoggedIn();
 			site.Get("MessageUpdateAction.aspx?id=" + a);
@@ -169,7 +158,7 @@ namespace Caltalor.Tests
 			ping.DoInsert(p);
 			p.Id = (pid + 1).ToString(); p.Name = Tag + "dead"; p.Url = "http://127.0.0.1:" + deadPort + "/ping";
 			ping.DoInsert(p);
-			string id = NewEntry(Tag + "p", "1", "1");
+			string id = Seed.Entry(Tag + "p");
 
 			using (HttpListener listener = new HttpListener())
 			{
@@ -201,8 +190,8 @@ namespace Caltalor.Tests
 		public void List_SearchesFiltersByCategorySortsAndPages()
 		{
 			string cat = NewCategory(Tag + "l");
-			for (int i = 0; i < 12; i++) NewEntry(Tag + "l" + i.ToString("00"), cat, "1");
-			NewEntry(Tag + "lx", "1", "1");
+			for (int i = 0; i < 12; i++) Seed.Entry(Tag + "l" + i.ToString("00"), category: cat);
+			Seed.Entry(Tag + "lx");
 			WebSite site = LoggedIn();
 			site.Get("MessageListAction.aspx");
 			Assert.Contains("action = 'MessageListAction.aspx?index=' + n", site.Html);
@@ -226,14 +215,9 @@ namespace Caltalor.Tests
 		[Fact]
 		public void Delete_SelectedEntriesAfterConfirm_TheirCommentsAndTrackbacksGoToo_NothingSelectedIsRefused()
 		{
-			string a = NewEntry(Tag + "d1", "1", "1"), b = NewEntry(Tag + "d2", "1", "1"), kept = NewEntry(Tag + "d3", "1", "1");
-			CommentInfo c = new CommentInfo();
-			c.Message_id = a; c.Status = "1"; c.Actor = "guest"; c.Content = "comment"; c.Ip = "127.0.0.1";
-			new CommentController().DoInsert(c);
-			Track_backInfo t = new Track_backInfo();
-			t.Message_id = b; t.Title = "tb"; t.Excerpt = "excerpt"; t.Url = "http://localhost/"; t.Blog_name = "blog";
-			t.Sent_ip = "127.0.0.1"; t.Create_date = DateTime.Now.ToString();
-			new Track_backController().DoInsert(t);
+			string a = Seed.Entry(Tag + "d1"), b = Seed.Entry(Tag + "d2"), kept = Seed.Entry(Tag + "d3");
+			Seed.Comment(a, "guest", "comment");
+			Seed.TrackBack(b, "tb");
 			Func<string> counts = () => string.Join(",", new[] { "message where id", "comment where message_id", "track_back where message_id" }
 				.Select(s => SqlDbAccess.ExecuteScalar(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text,
 					"select count(*) from " + s + " in (" + a + "," + b + ")", "MessagePagesTests").ToString()));

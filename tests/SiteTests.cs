@@ -1,6 +1,4 @@
 using System;
-using Caltalor.Controller;
-using Caltalor.Model;
 using Xunit;
 
 namespace Caltalor.Tests
@@ -24,10 +22,7 @@ namespace Caltalor.Tests
 			Assert.Contains("<a href=\"CategoryListAction.aspx\">カテゴリー管理</a>", site.Html);
 			Assert.Contains("<a href=\"Admin/Login.aspx\">ログアウト</a>", site.Html);
 
-			UserInfo u = new UserInfo();
-			u.User_id = "st" + DateTime.Now.Ticks.ToString("x"); u.Password = "pw"; u.Mail = "a@example.com"; u.Authority_id = "1";
-			new UserController().DoInsertUser(u);
-			site.Login(u.User_id, "pw");
+			site.Login(Seed.User("st" + DateTime.Now.Ticks.ToString("x")).User_id, "pw");
 			Assert.Equal("/Top.aspx", site.Url.AbsolutePath);
 			Assert.Contains("<a href=\"MessageListAction.aspx\">", site.Html);
 			Assert.DoesNotContain("CategoryListAction.aspx", site.Html);
@@ -52,25 +47,11 @@ namespace Caltalor.Tests
 		public void Dashboard_ListsLatestEntriesCommentsAndTrackbacks()
 		{
 			string tag = DateTime.Now.Ticks.ToString("x").Substring(8);
-			MessageController mc = new MessageController();
 			string[] ids = new string[2];
-			for (int i = 0; i < 2; i++)
-			{
-				MessageInfo m = new MessageInfo();
-				m.User_id = "1"; m.Category_id = "1"; m.Title = i + tag; m.Content = "body";
-				m.Comment_flag = "1"; m.Track_back_flag = "1"; m.Draft_flag = "0";
-				mc.DoInsertMessage(m);
-				long total;
-				ids[i] = ((MessageInfo)mc.DoLoadListByFormat(" where title=N'" + i + tag + "'", "", 0, out total)[0]).Id;
-			}
+			for (int i = 0; i < 2; i++) ids[i] = Seed.Entry(i + tag, "body");
 			string id = ids[1];
-			CommentInfo c = new CommentInfo();
-			c.Message_id = id; c.Actor = "guest"; c.Content = "C" + tag; c.Status = "1";
-			new CommentController().DoInsert(c);
-			Track_backInfo t = new Track_backInfo();
-			t.Message_id = id; t.Title = "T" + tag; t.Excerpt = "excerpt"; t.Url = "http://localhost/"; t.Blog_name = "blog";
-			t.Create_date = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
-			new Track_backController().DoInsert(t);
+			Seed.Comment(id, "guest", "C" + tag);
+			Seed.TrackBack(id, "T" + tag);
 
 			WebSite site = new WebSite();
 			site.Login();

@@ -14,16 +14,6 @@ namespace Caltalor.Tests
 		static readonly string Tag = DateTime.Now.Ticks.ToString("x").Substring(6);
 		const string Taken = "このユーザーIDは既に使われています。", NoneSelected = "ユーザーを選択してください。";
 
-		static UserInfo NewUser(string login)
-		{
-			UserController uc = new UserController();
-			UserInfo u = new UserInfo();
-			u.User_id = login; u.Password = "pw"; u.Mail = login + "@example.com"; u.Authority_id = "1";
-			uc.DoInsertUser(u);
-			long n;
-			return (UserInfo)uc.DoLoadList(" where user_id=N'" + login + "'", "", 0, out n)[0];
-		}
-
 		static WebSite Admin(string path)
 		{
 			WebSite site = new WebSite();
@@ -52,7 +42,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void List_SortsByColumn_AndPagesWithTheSortKept()
 		{
-			for (int i = 1; i <= 11; i++) NewUser("000" + Tag + i.ToString("00"));
+			for (int i = 1; i <= 11; i++) Seed.User("000" + Tag + i.ToString("00"));
 			WebSite site = Admin("Top.aspx");
 			Assert.Contains("<a href=\"UserListAction.aspx\">", site.Html);
 			site.Get("UserListAction.aspx?order_by=user_id&order=asc");
@@ -95,7 +85,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void EditSelectedUser_ThroughConfirmPage_TakenIdRefused()
 		{
-			UserInfo a = NewUser("ea" + Tag), b = NewUser("eb" + Tag);
+			UserInfo a = Seed.User("ea" + Tag), b = Seed.User("eb" + Tag);
 			WebSite site = Admin("UserListAction.aspx");
 			site.Post("btnEdit", Box(site.Html, a.Id), "on");
 			Assert.Equal("/UserListEditAction.aspx", site.Url.AbsolutePath);
@@ -128,20 +118,10 @@ namespace Caltalor.Tests
 			Assert.Equal("/UserListAction.aspx", site.Url.AbsolutePath);
 			Assert.Contains(NoneSelected, site.Html);
 
-			UserInfo keep = NewUser("dk" + Tag), c = NewUser("dc" + Tag), d = NewUser("dd" + Tag);
-			MessageInfo m = new MessageInfo();
-			m.Category_id = "1"; m.User_id = c.Id; m.Title = "del" + Tag; m.Content = "body";
-			m.Comment_flag = "1"; m.Track_back_flag = "1"; m.Draft_flag = "0";
-			new MessageController().DoInsertMessage(m);
-			long n;
-			string mid = ((MessageInfo)new MessageController().DoLoadListByFormat(" where title=N'del" + Tag + "'", "", 0, out n)[0]).Id;
-			CommentInfo cm = new CommentInfo();
-			cm.Message_id = mid; cm.Actor = "guest"; cm.Content = "comment"; cm.Status = "1";
-			new CommentController().DoInsert(cm);
-			Track_backInfo t = new Track_backInfo();
-			t.Message_id = mid; t.Title = "tb"; t.Excerpt = "excerpt"; t.Url = "http://localhost/"; t.Blog_name = "blog";
-			t.Create_date = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
-			new Track_backController().DoInsert(t);
+			UserInfo keep = Seed.User("dk" + Tag), c = Seed.User("dc" + Tag), d = Seed.User("dd" + Tag);
+			string mid = Seed.Entry("del" + Tag, "body", user: c.Id);
+			Seed.Comment(mid, "guest", "comment");
+			Seed.TrackBack(mid, "tb");
 
 			site.Get("UserListAction.aspx");
 			site.Post("btnDelete", Box(site.Html, c.Id), "on", Box(site.Html, d.Id), "on");
@@ -163,7 +143,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void OwnProfile_EditedThroughConfirmPage_ShowsInSessionAndDatabase()
 		{
-			UserInfo u = NewUser("own" + Tag);
+			UserInfo u = Seed.User("own" + Tag);
 			WebSite site = new WebSite();
 			site.Login(u.User_id, "pw");
 			Assert.Contains("<a href=\"UserEditAction.aspx\">", site.Html);
@@ -189,7 +169,7 @@ namespace Caltalor.Tests
 		public void UserList_SendsNonAdminToLogin()
 		{
 			WebSite site = new WebSite();
-			site.Login(NewUser("na" + Tag).User_id, "pw");
+			site.Login(Seed.User("na" + Tag).User_id, "pw");
 			site.Get("UserListAction.aspx");
 			Assert.Equal("/Admin/Login.aspx", site.Url.AbsolutePath);
 		}
