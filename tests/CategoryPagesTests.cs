@@ -121,7 +121,7 @@ namespace Caltalor.Tests
         }
 
         [Fact]
-        public void DeleteSelected_AfterConfirm_EntriesGoToCategory1_NothingSelectedShowsMessage()
+        public void DeleteSelected_AfterConfirm_EntriesGoToCategory1OrTheParent_NothingSelectedShowsMessage()
         {
             string d = NewCategory(Tag + "D", "1");
             MessageController mc = new MessageController();
@@ -141,6 +141,16 @@ namespace Caltalor.Tests
             Assert.Equal("", Cc.DoLoad(d).Id);
             long n;
             Assert.Equal("1", ((MessageInfo) mc.DoLoadListByFormat(" where title=N'" + Tag + "entry'", "", 0, out n)[0]).Category_id);
+
+            // a subcategory's entries go to its parent
+            string p = NewCategory(Tag + "DP", "1"), s = NewCategory(Tag + "DS", p);
+            Seed.Entry(Tag + "subentry", "body", category: s);
+            List(site, Tag + "DS");
+            site.Post("btnDelete", Row(site.Html, Tag + "DS") + "chkId", "on");
+            site.Post("btnDelete");
+            Assert.Equal("/CategoryListAction.aspx", site.Url.AbsolutePath);
+            Assert.Equal("", Cc.DoLoad(s).Id);
+            Assert.Equal(p, ((MessageInfo) mc.DoLoadListByFormat(" where title=N'" + Tag + "subentry'", "", 0, out n)[0]).Category_id);
         }
 
         [Fact]

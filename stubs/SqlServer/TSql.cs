@@ -6,7 +6,8 @@ namespace SqlServer;
 
 static class TSql
 {
-    const string Call = @"\w+\((?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!))\)";
+    const string Parens = @"\((?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!))\)";
+    const string Call = @"\w+" + Parens;
 
     static readonly (string Pattern, string Replacement)[] Rules =
     [
@@ -14,9 +15,9 @@ static class TSql
         (@"^\s*set\s+identity_insert\b.*", ""),
         (@"\bidentity\s*\(\s*1\s*,\s*1\s*\)", "auto_increment"),
         (@"\bnvarchar\s*\(\s*max\s*\)|\bntext\b", "longtext"),
-        // select top n ... / update t set ... from a, b where ... / select alias = f(...)
+        // select top n ... / update t set ... from a, b where ... (the statement's own FROM, not a subquery's) / select alias = f(...)
         (@"^\s*select\s+top\s+(\d+)\s+(.*?)\s*$", "select $2 limit $1"),
-        (@"^\s*update\s+(\w+)\s+set\s+((?:(?!\bwhere\b).)*?)\s+from\s+(.*?)\s+where\b", "update $3 set $2 where"),
+        (@"^\s*update\s+(\w+)\s+set\s+((?:" + Parens + @"|(?!\bwhere\b)[^()])*?)\s+from\s+(.*?)\s+where\b", "update $3 set $2 where"),
         (@"^(\s*select\s+(?:(?:(?!\bfrom\b)[^,])*,)*?)\s*(\w+)\s*=\s*(" + Call + ")", "$1 $3 as $2"),
         // convert(type, x, 111): yyyy/mm/dd, cut to the type's length
         (@"\bconvert\(\s*datetime\s*,\s*([\w.]+)\s*,\s*111\s*\)", "$1"),
