@@ -83,6 +83,24 @@ namespace Caltalor.Tests
 		}
 
 		[Fact]
+		public void AddPage_ValidatesUserIdPasswordAndMailOnSubmit_WithItsServedScript()
+		{
+			WebSite site = new WebSite();
+			site.UserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36";
+			site.Login();
+			string html = site.Get("UserListInsertAction.aspx");
+			foreach (string v in new[] { "RequiredFieldValidator1 txtUserName", "RequiredFieldValidator2 txtPassWord", "RequiredFieldValidator4 txtEmail", "RegularExpressionValidator1 txtEmail" })
+				Assert.Contains(v.Replace(" ", ".controltovalidate = \"") + "\";", html);
+			Assert.Contains("Page_ValidationSummaries =  new Array(document.getElementById ('ValidationSummary1'))", html);
+			Assert.Contains("onsubmit=\"javascript:return window.WebForm_OnSubmit();\"", html);
+			Assert.Contains("if (!window.ValidatorOnSubmit()) return false;", html);
+
+			site.Get(WebSite.Attr(Regex.Match(html, "<script src=\"/WebResource.axd[^>]*>").Value, "src"));
+			Assert.Equal(200, site.Status);
+			Assert.Contains("webForm.RequiredFieldValidatorEvaluateIsValid = function", site.Html);
+		}
+
+		[Fact]
 		public void EditSelectedUser_ThroughConfirmPage_TakenIdRefused()
 		{
 			UserInfo a = Seed.User("ea" + Tag), b = Seed.User("eb" + Tag);

@@ -21,6 +21,9 @@ namespace Caltalor.Tests
 		public int Status;
 		public string Html;
 
+		/// <summary>The User-Agent header sent; with none, ASP.NET renders its controls without client script.</summary>
+		public string UserAgent;
+
 		/// <summary>Opens a page; the path is relative to the web root (e.g. "Top.aspx").</summary>
 		public string Get(string path)
 		{
@@ -112,6 +115,7 @@ namespace Caltalor.Tests
 		{
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 			request.CookieContainer = cookies;
+			request.UserAgent = UserAgent;
 			if (body != null)
 			{
 				request.Method = "POST";

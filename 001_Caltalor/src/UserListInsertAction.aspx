@@ -11,11 +11,17 @@
 <h3>ユーザー登録</h3>
 <asp:Label id="lbMesssError" runat="server" ForeColor="Red"></asp:Label>
 <table>
-<tr><td>ユーザーID</td><td><asp:TextBox id="txtUserName" runat="server" MaxLength="20"></asp:TextBox></td></tr>
-<tr><td>パスワード</td><td><asp:TextBox id="txtPassWord" runat="server" TextMode="Password" MaxLength="20"></asp:TextBox></td></tr>
-<tr><td>メールアドレス</td><td><asp:TextBox id="txtEmail" runat="server" MaxLength="100"></asp:TextBox></td></tr>
+<tr><td>ユーザーID</td><td><asp:TextBox id="txtUserName" runat="server" MaxLength="20"></asp:TextBox>
+<asp:RequiredFieldValidator id="RequiredFieldValidator1" runat="server" ControlToValidate="txtUserName" ErrorMessage="ユーザーIDを入力してください。" Display="Dynamic">*</asp:RequiredFieldValidator></td></tr>
+<tr><td>パスワード</td><td><asp:TextBox id="txtPassWord" runat="server" TextMode="Password" MaxLength="20"></asp:TextBox>
+<asp:RequiredFieldValidator id="RequiredFieldValidator2" runat="server" ControlToValidate="txtPassWord" ErrorMessage="パスワードを入力してください。" Display="Dynamic">*</asp:RequiredFieldValidator></td></tr>
+<tr><td>メールアドレス</td><td><asp:TextBox id="txtEmail" runat="server" MaxLength="100"></asp:TextBox>
+<asp:RequiredFieldValidator id="RequiredFieldValidator4" runat="server" ControlToValidate="txtEmail" ErrorMessage="メールアドレスを入力してください。" Display="Dynamic">*</asp:RequiredFieldValidator>
+<asp:RegularExpressionValidator id="RegularExpressionValidator1" runat="server" ControlToValidate="txtEmail" ErrorMessage="メールアドレスの形式が正しくありません。" ValidationExpression="\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*" Display="Dynamic">*</asp:RegularExpressionValidator>
+<asp:CustomValidator id="EmailUniqueCustomValidator" runat="server" ControlToValidate="txtEmail" ErrorMessage="このメールアドレスは既に使われています。" Display="Dynamic">*</asp:CustomValidator></td></tr>
 <tr><td>説明</td><td><asp:TextBox id="txtDesc" runat="server" MaxLength="100"></asp:TextBox></td></tr>
 </table>
+<asp:ValidationSummary id="ValidationSummary1" runat="server" ForeColor="Red"></asp:ValidationSummary>
 <asp:Button id="btnConfirm" runat="server" Text="確認"></asp:Button>
 <asp:Button id="Update" runat="server" Text="クリア" OnClientClick="document.forms[0].reset();return false;"></asp:Button>
 <asp:Button id="Back" runat="server" Text="戻る" OnClientClick="location.href='UserListAction.aspx';return false;"></asp:Button>
