@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Caltalor.Controller;
 using Caltalor.Model;
@@ -215,6 +216,18 @@ namespace Caltalor.Tests
 			// the visitor's host name as Request.UserHostName gives it (the address when unresolved)
 			Assert.Matches("<td>(localhost|127\\.0\\.0\\.1)</td>\\s*<td>" + DateTime.Today.ToString("yyyy/MM/dd") + "</td>", site.Html);
 			Assert.DoesNotContain("host10", site.Html);
+
+			// twelve readers of one day with their own computer names and descriptions: each shown once over the two pages
+			string busy = Seed.Entry(tag + "busy", "body");
+			for (int i = 1; i <= 12; i++)
+			{
+				LogInfo l = new LogInfo();
+				l.Message_id = busy; l.Ip_address = "10.0.0." + i; l.Computer_name = "pc" + i * 5 % 13; l.Description = "reader " + i * 8 % 13;
+				l.Create_date = DateTime.Today.AddHours(i).AddMinutes(i * 5).ToString("yyyy/MM/dd HH:mm:ss");
+				lc.DoInsert(l);
+			}
+			string pages = site.Get("ReaderListAction.aspx?id=" + busy) + site.Post(null, "__EVENTTARGET", "lblPage2");
+			for (int i = 1; i <= 12; i++) Assert.Single(Regex.Matches(pages, "<td>10\\.0\\.0\\." + i + "</td>").Cast<Match>());
 		}
 
 		[Fact]

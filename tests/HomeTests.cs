@@ -62,7 +62,7 @@ namespace Caltalor.Tests
 			string body = "<p>" + new string('z', 300) + "</p>";
 			string id = Seed.Entry(Unique("entry"), body, DateTime.Now.AddDays(-400));
 			string ok = Unique("approved"), held = Unique("held"), tb = Unique("tb");
-			Seed.Comment(id, "reader", ok);
+			Seed.Comment(id, "reader & co", ok);
 			Seed.Comment(id, "reader", held, "0");
 			Seed.TrackBack(id, tb);
 
@@ -72,6 +72,7 @@ namespace Caltalor.Tests
 			Assert.Contains(body, site.Html);
 			Assert.DoesNotContain("続きを読む", site.Html);
 			Assert.Contains("<p>" + ok + "</p>", site.Html);
+			Assert.Contains(">reader &amp; co</a>", site.Html);
 			Assert.DoesNotContain(held, site.Html);
 			Assert.Contains(tb + " / <a href=\"http://localhost/tb\" target=\"_blank\">blog " + tb + "</a>", site.Html);
 			Assert.Contains("トラックバックURL: " + WebSite.BaseUrl + "tb.aspx/" + id, site.Html);
@@ -100,6 +101,8 @@ namespace Caltalor.Tests
 
 			string a = Unique("a"), b = Unique("b"), word = Unique("word");
 			string aid = Seed.Entry(a, "text " + word, new DateTime(2001, 2, 3, 10, 0, 0), "0", uid, cid);
+			string last = Unique("sameday"); // six entries on 2001/02/03, a page (NUMBER_NELOOP) holds five
+			for (int i = 1; i <= 5; i++) Seed.Entry(i == 5 ? last : Unique("sameday"), "text", new DateTime(2001, 2, 3, 9, 0, 0).AddMinutes(-i));
 			string bid = Seed.Entry(b, "text", new DateTime(2001, 2, 14, 10, 0, 0));
 			Seed.Comment(bid, "reader", "comment " + word);
 			Seed.TrackBack(bid, "trackback " + word);
@@ -111,6 +114,9 @@ namespace Caltalor.Tests
 			Assert.DoesNotContain(hb, site.Html);
 			Before(get("month=200102"), hb, ha);
 			Assert.Contains(ha, get("day=20010203"));
+			Assert.DoesNotContain(hb, site.Html);
+			Assert.Contains("<a href=\"" + Home + "?page=1&day=20010203\">古い記事", site.Html);
+			Assert.Contains("<h2>" + last + "</h2>", get("page=1&day=20010203"));
 			Assert.DoesNotContain(hb, site.Html);
 			Assert.Contains(ha, get("uid=" + uid));
 			Assert.DoesNotContain(hb, site.Html);
@@ -151,7 +157,7 @@ namespace Caltalor.Tests
 			Seed.Entry(Unique("side"), "body", new DateTime(2002, 3, 6, 9, 0, 0), "1", "1", sid);
 			// two comments and two trackbacks of one entry, on other days, newer than any other
 			DateTime d1 = DateTime.Now.AddDays(30), d2 = DateTime.Now.AddDays(31);
-			string c1 = Seed.Comment(id, "first", Unique("c")), c2 = Seed.Comment(id, "second", Unique("c"));
+			string c1 = Seed.Comment(id, "first", Unique("c")), c2 = Seed.Comment(id, "second & third", Unique("c"));
 			using (SqlConnection conn = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
 			{
 				conn.Open();
@@ -176,7 +182,7 @@ namespace Caltalor.Tests
 			Assert.Contains("<li><a href=\"" + Home + "?cid=" + cid + "\">" + cat + "</a> (1)<ul>\n<li><a href=\"" + Home + "?cid=" + sid + "\">" + sub + "</a> (1)</li>", html);
 			Assert.Contains("<a href=\"" + Home + "?pid=1\">&raquo; admin</a>", html);
 			string link = "<li><a href=\"" + Home + "?eid=" + id;
-			Assert.Contains("<li>" + title + "<ul>\n" + link + "#comments\">" + d2.ToString("MM/dd") + " second</a></li>\n"
+			Assert.Contains("<li>" + title + "<ul>\n" + link + "#comments\">" + d2.ToString("MM/dd") + " second &amp; third</a></li>\n"
 				+ link + "#comments\">" + d1.ToString("MM/dd") + " first</a></li>", html);
 			Before(html, "<li>" + title + "<ul>\n" + link + "#trackback\">" + d2.ToString("MM/dd") + " ", link + "#trackback\">" + d1.ToString("MM/dd") + " ");
 
@@ -187,15 +193,16 @@ namespace Caltalor.Tests
 		}
 
 		[Fact]
-		public void PostComment_StoresAndShowsIt_RememberMeFillsTheForm()
+		public void PostComment_StoresAndShowsItAsTyped_RememberMeFillsTheForm()
 		{
 			string id = Seed.Entry(Unique("post"), "body", DateTime.Now.AddDays(-400));
-			string text = Unique("コメント");
+			string text = Unique("コメント"), typed = text + " 1 < 2 & 3 <b>";
 			WebSite site = new WebSite();
 			site.Get("Home.aspx?eid=" + id);
-			site.Post(null, "c_name", "太郎", "c_email", "taro@example.com", "c_url", "http://example.com/", "c_mes", text, "set_cookie", "on");
+			site.Post(null, "c_name", "太郎", "c_email", "taro@example.com", "c_url", "http://example.com/", "c_mes", typed, "set_cookie", "on");
 			Assert.Equal(Home + "?eid=" + id, site.Url.ToString());
-			Assert.Contains("<p>" + text + "</p>", site.Html);
+			// escaped once: reads as typed, the tag as text
+			Assert.Contains("<p>" + text + " 1 &lt; 2 &amp; 3 &lt;b&gt;</p>", site.Html);
 			Assert.Contains("<a href=\"mailto:taro@example.com\">太郎</a> <a href=\"http://example.com/\">[URL]</a>", site.Html);
 			Assert.Equal("1", new MessageController().DoLoad(id, "").Comment_count);
 
@@ -267,7 +274,7 @@ namespace Caltalor.Tests
 		[Fact]
 		public void Feeds_Rss10AndRss20_AreWellFormedAndListPublishedEntries()
 		{
-			string title = Unique("feed"), draft = Unique("feeddraft");
+			string title = Unique("feed A & B"), draft = Unique("feeddraft");
 			string id = Seed.Entry(title, "<p>feed body</p>", DateTime.Now.AddDays(-400));
 			Seed.Entry(draft, "body", DateTime.Now.AddDays(-400), "1");
 			string link = Home + "?eid=" + id;

@@ -28,9 +28,11 @@ namespace Caltalor.Tests
 			m.Comment_flag = "1"; m.Track_back_flag = trackBack; m.Draft_flag = draft;
 			mc.DoInsertMessage(m);
 			long n;
-			m.Id = ((MessageInfo) mc.DoLoadListByFormat(" where title=N'" + title + "'", "", 0, out n)[0]).Id;
+			// the insert leaves the stored (escaped) title in m.Title; the update escapes it again
+			m.Id = ((MessageInfo) mc.DoLoadListByFormat(" where title=N'" + m.Title + "'", "", 0, out n)[0]).Id;
 			if (kizi != null)
 			{
+				m.Title = title;
 				m.Kizi_date = kizi.Value.ToString("yyyy/MM/dd HH:mm:ss");
 				mc.DoUpdate(m);
 			}

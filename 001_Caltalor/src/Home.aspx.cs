@@ -660,7 +660,7 @@ namespace Caltalor
                         rcLoop = rcLoop.Replace("{/RCYMD}", "");
 
                         rcLoop = rcLoop.Replace("{RCLINK}", "<a href=\"" + ASPX_SELF + "?eid=" + mainInfo.Message_id + "#comments" + "\">");
-                        rcLoop = rcLoop.Replace("{RCNAME}", HttpUtility.HtmlEncode(info.Actor));
+                        rcLoop = rcLoop.Replace("{RCNAME}", info.Actor);
                         rcLoop = rcLoop.Replace("{/RCLINK}", "</a>");
                         rcLoop2Buffer.Append(rcLoop);
                     }
@@ -1439,6 +1439,11 @@ namespace Caltalor
                         prevNumber = prevNumber + "&uid=" + Request.QueryString["uid"].Trim();
                         nextNumber = nextNumber + "&uid=" + Request.QueryString["uid"].Trim();
                     }
+                    if(Request.QueryString["day"] != null) 
+                    {
+                        prevNumber = prevNumber + "&day=" + Request.QueryString["day"].Trim();
+                        nextNumber = nextNumber + "&day=" + Request.QueryString["day"].Trim();
+                    }
 
                     if (pageNumber > 0) 
                     {
@@ -1831,13 +1836,13 @@ namespace Caltalor
             logloopStr = ReplaceByGroupName(logloopStr, ymdIndex, ymdEndIndex, "{COMMENTYMD}", "{/COMMENTYMD}", ymdLoop);
 
             // 本文
-            logloopStr = logloopStr.Replace("{COMMENTBODY}", HttpUtility.HtmlEncode(comInfo.Content));
+            logloopStr = logloopStr.Replace("{COMMENTBODY}", comInfo.Content);
 
             // コメント者アドレス
             logloopStr = logloopStr.Replace("{COMMENTEMAIL}", "<a href=\"mailto:" + HttpUtility.HtmlEncode(comInfo.Email) + "\">");
 
             // コメント者名
-            logloopStr = logloopStr.Replace("{COMMENTUSER}", HttpUtility.HtmlEncode(comInfo.Actor));                    
+            logloopStr = logloopStr.Replace("{COMMENTUSER}", comInfo.Actor);                    
             logloopStr = logloopStr.Replace("{/COMMENTEMAIL}", "</a>");
             
             // コメント者ＵＲＬ

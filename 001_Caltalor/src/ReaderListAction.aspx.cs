@@ -52,9 +52,6 @@ namespace Caltalor
 					}
 
 					strWhere = " Where [message_id] = " +  messageId.ToString();
-					// This grouping differs from the one in ShowPage, which also groups by
-					// computer name and description. The row sets of the first page and later
-					// pages can therefore differ.
 					strOrder = " Group by [message_id], [ip_address], [create_date]  Order by [create_date] ";
 					try 
 					{
@@ -559,7 +556,7 @@ namespace Caltalor
 				{
 					strWhere = " Where [message_id] = " +  messageId.ToString();
 
-					strOrder = " Group by [message_id], [ip_address], [computer_name], [description], [create_date]  Order by [create_date] ";
+					strOrder = " Group by [message_id], [ip_address], [create_date]  Order by [create_date] ";
 
 					// Must be stored before BindData, which reads this label to decide whether
 					// Next stays enabled.

@@ -121,7 +121,7 @@ namespace Caltalor{
 			writer.WriteStartElement("channel");
 			writer.WriteAttributeString("rdf", "about", null, page.Request.Url.ToString());
 
-			writer.WriteElementString("title", configInfo.Weblog_name); //ブログの名前
+			writer.WriteElementString("title", ConvertUtil.TagsReplaceStr(configInfo.Weblog_name)); //ブログの名前
 
 			writer.WriteElementString("link", url);
 			writer.WriteElementString("description", configInfo.Description);
@@ -175,7 +175,7 @@ namespace Caltalor{
 			//link
 			writer.WriteElementString("link", targetUri);
 			//title
-			writer.WriteElementString("title", info.Title);
+			writer.WriteElementString("title", ConvertUtil.TagsReplaceStr(info.Title));
 
 			description = info.Content;
 			description = this.ReplaceChar(description);
@@ -254,7 +254,7 @@ namespace Caltalor{
 			writer.WriteStartElement("rss");
 			writer.WriteAttributeString("version", "2.0");
 			writer.WriteStartElement("channel");
-			writer.WriteElementString("title", configInfo.Weblog_name);
+			writer.WriteElementString("title", ConvertUtil.TagsReplaceStr(configInfo.Weblog_name));
 			writer.WriteElementString("link", page.Request.Url.ToString());
 			writer.WriteElementString("description", configInfo.Description);
 			writer.WriteElementString("language", "Ja");
@@ -274,7 +274,7 @@ namespace Caltalor{
 			string description = string.Empty;
 
 			writer.WriteStartElement("item");
-			writer.WriteElementString("title", info.Title);
+			writer.WriteElementString("title", ConvertUtil.TagsReplaceStr(info.Title));
 
 			writer.WriteStartElement("description");
 			description = info.Content;
