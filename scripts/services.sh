@@ -71,6 +71,12 @@ http {
     server {
         listen 127.0.0.1:$WEB_PORT;
         root $ROOT/001_Caltalor/src;
+        # request bodies up to ASP.NET's own default limit (maxRequestLength 4096 KB)
+        client_max_body_size 4m;
+        # the site root serves the blog's home page, as a default document
+        location = / {
+            rewrite ^ /Home.aspx last;
+        }
         location / {
             fastcgi_split_path_info ^(.+?\.aspx)(/.*)\$;
             include /etc/nginx/fastcgi_params;

@@ -28,6 +28,8 @@ namespace Caltalor.Tests
 				Assert.Equal("7", WebSite.Fields(site.Html)["txtMaxItem"]);
 				site.Get("Home.aspx");
 				Assert.Contains("<title>" + name.Replace("&", "&amp;") + "</title>", site.Html);
+				site.Get("Home.aspx?mode=rss2.0");
+				Assert.Contains("<channel><title>" + name.Replace("&", "&amp;") + "</title>", site.Html);
 
 				site.Login(Seed.User("bf" + DateTime.Now.Ticks.ToString("x")).User_id, "pw");
 				site.Get("BlogConfig.aspx");
@@ -45,9 +47,13 @@ namespace Caltalor.Tests
 		public void FileUpload_AnyUserUploads_FileIsListedAndFetchable_DeleteRemovesRowAndFile()
 		{
 			string file = "up" + DateTime.Now.Ticks.ToString("x") + ".txt", content = "hello " + file;
+			string big = "big" + file, bigContent = new string('b', 2 * 1024 * 1024); // over nginx's default 1 MB, under ASP.NET's 4 MB
 			WebSite site = new WebSite();
 			site.Login(Seed.User("bf" + DateTime.Now.Ticks.ToString("x")).User_id, "pw");
 			site.Get("FileUpLoadAction.aspx");
+			site.PostFile("btnUpload", "filUpload", big, bigContent);
+			Assert.Equal(bigContent, new WebSite().Get("Userfiles/" + big));
+			Match bigRow = Regex.Match(site.Html, "name=\"([^\"]+)\" />\\s*</td>\\s*<td><a href=\"Userfiles/" + big + "\"");
 			site.PostFile("btnUpload", "filUpload", file, content);
 			Match row = Regex.Match(site.Html, "name=\"([^\"]+)\" />\\s*</td>\\s*<td><a href=\"Userfiles/" + file + "\"[^>]*>" + file + "</a></td>\\s*<td>" + content.Length + "</td>");
 			Assert.True(row.Success, site.Html);
@@ -58,7 +64,7 @@ namespace Caltalor.Tests
 
 			Assert.Equal(content, new WebSite().Get("Userfiles/" + file));
 
-			site.Post("btnDelete", row.Groups[1].Value, "on");
+			site.Post("btnDelete", row.Groups[1].Value, "on", bigRow.Groups[1].Value, "on");
 			Assert.DoesNotContain(file, site.Html);
 			WebSite other = new WebSite();
 			other.Get("Userfiles/" + file);

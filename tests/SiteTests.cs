@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Caltalor.Tests
 {
-	// The started site over HTTP: login/logout, the admin menu, the dashboard (Top.aspx), the error page.
+	// The started site over HTTP: login/logout, the admin menu, the dashboard (Top.aspx), the site root, the error page.
 	public class SiteTests
 	{
 		const string Refused = "ユーザーIDまたはパスワードが正しくありません。";
@@ -61,9 +61,13 @@ namespace Caltalor.Tests
 		}
 
 		[Fact]
-		public void ErrorPage_ShowsTheGenericErrorText()
+		public void SiteRoot_ServesTheHomePage_ErrorPageShowsTheGenericErrorText()
 		{
 			WebSite site = new WebSite();
+			site.Get("/");
+			Assert.Equal(200, site.Status);
+			Assert.Contains("Home.aspx?mode=rss1.0", site.Html);
+
 			site.Get("Error.aspx?errKey=system.err.exception");
 			Assert.Equal(200, site.Status);
 			Assert.Contains("システムエラーが発生しました。", site.Html);
