@@ -2277,7 +2277,7 @@ namespace Caltalor
                     if (Request.Form["set_cookie"] != null && "on".Equals(Request.Form["set_cookie"].ToLower()))
                     {
                         HttpCookie nameCookie = new HttpCookie(Constant.C_NAME);
-                        nameCookie.Value = info.Actor;
+                        nameCookie.Value = name;
                         nameCookie.Value = HttpUtility.UrlEncode(nameCookie.Value);
                         Response.Cookies.Set(nameCookie);
                         Response.Cookies.Add(nameCookie);
