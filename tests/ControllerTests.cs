@@ -233,6 +233,9 @@ namespace Caltalor.Tests
             ArrayList next = uc.DoLoadListUser("", " order by id", 1, out total);
             Assert.Equal(all, total);
             Assert.Equal(((UserInfo) first[1]).Id, ((UserInfo) next[0]).Id);
+            ArrayList found = uc.DoLoadListUser(" where user_id=N'" + Tag + "ua'", "", 0, out total);
+            Assert.Equal(a, ((UserInfo) Assert.Single(found)).Id);
+            Assert.Equal(1, total);
 
             ArrayList del = uc.DoLoadListByFormat(" where id in (" + a + "," + b + ")", "", 0, out total);
             Assert.Equal(2, del.Count);

@@ -173,8 +173,9 @@ namespace Caltalor.DAL
 						while (dr.Read()) 
 						{
 							info = new AuthorityInfo();
-							info.Id = (String) dr["id"];
-							info.Name = (String) dr["name"];
+							info.Id = dr["id"].ToString();
+							info.Name = dr["name"].ToString();
+							_objList.Add(info);
 						}
 					}
 				}

@@ -113,10 +113,11 @@ namespace Caltalor.DAL
                         while (reader.Read())
                         {
                             CategoryInfo info2 = new CategoryInfo();
-                            info2.Id = (string)reader["id"];
-                            info2.Name = (string)reader["name"];
-                            info2.Parent_id = (string)reader["parent_id"];
-                            info2.Sort_no = (string)reader["sort_no"];
+                            info2.Id = reader["id"].ToString();
+                            info2.Name = reader["name"].ToString();
+                            info2.Parent_id = reader["parent_id"].ToString();
+                            info2.Sort_no = reader["sort_no"].ToString();
+                            this._objList.Add(info2);
                         }
                     }
                 }

@@ -149,6 +149,7 @@ namespace  Caltalor.DAL {
 							obj.Id = rdr["id"].ToString();
 							obj.User_id = rdr["user_id"].ToString();
 							obj.Category_id = rdr["category_id"].ToString();
+							objList.Add(obj);
 						}
 					}
 				}

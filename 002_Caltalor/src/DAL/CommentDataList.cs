@@ -21,7 +21,7 @@ namespace Caltalor.DAL
 
 		private const string _SQL_DELETE = "delete from comment";
 
-		private const string _SQL_CSV = "select id, message_id, actor, email, url, content, ip,browser_flatform, status, create_date from  {0} ";
+		private const string _SQL_CSV = "select id, message_id, actor, email, url, content, ip,browser_flatform, status, create_date, update_date from  {0} ";
 
 		private const string _SQL_COUNT = "select count(id) as count from comment ";
 
@@ -234,17 +234,18 @@ namespace Caltalor.DAL
 						while(rdrCSV.Read())
 						{
 							info = new CommentInfo();
-							info.Id = (string) rdrCSV["id"];
-							info.Message_id = (string) rdrCSV["message_id"];
-							info.Actor = (string) rdrCSV["actor"];
-							info.Email = (string) rdrCSV["email"];
-							info.Url = (string) rdrCSV["url"];
-							info.Content = (string) rdrCSV["content"];
-							info.Ip = (string) rdrCSV["ip"];
-							info.Browser_flatform = (string) rdrCSV["browser_flatform"];
-							info.Status = (string) rdrCSV["status"];
-							info.Create_date = (string) rdrCSV["create_date"];
-							info.Update_date = (string) rdrCSV["update_date "];
+							info.Id = rdrCSV["id"].ToString();
+							info.Message_id = rdrCSV["message_id"].ToString();
+							info.Actor = rdrCSV["actor"].ToString();
+							info.Email = rdrCSV["email"].ToString();
+							info.Url = rdrCSV["url"].ToString();
+							info.Content = rdrCSV["content"].ToString();
+							info.Ip = rdrCSV["ip"].ToString();
+							info.Browser_flatform = rdrCSV["browser_flatform"].ToString();
+							info.Status = rdrCSV["status"].ToString();
+							info.Create_date = rdrCSV["create_date"].ToString();
+							info.Update_date = rdrCSV["update_date"].ToString();
+							this._objList.Add(info);
 						}
 					}
 				}

@@ -307,7 +307,7 @@ namespace Caltalor.DAL
 					if(rdr.HasRows)
 					{
 						rdr.Read();
-						id = Convert.ToInt16(rdr["id"]) + 1;
+						id = Convert.ToInt32(rdr["id"]) + 1;
 					}
 					rdr.Close();
 				}

@@ -178,12 +178,13 @@ namespace Caltalor.DAL
 						while(rdrCSV.Read())
 						{
 							objInfo = new ConfigureInfo();
-							objInfo.Id = (string) rdrCSV["id"];
-							objInfo.Weblog_name = (string) rdrCSV["weblog_name"];
-							objInfo.Description = (string) rdrCSV["description"];
-							objInfo.Comment_flag = (string) rdrCSV["comment_flag"];
+							objInfo.Id = rdrCSV["id"].ToString();
+							objInfo.Weblog_name = rdrCSV["weblog_name"].ToString();
+							objInfo.Description = rdrCSV["description"].ToString();
+							objInfo.Comment_flag = rdrCSV["comment_flag"].ToString();
 							objInfo.Max_item = rdrCSV["max_item"].ToString();
-							objInfo.Template_id = (string) rdrCSV["template_id"];
+							objInfo.Template_id = rdrCSV["template_id"].ToString();
+							this._objList.Add(objInfo);
 						}
 					}
 				}

@@ -182,11 +182,12 @@ namespace Caltalor.DAL
 					if (dr.HasRows) {
 						while (dr.Read()) {
                             info = new File_uploadInfo();
-                            info.Id = (string)dr["id"];
-                            info.File_name = (string)dr["file_name"];
-                            info.File_size = (string)dr["file_size"];
-                            info.Upload_date = (string)dr["upload_date"];
-                            info.Upload_path = (string)dr["upload_path"];
+                            info.Id = dr["id"].ToString();
+                            info.File_name = dr["file_name"].ToString();
+                            info.File_size = dr["file_size"].ToString();
+                            info.Upload_date = dr["upload_date"].ToString();
+                            info.Upload_path = dr["upload_path"].ToString();
+                            this._objList.Add(info);
 						}
 					}
 				}

@@ -196,12 +196,13 @@ namespace Caltalor.DAL
 					if (dr.HasRows) {
 						while (dr.Read()) {
 							info = new LogInfo();
-							info.Id = (string)dr["id"];
-							info.Message_id = (string)dr["message_id"];
-							info.Ip_address = (string)dr["ip_address"];
-							info.Computer_name = (string)dr["computer_name"];
-							info.Description = (string)dr["description"];
-							info.Create_date = (string)dr["create_date"];
+							info.Id = dr["id"].ToString();
+							info.Message_id = dr["message_id"].ToString();
+							info.Ip_address = dr["ip_address"].ToString();
+							info.Computer_name = dr["computer_name"].ToString();
+							info.Description = dr["description"].ToString();
+							info.Create_date = dr["create_date"].ToString();
+							this._objList.Add(info);
 						}
 					}
 				}

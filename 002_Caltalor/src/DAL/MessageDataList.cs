@@ -322,22 +322,23 @@ namespace  Caltalor.DAL {
 					if (rdr.HasRows){
 						while (rdr.Read()){
 							obj = new Caltalor.Model.MessageInfo();
-                            obj.Id = (string)rdr["id"];
-                            obj.Category_id = (string)rdr["category_id"];
-                            obj.User_id = (string)rdr["user_id"];
-                            obj.Title = (string)rdr["title"];
-                            obj.Content = (string)rdr["content"];
-                            obj.Comment_flag = (string)rdr["comment_flag"];
-                            obj.Track_back_flag = (string)rdr["track_back_flag"];
-                            obj.Ping_id = (string)rdr["ping_id"];
-                            obj.Draft_flag = (string)rdr["draft_flag"];
-                            obj.Comment_count = (string)rdr["comment_count"];
-                            obj.Track_back_count = (string)rdr["track_back_count"];
-                            obj.Reader_count = (string)rdr["reader_count"];
-                            obj.Expire_date = (string)rdr["expire_date"];
-                            obj.Kizi_date = (string)rdr["kizi_date"];
-                            obj.Create_date = (string)rdr["create_date"];
-                            obj.Update_date = (string)rdr["update_date"];
+                            obj.Id = rdr["id"].ToString();
+                            obj.Category_id = rdr["category_id"].ToString();
+                            obj.User_id = rdr["user_id"].ToString();
+                            obj.Title = rdr["title"].ToString();
+                            obj.Content = rdr["content"].ToString();
+                            obj.Comment_flag = rdr["comment_flag"].ToString();
+                            obj.Track_back_flag = rdr["track_back_flag"].ToString();
+                            obj.Ping_id = rdr["ping_id"].ToString();
+                            obj.Draft_flag = rdr["draft_flag"].ToString();
+                            obj.Comment_count = rdr["comment_count"].ToString();
+                            obj.Track_back_count = rdr["track_back_count"].ToString();
+                            obj.Reader_count = rdr["reader_count"].ToString();
+                            obj.Expire_date = rdr["expire_date"].ToString();
+                            obj.Kizi_date = rdr["kizi_date"].ToString();
+                            obj.Create_date = rdr["create_date"].ToString();
+                            obj.Update_date = rdr["update_date"].ToString();
+                            objList.Add(obj);
 						}
 					}
 				}

@@ -159,9 +159,10 @@ namespace  Caltalor.DAL {
 					if (rdr.HasRows){
 						while (rdr.Read()){
 							obj = new Caltalor.Model.PingInfo();
-                            obj.Id = (string)rdr["id"];
-                            obj.Name = (string)rdr["name"];
-                            obj.Url = (string)rdr["url"];
+                            obj.Id = rdr["id"].ToString();
+                            obj.Name = rdr["name"].ToString();
+                            obj.Url = rdr["url"].ToString();
+                            objList.Add(obj);
 						}
 					}
 				}

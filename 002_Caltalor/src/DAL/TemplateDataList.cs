@@ -195,9 +195,10 @@ namespace Caltalor.DAL
 						while (rdr.Read()) 
 						{ 
 							info = new TemplateInfo();
-							info.Id = (string)rdr["id"];
-							info.Html_file = (string)rdr["html_file"];
-							info.Css_file = (string)rdr["css_file"];
+							info.Id = rdr["id"].ToString();
+							info.Html_file = rdr["html_file"].ToString();
+							info.Css_file = rdr["css_file"].ToString();
+							_objList.Add(info);
 						}
 					}
 				} 

@@ -410,14 +410,15 @@ namespace Caltalor.DAL
 						while( dr.Read())
 						{
 							obj = new Track_backInfo();
-							obj.Id = (string)dr["id"];
-							obj.Message_id  = (string)dr["message_id"];
-							obj.Title = (string)dr["title"];
-							obj.Excerpt = (string)dr["excerpt"];
-							obj.Url = (string)dr["url"];
-							obj.Blog_name = (string)dr["blog_name"];
-							obj.Sent_ip = (string)dr["sent_ip"];
+							obj.Id = dr["id"].ToString();
+							obj.Message_id  = dr["message_id"].ToString();
+							obj.Title = dr["title"].ToString();
+							obj.Excerpt = dr["excerpt"].ToString();
+							obj.Url = dr["url"].ToString();
+							obj.Blog_name = dr["blog_name"].ToString();
+							obj.Sent_ip = dr["sent_ip"].ToString();
 							obj.Create_date = dr["create_date"].ToString();
+							_objList.Add(obj);
 						}
 					}
 					dr.Close();

@@ -151,12 +151,12 @@ namespace Caltalor.DAL {
 			// Count SQLの作成
 			sqlCount.Append( _SQL_COUNT );
 			sqlCount.Append( whereStr );
-			sqlCount.Append( "where authority_id =1" );
+			sqlCount.Append( whereStr.Trim() == string.Empty ? " where authority_id =1" : " and authority_id =1" );
 
 			// SQLの作成
 			sql.Append( _SQL_SELECT );
 			sql.Append( whereStr );
-			sql.Append( "where authority_id =1" );
+			sql.Append( whereStr.Trim() == string.Empty ? " where authority_id =1" : " and authority_id =1" );
 
 			sql.Append( orderStr );
 
@@ -335,13 +335,14 @@ namespace Caltalor.DAL {
 						  while (rdr.Read()) {
 							  obj = new UserInfo();
 
-							  obj.Id = (string)rdr["id"];
-							  obj.User_id = (string)rdr["user_id"];
-							  obj.User_name = (string)rdr["user_name"];
-							  obj.Password = (string)rdr["password"];
-							  obj.Authority_id = (string)rdr["authority_id"];
-							  obj.Mail = (string)rdr["mail"];
-							  obj.Description = (string)rdr["description"];
+							  obj.Id = rdr["id"].ToString();
+							  obj.User_id = rdr["user_id"].ToString();
+							  obj.User_name = rdr["user_name"].ToString();
+							  obj.Password = rdr["password"].ToString();
+							  obj.Authority_id = rdr["authority_id"].ToString();
+							  obj.Mail = rdr["mail"].ToString();
+							  obj.Description = rdr["description"].ToString();
+							  _objList.Add( obj ) ;
 						  }
 					  }
 				}
