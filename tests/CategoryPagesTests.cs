@@ -177,6 +177,17 @@ namespace Caltalor.Tests
         }
 
         [Fact]
+        public void Save_RefusedByTheDatabase_ShowsTheErrorPage()
+        {
+            WebSite site = Admin();
+            site.Get("CategoryEditAction.aspx?parent=0");
+            Seed.Sql("alter table category add constraint ck_" + Tag + " check (name <> N'" + Tag + "X')");
+            try { site.Post("btnSubmit", "txtName", Tag + "X"); }
+            finally { Seed.Sql("alter table category drop constraint ck_" + Tag); }
+            Assert.Equal("/Error.aspx", site.Url.AbsolutePath);
+        }
+
+        [Fact]
         public void NonAdmin_IsSentToLogin()
         {
             WebSite site = new WebSite();

@@ -126,6 +126,20 @@ namespace Caltalor.Tests
 		}
 
 		[Fact]
+		public void Lists_FailingToLoad_ShowTheErrorPage()
+		{
+			WebSite site = new WebSite();
+			site.Login();
+			foreach (string table in new[] { "comment", "track_back" })
+			{
+				Seed.Sql("rename table " + table + " to " + table + "_gone");
+				try { site.Get(table == "comment" ? "CommentListAction.aspx" : "TrackBackListAction.aspx"); }
+				finally { Seed.Sql("rename table " + table + "_gone to " + table); }
+				Assert.Equal("/Error.aspx", site.Url.AbsolutePath);
+			}
+		}
+
+		[Fact]
 		public void Actions_WithNothingSelected_ShowTheirMessage()
 		{
 			WebSite site = new WebSite();

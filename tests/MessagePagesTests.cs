@@ -148,6 +148,19 @@ namespace Caltalor.Tests
 		}
 
 		[Fact]
+		public void List_EntriesOrCategoriesFailingToLoad_ShowTheErrorPage()
+		{
+			WebSite site = LoggedIn();
+			foreach (string table in new[] { "message", "category" })
+			{
+				Seed.Sql("rename table " + table + " to " + table + "_gone");
+				try { site.Get("MessageListAction.aspx"); }
+				finally { Seed.Sql("rename table " + table + "_gone to " + table); }
+				Assert.Equal("/Error.aspx", site.Url.AbsolutePath);
+			}
+		}
+
+		[Fact]
 		public void Edit_SendsPingToTheServerChosenFromTheList_UnreachableServerIsReported()
 		{
 			int pid = (int) (DateTime.Now.Ticks / 10000 % 1000000000);

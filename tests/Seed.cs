@@ -1,5 +1,7 @@
 using System;
+using System.Data.SqlClient;
 using Caltalor.Controller;
+using Caltalor.DBAccess;
 using Caltalor.Model;
 
 namespace Caltalor.Tests
@@ -58,6 +60,16 @@ namespace Caltalor.Tests
 			Track_backController tc = new Track_backController();
 			tc.DoInsert(t);
 			return ((Track_backInfo) tc.DoLoadListDelete(" where title=N'" + title + "'")[0]).Id;
+		}
+
+		// Runs one statement as given, e.g. to make the database refuse a row or lose a table for a while.
+		public static void Sql(string sql)
+		{
+			using (SqlConnection conn = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
+			{
+				conn.Open();
+				new SqlCommand(sql, conn).ExecuteNonQuery();
+			}
 		}
 	}
 }

@@ -83,6 +83,17 @@ namespace Caltalor.Tests
 		}
 
 		[Fact]
+		public void AddUser_RefusedByTheDatabase_ShowsTheErrorPage()
+		{
+			WebSite site = Admin("UserListInsertAction.aspx");
+			site.Post("btnConfirm", "txtUserName", "rf" + Tag, "txtPassWord", "pw", "txtEmail", "r@example.com", "txtDesc", "");
+			Seed.Sql("alter table [user] add constraint ck_" + Tag + " check (user_id <> N'rf" + Tag + "')");
+			try { site.Post("btnDoInsert"); }
+			finally { Seed.Sql("alter table [user] drop constraint ck_" + Tag); }
+			Assert.Equal("/Error.aspx", site.Url.AbsolutePath);
+		}
+
+		[Fact]
 		public void AddPage_ValidatesUserIdPasswordAndMailOnSubmit_WithItsServedScript()
 		{
 			WebSite site = new WebSite();

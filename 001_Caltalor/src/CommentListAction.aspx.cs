@@ -93,7 +93,7 @@ namespace Caltalor
 			
 			// Authority_id "0" selects the all-users query; any other value limits the list to
 			// this user's own comments. If there is no session user, the Authority_id check throws
-			// and the catch below reloads the page.
+			// and the catch below sends the user to Error.aspx.
 			userInfo = (UserInfo)Session[Constant.LOGIN_USER]; //ログインしたユーザーのId
 
 			//メッセージ非表示
@@ -162,7 +162,7 @@ namespace Caltalor
 				if(string.Empty.Equals(index) == false && index != null)
 				{
 					// index is a 1-based page number. Page 3 with 10 per page gives startFrom 20.
-					// A non-numeric index throws and the catch reloads the page.
+					// A non-numeric index throws and the catch sends the user to Error.aspx.
 					start = System.Convert.ToInt64(index);
 					//システム管理者
 					if ( userInfo.Authority_id.ToString() == "0")
@@ -196,9 +196,9 @@ namespace Caltalor
 			}
 			catch
 			{
-				// false leaves the rest of the request running instead of aborting the thread
-				// inside this try.
-				Response.Redirect("CommentListAction.aspx", false);
+				// Also catches the abort of the error redirect in BindData and BindDataAdmin, so this
+				// redirect goes to the same error page instead of replacing it.
+				Response.Redirect("Error.aspx?errKey=" + Server.UrlEncode("system.err.exception"), false);
 			}
 
 		}

@@ -262,7 +262,7 @@ namespace Caltalor
 			}
 			catch
 			{
-				Response.Redirect("MessageListAction.aspx",false);
+				Response.Redirect("Error.aspx?errKey=" + Server.UrlEncode("system.err.exception"));
 			}
 		}
 		
@@ -425,7 +425,7 @@ namespace Caltalor
 			}
 			catch
 			{
-				Response.Redirect("MessageListAction.aspx",false);
+				Response.Redirect("Error.aspx?errKey=" + Server.UrlEncode("system.err.exception"));
 			}
 		}
 

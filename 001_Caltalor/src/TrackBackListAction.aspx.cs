@@ -106,7 +106,7 @@ namespace Caltalor
 			}
 			catch
 			{
-				Response.Redirect("TrackBackListAction.aspx", false);
+				Response.Redirect("Error.aspx?errKey=" + Server.UrlEncode("system.err.exception"));
 			}
 
 		}

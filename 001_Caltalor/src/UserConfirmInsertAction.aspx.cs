@@ -102,7 +102,7 @@ namespace Caltalor
 			catch
 			{
 				//画面遷移
-				Response.Redirect("UserListAction.aspx", false);
+				Response.Redirect("Error.aspx?errKey="+Server.UrlEncode("system.err.exception"), false);
 			}
 		}		
 	}
