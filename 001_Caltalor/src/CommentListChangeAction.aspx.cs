@@ -163,7 +163,7 @@ namespace Caltalor
 						}
 					}
 					// Cleared only after every row has been processed. The catch also clears it
-					// but stays on this page.
+					// and goes to Error.aspx.
 					Session.Contents.Remove("SelectedList");
 				}
 				// false avoids the ThreadAbortException that ending the response would raise
@@ -173,7 +173,7 @@ namespace Caltalor
 			catch
 			{
 				Session.Contents.Remove("SelectedList");
-				return;
+				Response.Redirect("Error.aspx?errKey=" + Server.UrlEncode("system.err.exception"), false);
 			}
 		}
 	

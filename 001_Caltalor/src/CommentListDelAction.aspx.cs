@@ -151,13 +151,13 @@ namespace Caltalor
 					Session.Contents.Remove("SelectedList");
 				}
 				// false keeps the redirect from aborting the thread inside this try. On failure
-				// the selection is cleared and the page stays.
+				// the selection is cleared and the user goes to Error.aspx.
 				Response.Redirect(FORWARD_STR, false);
 			}
 			catch
 			{
 				Session.Contents.Remove("SelectedList");
-				return;
+				Response.Redirect("Error.aspx?errKey=" + Server.UrlEncode("system.err.exception"), false);
 			}
 		}
 

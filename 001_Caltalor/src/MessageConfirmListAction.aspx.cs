@@ -181,7 +181,7 @@ namespace Caltalor
 			{
 				Session.Contents.Remove("SelectedList");
 				Session["MessageConfirmListActionCategoryID"] = Session["MessageListActionCategoryID"];
-				Response.Redirect(FORWARD_STR,false);
+				Response.Redirect("Error.aspx?errKey=" + Server.UrlEncode("system.err.exception"));
 			}
 			Session["MessageConfirmListActionCategoryID"] = Session["MessageListActionCategoryID"];
 			Server.Transfer(FORWARD_STR);

@@ -167,7 +167,8 @@ namespace Caltalor
 						//session初期化
 						Session.Contents.Remove("SelectedList");
 
-						Response.Redirect(FORWARD_STR);
+						Response.Redirect(FORWARD_STR, false);
+						return;
 					}
 			}
 			catch
@@ -176,7 +177,7 @@ namespace Caltalor
 				Session.Contents.Remove("SelectedList");
 
 				//画面遷移
-				Response.Redirect(FORWARD_STR, false);
+				Response.Redirect("Error.aspx?errKey="+Server.UrlEncode("system.err.exception"));
 			}
 			Server.Transfer(FORWARD_STR);
 		}

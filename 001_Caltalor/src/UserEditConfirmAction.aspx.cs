@@ -66,7 +66,7 @@ namespace Caltalor
 			}
 			catch
 			{
-				Response.Redirect(FORWARD_STR, false);
+				Response.Redirect("Error.aspx?errKey="+Server.UrlEncode("system.err.exception"), false);
 			}		
 		}
 

@@ -168,9 +168,9 @@ namespace Caltalor
 				//エラー発生時にも、Sessionを遂行終了
 				Session.Contents.Remove("selID");
 				
-				// 一覧画面遷移
+				// エラー画面遷移
 			
-				Response.Redirect(FORWARD_STR, false);
+				Response.Redirect("Error.aspx?errKey=" + Server.UrlEncode("system.err.exception"), false);
 			}
 		}
 		
