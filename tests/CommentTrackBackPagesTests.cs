@@ -77,6 +77,13 @@ namespace Caltalor.Tests
 			for (int i = 0; i < 12; i++) Seed.Comment(entry, tag + i.ToString("00"), "text");
 
 			SortedPages("CommentListAction.aspx", "comment.actor", tag);
+
+			// a second sort link keeps the first column as the next key
+			WebSite site = new WebSite();
+			site.Login();
+			site.Get("CommentListAction.aspx?order_by=comment.actor&order=desc");
+			site.Get("CommentListAction.aspx?order_by=comment.status&order=desc");
+			Assert.True(InOrder(site.Html, tag + "11", tag + "02"));
 		}
 
 		[Fact]

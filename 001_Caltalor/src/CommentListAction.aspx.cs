@@ -109,9 +109,12 @@ namespace Caltalor
 			{
 				if(this.Page.IsPostBack == false)
 				{
-					// A fresh GET forgets earlier sort columns, so the list starts in the default
-					// newest-first order unless order_by is given.
-					Session.Contents.Remove("CommentListActionOrderList");
+					// A fresh GET without a sort or page link forgets earlier sort columns, so the
+					// list starts in the default newest-first order; those links keep them.
+					if(Request.QueryString["order_by"] == null && Request.QueryString["index"] == null)
+					{
+						Session.Contents.Remove("CommentListActionOrderList");
+					}
 
 
 					//システム管理者
