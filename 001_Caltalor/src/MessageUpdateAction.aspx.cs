@@ -747,7 +747,7 @@ namespace Caltalor
 			}
 			if (folderStr.StartsWith("/"))
 			{
-				folderStr = folderStr.Substring(1, folderStr.Length - 2);
+				folderStr = folderStr.Substring(1);
 			}
 
 			return folderStr;
