@@ -255,7 +255,7 @@ namespace Caltalor
 
 				// Next is disabled once the rows shown so far cover the total. For example, with
 				// 23 rows, 5 per page and page index 4, 5 × 5 = 25, which exceeds 23.
-				if(TotalCount2<maxItem*pageCurrent)
+				if(TotalCount2<=maxItem*pageCurrent)
 				{
 					lblNext.Enabled=false;
 				}

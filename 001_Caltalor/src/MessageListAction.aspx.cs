@@ -595,6 +595,11 @@ namespace Caltalor
 			string strPageResult = string.Empty;
 			//save the number selected,pay attention to the type
 			string strIndex =  Request.QueryString["index"] ;
+			// a first load without index (back from the edit pages by cate_id) shows the page kept in the session
+			if (strIndex == null && !this.Page.IsPostBack)
+			{
+				strIndex = Session["MessageListActionPageIndex"] as string;
+			}
 			// the str diplayed  before prepage
 			string fronPageStr = "";
 			int indexNum = 0;

@@ -233,8 +233,8 @@ namespace Caltalor
 				}
 
 				// Uses the count saved before the first-load loop reduced totalCount. Example: 45
-				// items at 20 per page on page 3 gives 45 < 60, so Next is disabled.
-				if( totalCountValue < maxItem * iPageCurrent)
+				// items at 20 per page on page 3 gives 45 <= 60, so Next is disabled.
+				if( totalCountValue <= maxItem * iPageCurrent)
 					lblNext.Enabled = false;
 			}
 		}
