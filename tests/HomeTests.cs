@@ -116,6 +116,7 @@ namespace Caltalor.Tests
 			Assert.Contains(ha, get("day=20010203"));
 			Assert.DoesNotContain(hb, site.Html);
 			Assert.Contains("<a href=\"" + Home + "?page=1&day=20010203\">古い記事", site.Html);
+			Assert.Contains("<a href=\"" + Home + "?page=0&cid=%3cb%3e\">", get("page=1&cid=<b>"));
 			Assert.Contains("<h2>" + last + "</h2>", get("page=1&day=20010203"));
 			Assert.DoesNotContain(hb, site.Html);
 			Assert.Contains(ha, get("uid=" + uid));
@@ -199,17 +200,17 @@ namespace Caltalor.Tests
 			string text = Unique("コメント"), typed = text + " 1 < 2 & 3 <b>";
 			WebSite site = new WebSite();
 			site.Get("Home.aspx?eid=" + id);
-			site.Post(null, "c_name", "太郎&B <i>", "c_email", "taro@example.com", "c_url", "http://example.com/", "c_mes", typed, "set_cookie", "on");
+			site.Post(null, "c_name", "太郎&B <i>", "c_email", "taro@example.com", "c_url", "https://example.com/", "c_mes", typed, "set_cookie", "on");
 			Assert.Equal(Home + "?eid=" + id, site.Url.ToString());
 			// escaped once: reads as typed, the tag as text
 			Assert.Contains("<p>" + text + " 1 &lt; 2 &amp; 3 &lt;b&gt;</p>", site.Html);
-			Assert.Contains("<a href=\"mailto:taro@example.com\">太郎&amp;B &lt;i&gt;</a> <a href=\"http://example.com/\">[URL]</a>", site.Html);
+			Assert.Contains("<a href=\"mailto:taro@example.com\">太郎&amp;B &lt;i&gt;</a> <a href=\"https://example.com/\">[URL]</a>", site.Html);
 			Assert.Equal("1", new MessageController().DoLoad(id, "").Comment_count);
 
 			site.Get("Home.aspx?eid=" + id);
 			Assert.Contains("name=\"c_name\" value=\"太郎&amp;B &lt;i&gt;\"", site.Html);
 			Assert.Contains("name=\"c_email\" value=\"taro@example.com\"", site.Html);
-			Assert.Contains("name=\"c_url\" value=\"http://example.com/\"", site.Html);
+			Assert.Contains("name=\"c_url\" value=\"https://example.com/\"", site.Html);
 			Assert.Contains("<textarea name=\"c_mes\" rows=\"5\" cols=\"40\"></textarea>", site.Html);
 		}
 

@@ -1426,23 +1426,23 @@ namespace Caltalor
 
                     if(Request.QueryString["cid"] != null) 
                     {
-                        prevNumber = prevNumber + "&cid=" + Request.QueryString["cid"].Trim();
-                        nextNumber = nextNumber + "&cid=" + Request.QueryString["cid"].Trim();
+                        prevNumber = prevNumber + "&cid=" + HttpUtility.UrlEncode(Request.QueryString["cid"].Trim());
+                        nextNumber = nextNumber + "&cid=" + HttpUtility.UrlEncode(Request.QueryString["cid"].Trim());
                     }
                     if(Request.QueryString["month"] != null) 
                     {
-                        prevNumber = prevNumber + "&month=" + Request.QueryString["month"].Trim();
-                        nextNumber = nextNumber + "&month=" + Request.QueryString["month"].Trim();
+                        prevNumber = prevNumber + "&month=" + HttpUtility.UrlEncode(Request.QueryString["month"].Trim());
+                        nextNumber = nextNumber + "&month=" + HttpUtility.UrlEncode(Request.QueryString["month"].Trim());
                     }
                     if(Request.QueryString["uid"] != null) 
                     {
-                        prevNumber = prevNumber + "&uid=" + Request.QueryString["uid"].Trim();
-                        nextNumber = nextNumber + "&uid=" + Request.QueryString["uid"].Trim();
+                        prevNumber = prevNumber + "&uid=" + HttpUtility.UrlEncode(Request.QueryString["uid"].Trim());
+                        nextNumber = nextNumber + "&uid=" + HttpUtility.UrlEncode(Request.QueryString["uid"].Trim());
                     }
                     if(Request.QueryString["day"] != null) 
                     {
-                        prevNumber = prevNumber + "&day=" + Request.QueryString["day"].Trim();
-                        nextNumber = nextNumber + "&day=" + Request.QueryString["day"].Trim();
+                        prevNumber = prevNumber + "&day=" + HttpUtility.UrlEncode(Request.QueryString["day"].Trim());
+                        nextNumber = nextNumber + "&day=" + HttpUtility.UrlEncode(Request.QueryString["day"].Trim());
                     }
 
                     if (pageNumber > 0) 
@@ -1717,7 +1717,7 @@ namespace Caltalor
 					}
 					if(Session["HomeComment"] != null) 
 					{	
-						curl = Session["HomeComment"].ToString();
+						skin = skin.Replace("{COMMENTBODY}", HttpUtility.HtmlEncode(Session["HomeComment"].ToString()));
 					}
 					
 					// セッション初期化
@@ -2253,14 +2253,9 @@ namespace Caltalor
                 macaddr = Request.ServerVariables["LOCAL_ADDR"];
             }
 
-            if (!string.Empty.Equals(url) && url.IndexOf("http://") < 0) 
+            if (!string.Empty.Equals(url) && url.IndexOf("http://") != 0 && url.IndexOf("https://") != 0) 
             {
                 url = "http://" + url;
-
-                if (url.IndexOf("www.") < 0) 
-                {
-                    url = url.Insert(7, "www.");
-                }                         
             }
 
 			info.Url             =  url;            
@@ -2513,8 +2508,6 @@ namespace Caltalor
 		{
 			// 下書き判定
 			DraftFlag();
-
-			CommonUtil.ShowMessage(this.Page, "Hello");
 		}
 		#endregion
     }
