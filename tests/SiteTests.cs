@@ -58,6 +58,17 @@ namespace Caltalor.Tests
 			for (int i = 0; i < 2; i++) Assert.Contains("Home.aspx?eid=" + ids[i] + "\" target=blank>" + i + tag, site.Html);
 			Assert.Contains("Home.aspx?eid=" + id + "#comments\" target=blank>C" + tag, site.Html);
 			Assert.Contains("Home.aspx?eid=" + id + "#trackback\" target=blank>T" + tag, site.Html);
+
+			// an ordinary user's own entries, with and without comments, each listed once
+			var u = Seed.User("du" + tag);
+			string quiet = Seed.Entry("Q" + tag, "body", user: u.Id), busy = Seed.Entry("B" + tag, "body", user: u.Id);
+			Seed.Comment(busy, "guest", "1" + tag);
+			Seed.Comment(busy, "guest", "2" + tag);
+			site.Login(u.User_id, "pw");
+			Assert.Contains("Home.aspx?eid=" + quiet + "\" target=blank>Q" + tag, site.Html);
+			string link = "Home.aspx?eid=" + busy + "\" target=blank>B" + tag;
+			Assert.Contains(link, site.Html);
+			Assert.Equal(site.Html.IndexOf(link), site.Html.LastIndexOf(link));
 		}
 
 		[Fact]

@@ -54,7 +54,7 @@ namespace Caltalor
 			
 			// 一般ユーザーの時
 			if(objUser.Authority_id == Constant.AUTHOR_USER)
-			{	SQLstrMessage = "select TOP 5 a.id,a.title,a.update_date from  message as a, comment as b where a.id =b.message_id  and user_id=@user_id order by a.update_date DESC";
+			{	SQLstrMessage = "select TOP 5 id,title,update_date from  message where user_id=@user_id order by update_date DESC";
 				SQLstrComment1 = "select TOP 5 b.message_id,b.content,b.update_date from message as a, comment as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC";
 				SQLstrbackTrack = "select TOP 5 b.message_id,b.title,b.update_date from message as a, track_back as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC";
 			}
@@ -187,8 +187,8 @@ namespace Caltalor
 			x3.Columns.Add(new DataColumn("update_date",typeof(String)));	
 
 			DataRow r3;
-            String RDUrl1 = Request.Url.ToString();
-            String p    = RDUrl1.Replace("Top.aspx", "Home.aspx");
+            String RDUrl1 = Request.Url.GetLeftPart(UriPartial.Path);
+            String p    = RDUrl1.Substring(0, RDUrl1.LastIndexOf("/") + 1) + "Home.aspx";
 			for(int count = 0; count < dRows.Count; count ++)
 			{
 				r = x.NewRow();
