@@ -72,7 +72,7 @@ namespace Caltalor{
 				}
 				writer.Flush();
 				writer.Close();
-				page.Response.ContentEncoding = Encoding.Default;
+				page.Response.ContentEncoding = Encoding.UTF8;
 				page.Response.ContentType = "text/xml";
 				page.Response.Cache.SetCacheability(HttpCacheability.Private);
 				page.Response.End();
@@ -237,7 +237,7 @@ namespace Caltalor{
 			}
 			writer.Flush();
 			writer.Close();
-			page.Response.ContentEncoding = Encoding.Default;
+			page.Response.ContentEncoding = Encoding.UTF8;
 			page.Response.ContentType = "text/xml";
 			page.Response.Cache.SetCacheability(HttpCacheability.Private);
 			page.Response.End();
