@@ -240,6 +240,10 @@ namespace Caltalor.Tests
 			site.Post(null, "Title", tag + "ping", "excerpt", "pinged text", "client_url", "http://localhost/other", "message_id", entry);
 			Assert.Matches("<response>\\s*<error>0</error>\\s*<message>Success</message>\\s*</response>", site.Html);
 			Assert.Equal("1", Entry(entry).Track_back_count);
+			// a ping as the TrackBack spec sends it: the entry is named by the URL alone
+			site.Post(null, "title", tag + "std", "excerpt", "standard ping", "url", "http://localhost/std", "blog_name", "std");
+			Assert.Contains("<error>0</error>", site.Html);
+			Assert.Equal("2", Entry(entry).Track_back_count);
 
 			site.Get("Home.aspx?eid=" + entry);
 			Assert.Contains(tag + "ping", site.Html);

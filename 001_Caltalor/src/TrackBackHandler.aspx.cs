@@ -24,7 +24,7 @@ namespace Caltalor
 			// MapするURLを変えることで、IDを取得
 
 			string strPathInfo = this.Request.PathInfo;
-			Match m = Regex.Match(strPathInfo, @"^/(?:(\d{14})/?)?");
+			Match m = Regex.Match(strPathInfo, @"^/(?:(\d+)/?)?");
 			bool strCheck = m.Success;
 			string strId = m.Groups[1].Value;
 			
@@ -34,7 +34,7 @@ namespace Caltalor
 				string strTitle = Request.Form["Title"];
 				string strExcerpt = Request.Form["excerpt"];
 				string strClientUrl = Request.Form["client_url"];
-				string strMsgId = Request.Form["message_id"];																										
+				string strMsgId = strId != "" ? strId : Request.Form["message_id"];																										
 
 				Track_backInfo track_backInfo = new Track_backInfo();
 				Track_backController track_back_controller = new Track_backController();
@@ -94,53 +94,66 @@ namespace Caltalor
 			doc.Save(this.Response.Output);
 		}
 
+		private static object fileLock = new object();
+
 		private bool WriteToFile(string blogid, string title, string excerpt, string url, string blog_name)
 		{
-			//書き込み用のファイルパス
-			string filepath = this.Request.PhysicalApplicationPath + "aaa.xml";
-
-			//読み込み用のXMLDocumentオブジェクト
-			XmlDocument xmlLoadDoc = new XmlDocument();
-			xmlLoadDoc.XmlResolver = null;
-
-			//最上位ノード
-			XmlElement xmlRoot;
-
-			if (System.IO.File.Exists(filepath))
+			//同時に届いたトラックバックが同じファイルを書き換えないように
+			lock (fileLock)
 			{
-				//ファイルがあれば読み込む
-				xmlLoadDoc.Load(filepath);
-				xmlRoot = xmlLoadDoc.DocumentElement;
-			}
-			else
-			{
-				//ファイルがなければ作る
-				xmlRoot = xmlLoadDoc.CreateElement("root");
-				xmlLoadDoc.AppendChild(xmlRoot);
-			}
-			//エレメントを作る
-			XmlElement xmlNewItem = xmlLoadDoc.CreateElement("item");
-			XmlElement xmlNewTitle = xmlLoadDoc.CreateElement("title");
-			xmlNewTitle.AppendChild(xmlLoadDoc.CreateTextNode(title));
+				try
+				{
+					//書き込み用のファイルパス
+					string filepath = this.Request.PhysicalApplicationPath + "aaa.xml";
 
-			XmlElement xmlNewExcerpt = xmlLoadDoc.CreateElement("excerpt");
-			xmlNewExcerpt.AppendChild(xmlLoadDoc.CreateTextNode(excerpt));
+					//読み込み用のXMLDocumentオブジェクト
+					XmlDocument xmlLoadDoc = new XmlDocument();
+					xmlLoadDoc.XmlResolver = null;
 
-			XmlElement xmlNewUrl = xmlLoadDoc.CreateElement("url");
-			xmlNewUrl.AppendChild(xmlLoadDoc.CreateTextNode(url));
+					//最上位ノード
+					XmlElement xmlRoot;
 
-			XmlElement xmlNewBlogname = xmlLoadDoc.CreateElement("blog_name");
-			xmlNewBlogname.AppendChild(xmlLoadDoc.CreateTextNode(blog_name));
+					if (System.IO.File.Exists(filepath))
+					{
+						//ファイルがあれば読み込む
+						xmlLoadDoc.Load(filepath);
+						xmlRoot = xmlLoadDoc.DocumentElement;
+					}
+					else
+					{
+						//ファイルがなければ作る
+						xmlRoot = xmlLoadDoc.CreateElement("root");
+						xmlLoadDoc.AppendChild(xmlRoot);
+					}
+					//エレメントを作る
+					XmlElement xmlNewItem = xmlLoadDoc.CreateElement("item");
+					XmlElement xmlNewTitle = xmlLoadDoc.CreateElement("title");
+					xmlNewTitle.AppendChild(xmlLoadDoc.CreateTextNode(title));
+
+					XmlElement xmlNewExcerpt = xmlLoadDoc.CreateElement("excerpt");
+					xmlNewExcerpt.AppendChild(xmlLoadDoc.CreateTextNode(excerpt));
+
+					XmlElement xmlNewUrl = xmlLoadDoc.CreateElement("url");
+					xmlNewUrl.AppendChild(xmlLoadDoc.CreateTextNode(url));
+
+					XmlElement xmlNewBlogname = xmlLoadDoc.CreateElement("blog_name");
+					xmlNewBlogname.AppendChild(xmlLoadDoc.CreateTextNode(blog_name));
 		
-			//最上位ノードに追加する。
-			xmlNewItem.AppendChild(xmlNewTitle);
-			xmlNewItem.AppendChild(xmlNewExcerpt);
-			xmlNewItem.AppendChild(xmlNewUrl);
-			xmlNewItem.AppendChild(xmlNewBlogname);
-			xmlRoot.PrependChild(xmlNewItem);
+					//最上位ノードに追加する。
+					xmlNewItem.AppendChild(xmlNewTitle);
+					xmlNewItem.AppendChild(xmlNewExcerpt);
+					xmlNewItem.AppendChild(xmlNewUrl);
+					xmlNewItem.AppendChild(xmlNewBlogname);
+					xmlRoot.PrependChild(xmlNewItem);
 
-			//保存する
-			xmlLoadDoc.Save(filepath);
+					//保存する
+					xmlLoadDoc.Save(filepath);
+				}
+				catch (Exception)
+				{
+					return false;
+				}
+			}
 			return true;
 		}
 
