@@ -41,15 +41,15 @@ namespace Caltalor.DAL
  
         public void DoDelete(string whereStr)
         {
-            StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
-            StringBuilder builder3 = new StringBuilder();
-            string str = string.Empty;
+            StringBuilder selectSql = new StringBuilder();
+            StringBuilder deleteSql = new StringBuilder();
+            StringBuilder privilegeDeleteSql = new StringBuilder();
+            string whereClause = string.Empty;
             whereStr = ToIdList(whereStr);
-            str = " where id in(" + whereStr + ") ";
-            builder.Append("select id, name, parent_id, sort_no from  category ");
-            builder.Append(str);
-            using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+            whereClause = " where id in(" + whereStr + ") ";
+            selectSql.Append("select id, name, parent_id, sort_no from  category ");
+            selectSql.Append(whereClause);
+            using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), base.GetType().Name))
             {
                 if (reader.HasRows)
                 {
@@ -73,22 +73,21 @@ namespace Caltalor.DAL
                     {
                         for (int i = 0; i < this._objList.Count; i++)
                         {
-                            CategoryInfo info2 = new CategoryInfo();
-                            MessageData data = new MessageData();
-                            info2 = (CategoryInfo) this._objList[i];
-                            data.DoUpdate(transaction, info2);
-                            if (info2.Parent_id.Equals("1"))
+                            CategoryInfo info = new CategoryInfo();
+                            info = (CategoryInfo) this._objList[i];
+                            new MessageData().DoUpdate(transaction, info);
+                            if (info.Parent_id.Equals("1"))
                             {
-                                new CategoryData().DoUpdate(transaction, info2);
+                                new CategoryData().DoUpdate(transaction, info);
                             }
                         }
-                        builder2.Append("delete from category ");
-                        builder2.Append(str);
-                        SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder2.ToString(), base.GetType().Name);
-                        str = " where category_id in (" + whereStr + ") ";
-                        builder3.Append(" Delete from category_privilege ");
-                        builder3.Append(str);
-                        SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder3.ToString(), base.GetType().Name);
+                        deleteSql.Append("delete from category ");
+                        deleteSql.Append(whereClause);
+                        SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, deleteSql.ToString(), base.GetType().Name);
+                        whereClause = " where category_id in (" + whereStr + ") ";
+                        privilegeDeleteSql.Append(" Delete from category_privilege ");
+                        privilegeDeleteSql.Append(whereClause);
+                        SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, privilegeDeleteSql.ToString(), base.GetType().Name);
                         transaction.Commit();
                     }
                     catch (Exception exception)
@@ -102,22 +101,22 @@ namespace Caltalor.DAL
 
         public void DoImport(string filepath)
         {
-            FileInfo info = new FileInfo(filepath);
+            FileInfo fileInfo = new FileInfo(filepath);
             try
             {
-                string connectionString = string.Format(SqlDbAccess.CONN_STRING_CSV, info.DirectoryName);
-                using (SqlDataReader reader = SqlDbAccess.ExecuteCSVReader(connectionString, CommandType.Text, string.Format("select id, name, parent_id, sort_no from  {0} ", info.Name), base.GetType().Name))
+                string connectionString = string.Format(SqlDbAccess.CONN_STRING_CSV, fileInfo.DirectoryName);
+                using (SqlDataReader reader = SqlDbAccess.ExecuteCSVReader(connectionString, CommandType.Text, string.Format("select id, name, parent_id, sort_no from  {0} ", fileInfo.Name), base.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
                         while (reader.Read())
                         {
-                            CategoryInfo info2 = new CategoryInfo();
-                            info2.Id = reader["id"].ToString();
-                            info2.Name = reader["name"].ToString();
-                            info2.Parent_id = reader["parent_id"].ToString();
-                            info2.Sort_no = reader["sort_no"].ToString();
-                            this._objList.Add(info2);
+                            CategoryInfo info = new CategoryInfo();
+                            info.Id = reader["id"].ToString();
+                            info.Name = reader["name"].ToString();
+                            info.Parent_id = reader["parent_id"].ToString();
+                            info.Sort_no = reader["sort_no"].ToString();
+                            this._objList.Add(info);
                         }
                     }
                 }
@@ -130,20 +129,20 @@ namespace Caltalor.DAL
 
         public void DoLoad(string whereStr, string orderStr)
         {
-            StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
+            StringBuilder totalSql = new StringBuilder();
+            StringBuilder selectSql = new StringBuilder();
             if (orderStr.Trim() == string.Empty)
             {
                 orderStr = " order by id";
             }
-            builder.Append("select count(id) as count from category ");
-            builder.Append(whereStr);
-            builder2.Append("select id, name, parent_id, sort_no from  category ");
-            builder2.Append(whereStr);
-            builder2.Append(orderStr);
+            totalSql.Append("select count(id) as count from category ");
+            totalSql.Append(whereStr);
+            selectSql.Append("select id, name, parent_id, sort_no from  category ");
+            selectSql.Append(whereStr);
+            selectSql.Append(orderStr);
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), base.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -151,17 +150,17 @@ namespace Caltalor.DAL
                         this._length = Convert.ToInt64(reader["count"]);
                     }
                 }
-                using (SqlDataReader reader2 = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder2.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), base.GetType().Name))
                 {
-                    if (reader2.HasRows)
+                    if (reader.HasRows)
                     {
-                        while (reader2.Read())
+                        while (reader.Read())
                         {
                             CategoryInfo info = new CategoryInfo();
-                            info.Id = reader2["id"].ToString();
-                            info.Name = reader2["name"].ToString();
-                            info.Parent_id = reader2["parent_id"].ToString();
-                            info.Sort_no = reader2["sort_no"].ToString();
+                            info.Id = reader["id"].ToString();
+                            info.Name = reader["name"].ToString();
+                            info.Parent_id = reader["parent_id"].ToString();
+                            info.Sort_no = reader["sort_no"].ToString();
                             this._objList.Add(info);
                         }
                     }
@@ -206,22 +205,22 @@ namespace Caltalor.DAL
 
         public void DoLoadCategory(string whereStr, string orderStr)
         {
-            long num = 0L;
-            long num2 = 0L;
-            StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
+            long index = 0L;
+            long stopIndex = 0L;
+            StringBuilder totalSql = new StringBuilder();
+            StringBuilder selectSql = new StringBuilder();
             if (orderStr.Trim() == string.Empty)
             {
                 orderStr = " order by id";
             }
-            builder.Append("select count(id) as count from category ");
-            builder.Append(whereStr);
-            builder2.Append("select id, name, parent_id, sort_no from  category ");
-            builder2.Append(whereStr);
-            builder2.Append(orderStr);
+            totalSql.Append("select count(id) as count from category ");
+            totalSql.Append(whereStr);
+            selectSql.Append("select id, name, parent_id, sort_no from  category ");
+            selectSql.Append(whereStr);
+            selectSql.Append(orderStr);
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), base.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -229,28 +228,28 @@ namespace Caltalor.DAL
                         this._length = Convert.ToInt64(reader["count"]);
                     }
                 }
-                using (SqlDataReader reader2 = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder2.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), base.GetType().Name))
                 {
-                    if (reader2.HasRows)
+                    if (reader.HasRows)
                     {
-                        num2 = this._startFrom + this._maxItems;
+                        stopIndex = this._startFrom + this._maxItems;
                         if (this._startFrom > 0L)
                         {
-                            num2 -= 1L;
+                            stopIndex -= 1L;
                         }
-                        while (reader2.Read())
+                        while (reader.Read())
                         {
-                            num += 1L;
-                            if ((num >= this._startFrom) && (num <= num2))
+                            index += 1L;
+                            if ((index >= this._startFrom) && (index <= stopIndex))
                             {
                                 CategoryInfo info = new CategoryInfo();
-                                info.Id = reader2["id"].ToString();
-                                info.Name = reader2["name"].ToString();
-                                info.Parent_id = reader2["parent_id"].ToString();
-                                info.Sort_no = reader2["sort_no"].ToString();
+                                info.Id = reader["id"].ToString();
+                                info.Name = reader["name"].ToString();
+                                info.Parent_id = reader["parent_id"].ToString();
+                                info.Sort_no = reader["sort_no"].ToString();
                                 this._objList.Add(info);
                             }
-                            if (num > num2)
+                            if (index > stopIndex)
                             {
                                 break;
                             }
@@ -339,21 +338,21 @@ namespace Caltalor.DAL
 
         public void DoLoadList()
         {
-            long num = 0L;
-            long num2 = 0L;
-            StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
-            builder.Append("select count(id) as count from category ");
-            builder2.Append("select A.id, A.parent_id, A.sort_no, A.tmp, isnull(B.count_category, '0') message_count, name");
-            builder2.Append(" from ");
-            builder2.Append(" (select  id, name, parent_id, sort_no, id as tmp  from category where parent_id=1");
-            builder2.Append(" UNION select id,name,parent_id,sort_no,parent_id as tmp  from category where parent_id<>1) A");
-            builder2.Append(" left outer join");
-            builder2.Append(" (select Category_id, count(1) as count_category from Message where draft_flag=0 group by category_id) B");
-            builder2.Append(" on A.id=B.Category_id order by tmp, sort_no");
+            long index = 0L;
+            long stopIndex = 0L;
+            StringBuilder totalSql = new StringBuilder();
+            StringBuilder selectSql = new StringBuilder();
+            totalSql.Append("select count(id) as count from category ");
+            selectSql.Append("select A.id, A.parent_id, A.sort_no, A.tmp, isnull(B.count_category, '0') message_count, name");
+            selectSql.Append(" from ");
+            selectSql.Append(" (select  id, name, parent_id, sort_no, id as tmp  from category where parent_id=1");
+            selectSql.Append(" UNION select id,name,parent_id,sort_no,parent_id as tmp  from category where parent_id<>1) A");
+            selectSql.Append(" left outer join");
+            selectSql.Append(" (select Category_id, count(1) as count_category from Message where draft_flag=0 group by category_id) B");
+            selectSql.Append(" on A.id=B.Category_id order by tmp, sort_no");
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), base.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -361,43 +360,43 @@ namespace Caltalor.DAL
                         this._length = Convert.ToInt64(reader["count"]);
                     }
                 }
-                using (SqlDataReader reader2 = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder2.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), base.GetType().Name))
                 {
-                    if (reader2.HasRows)
+                    if (reader.HasRows)
                     {
-                        num2 = this._startFrom + this._maxItems;
+                        stopIndex = this._startFrom + this._maxItems;
                         if (this._maxItems > 0)
                         {
-                            while (reader2.Read())
+                            while (reader.Read())
                             {
-                                if ((num >= this._startFrom) && (num < num2))
+                                if ((index >= this._startFrom) && (index < stopIndex))
                                 {
                                     CategoryInfo info = new CategoryInfo();
-                                    info.Id = reader2["id"].ToString();
-                                    info.Name = reader2["name"].ToString();
-                                    info.Parent_id = reader2["parent_id"].ToString();
-                                    info.Sort_no = reader2["sort_no"].ToString();
-                                    info.Message_count = reader2["message_count"].ToString();
+                                    info.Id = reader["id"].ToString();
+                                    info.Name = reader["name"].ToString();
+                                    info.Parent_id = reader["parent_id"].ToString();
+                                    info.Sort_no = reader["sort_no"].ToString();
+                                    info.Message_count = reader["message_count"].ToString();
                                     this._objList.Add(info);
                                 }
-                                if (num >= num2)
+                                if (index >= stopIndex)
                                 {
                                     break;
                                 }
-                                num += 1L;
+                                index += 1L;
                             }
                         }
                         else
                         {
-                            while (reader2.Read())
+                            while (reader.Read())
                             {
-                                CategoryInfo info2 = new CategoryInfo();
-                                info2.Id = reader2["id"].ToString();
-                                info2.Name = reader2["name"].ToString();
-                                info2.Parent_id = reader2["parent_id"].ToString();
-                                info2.Sort_no = reader2["sort_no"].ToString();
-                                info2.Message_count = reader2["message_count"].ToString();
-                                this._objList.Add(info2);
+                                CategoryInfo info = new CategoryInfo();
+                                info.Id = reader["id"].ToString();
+                                info.Name = reader["name"].ToString();
+                                info.Parent_id = reader["parent_id"].ToString();
+                                info.Sort_no = reader["sort_no"].ToString();
+                                info.Message_count = reader["message_count"].ToString();
+                                this._objList.Add(info);
                             }
                         }
                     }
