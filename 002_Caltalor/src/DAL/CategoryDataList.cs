@@ -47,9 +47,9 @@ namespace Caltalor.DAL
             string whereClause = string.Empty;
             whereStr = ToIdList(whereStr);
             whereClause = " where id in(" + whereStr + ") ";
-            selectSql.Append("select id, name, parent_id, sort_no from  category ");
+            selectSql.Append(_SQL_SELECT);
             selectSql.Append(whereClause);
-            using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), base.GetType().Name))
+            using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), this.GetType().Name))
             {
                 if (reader.HasRows)
                 {
@@ -81,13 +81,13 @@ namespace Caltalor.DAL
                                 new CategoryData().DoUpdate(transaction, info);
                             }
                         }
-                        deleteSql.Append("delete from category ");
+                        deleteSql.Append(_SQL_DELETE);
                         deleteSql.Append(whereClause);
-                        SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, deleteSql.ToString(), base.GetType().Name);
+                        SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, deleteSql.ToString(), this.GetType().Name);
                         whereClause = " where category_id in (" + whereStr + ") ";
                         privilegeDeleteSql.Append(" Delete from category_privilege ");
                         privilegeDeleteSql.Append(whereClause);
-                        SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, privilegeDeleteSql.ToString(), base.GetType().Name);
+                        SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, privilegeDeleteSql.ToString(), this.GetType().Name);
                         transaction.Commit();
                     }
                     catch (Exception exception)
@@ -105,7 +105,7 @@ namespace Caltalor.DAL
             try
             {
                 string connectionString = string.Format(SqlDbAccess.CONN_STRING_CSV, fileInfo.DirectoryName);
-                using (SqlDataReader reader = SqlDbAccess.ExecuteCSVReader(connectionString, CommandType.Text, string.Format("select id, name, parent_id, sort_no from  {0} ", fileInfo.Name), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteCSVReader(connectionString, CommandType.Text, string.Format(_SQL_CSV, fileInfo.Name), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -135,14 +135,14 @@ namespace Caltalor.DAL
             {
                 orderStr = " order by id";
             }
-            totalSql.Append("select count(id) as count from category ");
+            totalSql.Append(_SQL_COUNT);
             totalSql.Append(whereStr);
-            selectSql.Append("select id, name, parent_id, sort_no from  category ");
+            selectSql.Append(_SQL_SELECT);
             selectSql.Append(whereStr);
             selectSql.Append(orderStr);
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -150,7 +150,7 @@ namespace Caltalor.DAL
                         this._length = Convert.ToInt64(reader["count"]);
                     }
                 }
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -181,7 +181,7 @@ namespace Caltalor.DAL
             builder.Append(" select id,name,parent_id,sort_no,parent_id as tmp  from category where parent_id<>1  and id not in (" + prohibitCategory + ") order by  tmp,sort_no ");
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -213,14 +213,14 @@ namespace Caltalor.DAL
             {
                 orderStr = " order by id";
             }
-            totalSql.Append("select count(id) as count from category ");
+            totalSql.Append(_SQL_COUNT);
             totalSql.Append(whereStr);
-            selectSql.Append("select id, name, parent_id, sort_no from  category ");
+            selectSql.Append(_SQL_SELECT);
             selectSql.Append(whereStr);
             selectSql.Append(orderStr);
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -228,7 +228,7 @@ namespace Caltalor.DAL
                         this._length = Convert.ToInt64(reader["count"]);
                     }
                 }
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -279,7 +279,7 @@ namespace Caltalor.DAL
             builder.Append(" on a.id=b.Category_id order by tmp, sort_no");
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -316,7 +316,7 @@ namespace Caltalor.DAL
             builder.Append(" on A.id=B.Category_id order by  tmp ");
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -342,7 +342,7 @@ namespace Caltalor.DAL
             long stopIndex = 0L;
             StringBuilder totalSql = new StringBuilder();
             StringBuilder selectSql = new StringBuilder();
-            totalSql.Append("select count(id) as count from category ");
+            totalSql.Append(_SQL_COUNT);
             selectSql.Append("select A.id, A.parent_id, A.sort_no, A.tmp, isnull(B.count_category, '0') message_count, name");
             selectSql.Append(" from ");
             selectSql.Append(" (select  id, name, parent_id, sort_no, id as tmp  from category where parent_id=1");
@@ -352,7 +352,7 @@ namespace Caltalor.DAL
             selectSql.Append(" on A.id=B.Category_id order by tmp, sort_no");
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, totalSql.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -360,7 +360,7 @@ namespace Caltalor.DAL
                         this._length = Convert.ToInt64(reader["count"]);
                     }
                 }
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, selectSql.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -422,7 +422,7 @@ namespace Caltalor.DAL
             builder.Append(" order by  tmp,sort_no ");
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -450,7 +450,7 @@ namespace Caltalor.DAL
             builder.Append("select * from category where parent_id=1");
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
