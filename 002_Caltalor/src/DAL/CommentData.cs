@@ -45,9 +45,9 @@ namespace Caltalor.DAL
                     }
                 }
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                throw exception2;
+                throw exception;
             }
         }
 
@@ -115,24 +115,24 @@ namespace Caltalor.DAL
 
         public void DoInsert(CommentInfo info, bool permited)
         {
-            StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
-            builder2.Append("insert into comment(message_id,actor,email,url,content,ip,browser_flatform,status,create_date,update_date)  values (");
-            builder2.Append("'" + ConvertUtil.SqlLiteral(info.Message_id) + "'");
+            StringBuilder countUpSql = new StringBuilder();
+            StringBuilder insertSql = new StringBuilder();
+            insertSql.Append("insert into comment(message_id,actor,email,url,content,ip,browser_flatform,status,create_date,update_date)  values (");
+            insertSql.Append("'" + ConvertUtil.SqlLiteral(info.Message_id) + "'");
             info.Actor = ConvertUtil.TagsReplaceStr2(info.Actor);
-            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Actor) + "'");
-            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Email) + "'");
-            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Url) + "'");
+            insertSql.Append(", N'" + ConvertUtil.SqlLiteral(info.Actor) + "'");
+            insertSql.Append(", N'" + ConvertUtil.SqlLiteral(info.Email) + "'");
+            insertSql.Append(", N'" + ConvertUtil.SqlLiteral(info.Url) + "'");
             info.Content = ConvertUtil.TagsReplaceStr2(info.Content);
-            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Content) + "'");
-            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Ip) + "'");
-            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Browser_flatform) + "'");
-            builder2.Append(", N'" + ConvertUtil.SqlLiteral(info.Status) + "'");
-            builder2.Append(",getdate()");
-            builder2.Append(",getdate()");
-            builder2.Append(")");
-            builder.Append("update message set comment_count=comment_count+1");
-            builder.Append(" where id='" + ConvertUtil.SqlLiteral(info.Message_id) + "'");
+            insertSql.Append(", N'" + ConvertUtil.SqlLiteral(info.Content) + "'");
+            insertSql.Append(", N'" + ConvertUtil.SqlLiteral(info.Ip) + "'");
+            insertSql.Append(", N'" + ConvertUtil.SqlLiteral(info.Browser_flatform) + "'");
+            insertSql.Append(", N'" + ConvertUtil.SqlLiteral(info.Status) + "'");
+            insertSql.Append(",getdate()");
+            insertSql.Append(",getdate()");
+            insertSql.Append(")");
+            countUpSql.Append("update message set comment_count=comment_count+1");
+            countUpSql.Append(" where id='" + ConvertUtil.SqlLiteral(info.Message_id) + "'");
             try
             {
                 using (SqlConnection connection = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
@@ -142,10 +142,10 @@ namespace Caltalor.DAL
                     {
                         try
                         {
-                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder2.ToString(), base.GetType().Name);
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, insertSql.ToString(), base.GetType().Name);
                             if (permited)
                             {
-                                SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder.ToString(), base.GetType().Name);
+                                SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, countUpSql.ToString(), base.GetType().Name);
                             }
                             transaction.Commit();
                         }
@@ -157,9 +157,9 @@ namespace Caltalor.DAL
                     }
                 }
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                throw exception2;
+                throw exception;
             }
         }
 
@@ -205,9 +205,9 @@ namespace Caltalor.DAL
                     }
                 }
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                throw exception2;
+                throw exception;
             }
         }
 
@@ -244,9 +244,9 @@ namespace Caltalor.DAL
                     }
                 }
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                throw exception2;
+                throw exception;
             }
         }
 
