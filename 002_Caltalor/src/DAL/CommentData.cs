@@ -23,7 +23,7 @@ namespace Caltalor.DAL
         public void DoDelete(CommentInfo info)
         {
             StringBuilder sql = new StringBuilder();
-            sql.Append("delete from comment ");
+            sql.Append(_SQL_DELETE);
             sql.Append(" where id='" + ConvertUtil.SqlLiteral(info.Id) + "' ");
             try
             {
@@ -34,7 +34,7 @@ namespace Caltalor.DAL
                     {
                         try
                         {
-                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, sql.ToString(), base.GetType().Name);
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, sql.ToString(), this.GetType().Name);
                             transaction.Commit();
                         }
                         catch (Exception exception)
@@ -54,11 +54,11 @@ namespace Caltalor.DAL
         public bool DoCheckExist(CommentInfo info)
         {
             StringBuilder builder = new StringBuilder();
-            builder.Append("select id,message_id,actor,email,url,content,ip,browser_flatform,status,create_date from  comment ");
+            builder.Append(_SQL_SELECT);
             builder.Append(" where id='" + ConvertUtil.SqlLiteral(info.Id) + "' ");
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), this.GetType().Name))
                 {
                     if (!reader.HasRows)
                     {
@@ -77,7 +77,7 @@ namespace Caltalor.DAL
         {
             CommentInfo info = null;
             StringBuilder builder = new StringBuilder();
-            builder.Append("select id,message_id,actor,email,url,content,ip,browser_flatform,status,create_date from  comment ");
+            builder.Append(_SQL_SELECT);
             builder.Append(whereStr);
             if (orderStr.Trim() == string.Empty)
             {
@@ -86,7 +86,7 @@ namespace Caltalor.DAL
             builder.Append(orderStr);
             try
             {
-                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), base.GetType().Name))
+                using (SqlDataReader reader = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, builder.ToString(), this.GetType().Name))
                 {
                     if (reader.HasRows)
                     {
@@ -117,7 +117,7 @@ namespace Caltalor.DAL
         {
             StringBuilder countUpSql = new StringBuilder();
             StringBuilder insertSql = new StringBuilder();
-            insertSql.Append("insert into comment(message_id,actor,email,url,content,ip,browser_flatform,status,create_date,update_date)  values (");
+            insertSql.Append(_SQL_INSERT);
             insertSql.Append("'" + ConvertUtil.SqlLiteral(info.Message_id) + "'");
             info.Actor = ConvertUtil.TagsReplaceStr2(info.Actor);
             insertSql.Append(", N'" + ConvertUtil.SqlLiteral(info.Actor) + "'");
@@ -142,10 +142,10 @@ namespace Caltalor.DAL
                     {
                         try
                         {
-                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, insertSql.ToString(), base.GetType().Name);
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, insertSql.ToString(), this.GetType().Name);
                             if (permited)
                             {
-                                SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, countUpSql.ToString(), base.GetType().Name);
+                                SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, countUpSql.ToString(), this.GetType().Name);
                             }
                             transaction.Commit();
                         }
@@ -166,7 +166,7 @@ namespace Caltalor.DAL
         public void DoUpdate(CommentInfo info, string whereStr)
         {
             StringBuilder builder = new StringBuilder();
-            builder.Append("update comment set ");
+            builder.Append(_SQL_UPDATE);
             builder.Append(" id = '" + ConvertUtil.SqlLiteral(info.Id) + "' ");
             builder.Append(", message_id = '" + ConvertUtil.SqlLiteral(info.Message_id) + "' ");
             builder.Append(", actor = N'" + ConvertUtil.SqlLiteral(info.Actor) + "' ");
@@ -194,7 +194,7 @@ namespace Caltalor.DAL
                     {
                         try
                         {
-                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder.ToString(), base.GetType().Name);
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder.ToString(), this.GetType().Name);
                             transaction.Commit();
                         }
                         catch (Exception exception)
@@ -214,7 +214,7 @@ namespace Caltalor.DAL
         public void DoUpdateStatus(CommentInfo info, string whereStr)
         {
             StringBuilder builder = new StringBuilder();
-            builder.Append("update comment set ");
+            builder.Append(_SQL_UPDATE);
             builder.Append("status = N'" + ConvertUtil.SqlLiteral(info.Status) + "' ");
             if (whereStr.Trim() == string.Empty)
             {
@@ -233,7 +233,7 @@ namespace Caltalor.DAL
                     {
                         try
                         {
-                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder.ToString(), base.GetType().Name);
+                            SqlDbAccess.ExecuteNonQuery(transaction, CommandType.Text, builder.ToString(), this.GetType().Name);
                             transaction.Commit();
                         }
                         catch (Exception exception)
