@@ -325,61 +325,61 @@ namespace Caltalor.DAL
 			UserInfo info
 			)
 		{
-			StringBuilder sb1 = new StringBuilder();
-			StringBuilder sb2 = new StringBuilder();
-			StringBuilder sb3 = new StringBuilder();
-			StringBuilder sb4 = new StringBuilder();
-			StringBuilder sb5 = new StringBuilder();
-			StringBuilder sb6 = new StringBuilder();
+			StringBuilder sbTrack_back = new StringBuilder();
+			StringBuilder sbLog = new StringBuilder();
+			StringBuilder sbComment = new StringBuilder();
+			StringBuilder sbMessage = new StringBuilder();
+			StringBuilder sbCategory_privilege = new StringBuilder();
+			StringBuilder sbUser = new StringBuilder();
  
-			string userId1 = string.Empty;
-			string userId2 = string.Empty;
-			string userId3 = string.Empty;
-			string userId4 = string.Empty;
-			string userId5 = string.Empty;
+			string track_backDelete = string.Empty;
+			string logDelete = string.Empty;
+			string commentDelete = string.Empty;
+			string messageDelete = string.Empty;
+			string category_privilegeDelete = string.Empty;
 
-			userId1 = "delete from track_back where "
+			track_backDelete = "delete from track_back where "
 				+ " (message_id IN (select "
 				+ " message.id FROM  [USER], message where "
 				+ " message.user_id = [USER].id AND ([USER].id = ";
 
-			userId2 = "delete from log where "
+			logDelete = "delete from log where "
 				+ " (message_id IN (select "
 				+ " message.id "
 				+ " FROM  [USER], message where "
 				+ " message.user_id = [USER].id AND ([USER].id =";
 
-			userId3 = "delete from comment "
+			commentDelete = "delete from comment "
 				+ " where "
 				+ " (message_id IN (select "
 				+ "  message.id FROM  [USER], message where "
 				+ " message.user_id = [USER].id AND ([USER].id = ";
 
-			userId4 = "delete from Message "
+			messageDelete = "delete from Message "
 				+ " where "
 				+ " (message.user_id IN (select "
 				+ "  message.user_id FROM   [USER], message where"
 				+ " message.user_id = [USER].id AND ([USER].id = ";
 
-			userId5 = "delete from category_privilege where "
+			category_privilegeDelete = "delete from category_privilege where "
 				+ " (category_privilege.user_id IN " 
 				+ " (select category_privilege.user_id "
 				+ " FROM  [USER],category_privilege "
 				+ " where "
 				+ " category_privilege.user_id = [USER].id AND ([USER].id = ";
 
-			sb1.Append(userId1);
-			sb1.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
-			sb2.Append(userId2);
-			sb2.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
-			sb3.Append(userId3);
-			sb3.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
-			sb4.Append(userId4);
-			sb4.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
-			sb5.Append(userId5);
-			sb5.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
-			sb6.Append(_SQL_DELETE);
-			sb6.Append(" where id='" + ConvertUtil.SqlLiteral(info.Id) + "' ");
+			sbTrack_back.Append(track_backDelete);
+			sbTrack_back.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
+			sbLog.Append(logDelete);
+			sbLog.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
+			sbComment.Append(commentDelete);
+			sbComment.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
+			sbMessage.Append(messageDelete);
+			sbMessage.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
+			sbCategory_privilege.Append(category_privilegeDelete);
+			sbCategory_privilege.Append("'" + ConvertUtil.SqlLiteral(info.Id) + "')))");
+			sbUser.Append(_SQL_DELETE);
+			sbUser.Append(" where id='" + ConvertUtil.SqlLiteral(info.Id) + "' ");
 
 			try
 			{
@@ -396,37 +396,37 @@ namespace Caltalor.DAL
 							SqlDbAccess.ExecuteNonQuery(
 								trn
 								,CommandType.Text
-								,sb1.ToString()
+								,sbTrack_back.ToString()
 								,this.GetType().Name 
 								);
 							SqlDbAccess.ExecuteNonQuery(
 								trn
 								,CommandType.Text
-								,sb2.ToString()
+								,sbLog.ToString()
 								,this.GetType().Name 
 								);
 							SqlDbAccess.ExecuteNonQuery(
 								trn
 								,CommandType.Text
-								,sb3.ToString()
+								,sbComment.ToString()
 								,this.GetType().Name 
 								);
 							SqlDbAccess.ExecuteNonQuery(
 								trn
 								,CommandType.Text
-								,sb4.ToString()
+								,sbMessage.ToString()
 								,this.GetType().Name 
 								);
 							SqlDbAccess.ExecuteNonQuery(
 								trn
 								,CommandType.Text
-								,sb5.ToString()
+								,sbCategory_privilege.ToString()
 								,this.GetType().Name 
 								);
 							SqlDbAccess.ExecuteNonQuery(
 								trn
 								,CommandType.Text
-								,sb6.ToString()
+								,sbUser.ToString()
 								,this.GetType().Name 
 								);
 							trn.Commit();
