@@ -173,15 +173,15 @@ namespace Caltalor.DAL
 		public void DoDelete(Track_backInfo info )
 		{
 			StringBuilder strSQL = new StringBuilder() ;
-            StringBuilder strSQL2 = new StringBuilder() ;
+            StringBuilder strSQLCountDown = new StringBuilder() ;
 
 			strSQL.Append(_SQL_DELETE);
 			strSQL.Append(" where id='" + CaltalorNetLib.ConvertUtil.SqlLiteral(info.Id) + "' ");
 
-            strSQL2.Append("update message set message.track_back_count = message.track_back_count - 1");
-            strSQL2.Append(" from track_back, message");
-            strSQL2.Append(" where(track_back.message_id = message.id) and (message.track_back_count is not null)");
-            strSQL2.Append(" and (message.track_back_count > 0) and (track_back.id = '" + CaltalorNetLib.ConvertUtil.SqlLiteral(info.Id) + "')");
+            strSQLCountDown.Append("update message set message.track_back_count = message.track_back_count - 1");
+            strSQLCountDown.Append(" from track_back, message");
+            strSQLCountDown.Append(" where(track_back.message_id = message.id) and (message.track_back_count is not null)");
+            strSQLCountDown.Append(" and (message.track_back_count > 0) and (track_back.id = '" + CaltalorNetLib.ConvertUtil.SqlLiteral(info.Id) + "')");
 			
 			try
 			{
@@ -192,7 +192,7 @@ namespace Caltalor.DAL
 					{
 						try
 						{
-							SqlDbAccess.ExecuteNonQuery(trans, CommandType.Text, strSQL2.ToString() , this.GetType().Name);
+							SqlDbAccess.ExecuteNonQuery(trans, CommandType.Text, strSQLCountDown.ToString() , this.GetType().Name);
 							SqlDbAccess.ExecuteNonQuery(trans, CommandType.Text, strSQL.ToString() , this.GetType().Name );
 							trans.Commit();
 						}
