@@ -64,7 +64,8 @@ namespace Caltalor.BLL
 		}
 
 		/// <summary>
-		/// DoInsertParent and DoInsertSub apply no Id check; validation rests with the data layer.
+		/// DoInsertParent and DoInsertSub apply no Id check: they insert a new row and the database
+		/// assigns the Id.
 		/// </summary>
 		public void DoInsertParent(Caltalor.Model.CategoryInfo info)
 		{
@@ -125,8 +126,8 @@ namespace Caltalor.BLL
 		}
 
 		/// <summary>
-		/// Passes two entries to the data layer in the given order; swapping the arguments changes
-		/// which is used for what.
+		/// Saves the Sort_no of both entries in one data-layer call (used to swap two categories'
+		/// order).
 		/// </summary>
 		public void DoUpdate(Caltalor.Model.CategoryInfo info1, Caltalor.Model.CategoryInfo info2)
 		{

@@ -77,14 +77,14 @@ namespace Caltalor.BLL
 		}
 
 		/// <summary>
-		/// Applies to every row matched by whereStr; no check is made on the filter.
+		/// Takes one comment id: if that comment is public, lowers its entry's comment_count by one.
 		/// </summary>
-		public void DoUpdateMessage(string whereStr)
+		public void DoUpdateMessage(string commentId)
 		{
 			Caltalor.DAL.CommentDataList o = new Caltalor.DAL.CommentDataList();
 			try
 			{
-				o.DoUpdateMessage(whereStr);
+				o.DoUpdateMessage(commentId);
 			}
 			catch(Exception e)
 			{
@@ -135,14 +135,14 @@ namespace Caltalor.BLL
 		}
 
 		/// <summary>
-		/// Like DoUpdateMessage, works on all rows matched by whereStr.
+		/// Takes one comment id: if that comment is private, raises its entry's comment_count by one.
 		/// </summary>
-		public void DoUpdateMessagePublic(string whereStr)
+		public void DoUpdateMessagePublic(string commentId)
 		{
 			Caltalor.DAL.CommentDataList o = new Caltalor.DAL.CommentDataList();
 			try
 			{
-				o.DoUpdateMessagePublic(whereStr);
+				o.DoUpdateMessagePublic(commentId);
 			}
 			catch(Exception e)
 			{

@@ -113,17 +113,17 @@ namespace Caltalor.BLL
 		/// </summary>
 		public int GetMaxId()
 		{
-			int _maxId = 0;
+			int maxId = 0;
 			Caltalor.DAL.ConfigureData o = new Caltalor.DAL.ConfigureData();            
 			try
 			{
-				_maxId = o.GetMaxID();
+				maxId = o.GetMaxID();
 			}
 			catch(Exception e)
 			{
 				throw e;
 			}
-			return _maxId;
+			return maxId;
 		}
 
 		/// <summary>

@@ -71,8 +71,8 @@ namespace Caltalor.BLL
 		}
 
 		/// <summary>
-		/// Unlike the other entities, existence check has no blank-Id shortcut and always asks the
-		/// data layer.
+		/// No blank-Id shortcut: the data layer matches on message, IP address and day, not on Id,
+		/// so it is always asked.
 		/// </summary>
 		public bool DoCheckExist(Caltalor.Model.LogInfo info)
 		{

@@ -107,8 +107,8 @@ namespace Caltalor.BLL
 		}
 
 		/// <summary>
-		/// Returns an int, not a bool; a blank Id yields -1 so callers can tell it apart from
-		/// results the data layer returns.
+		/// Returns the entry's track_back_flag as an int; a blank Id yields -1, the same value the
+		/// data layer returns when the entry does not exist.
 		/// </summary>
 		public int DoCheckExist(Caltalor.Model.MessageInfo info)
 		{

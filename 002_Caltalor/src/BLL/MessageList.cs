@@ -50,19 +50,19 @@ namespace Caltalor.BLL
 		public IList DoLoad(string whereStr, string orderStr) 
 		{
 			IList rtnList = new ArrayList();		
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
 				//続き
-				logList.StartFrom = _startFrom;
+				tableList.StartFrom = _startFrom;
 				//最大アイテム数字
-				logList.MaxItems = _maxItems;
-				logList.DoLoad(whereStr, orderStr);
+				tableList.MaxItems = _maxItems;
+				tableList.DoLoad(whereStr, orderStr);
 				//データーベースから相対する数値
-				_length = logList.Length;
+				_length = tableList.Length;
 				//データー
-				rtnList = logList.ListData;
+				rtnList = tableList.ListData;
 			} 
 			catch (Exception ex) 
 			{
@@ -79,15 +79,15 @@ namespace Caltalor.BLL
 		public IList DoLoadByFormat(string whereStr, string orderStr) 
 		{
 			IList rtnList = new ArrayList();		
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
-				logList.StartFrom = _startFrom;
-				logList.MaxItems = _maxItems;
-				logList.DoLoadByFormat(whereStr, orderStr);
-				_length = logList.Length;
-				rtnList = logList.ListData;
+				tableList.StartFrom = _startFrom;
+				tableList.MaxItems = _maxItems;
+				tableList.DoLoadByFormat(whereStr, orderStr);
+				_length = tableList.Length;
+				rtnList = tableList.ListData;
 			} 
 			catch (Exception ex) 
 			{
@@ -102,12 +102,12 @@ namespace Caltalor.BLL
 		public IList DoLoadForRss() 
 		{
 			IList rtnList = new ArrayList();		
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
-				logList.DoLoadForRss();
-				rtnList = logList.ListData;
+				tableList.DoLoadForRss();
+				rtnList = tableList.ListData;
 			} 
 			catch (Exception ex) 
 			{
@@ -121,11 +121,11 @@ namespace Caltalor.BLL
 		/// <param name="whereStr"></param>
 		public void DoDelete(string whereStr) 
 		{
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
-				logList.DoDelete(whereStr);
+				tableList.DoDelete(whereStr);
 			} 
 			catch (Exception ex) 
 			{
@@ -138,11 +138,11 @@ namespace Caltalor.BLL
 		/// <param name="whereStr"></param>
 		public void DoDeleteMessage(string whereStr) 
 		{
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
-				logList.DoDeleteMessage(whereStr);
+				tableList.DoDeleteMessage(whereStr);
 			} 
 			catch (Exception ex) 
 			{
@@ -157,15 +157,15 @@ namespace Caltalor.BLL
 		public IList DoLoadMessageList(string whereStr, string orderStr) 
 		{
 			IList rtnList = new ArrayList();		
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
-				logList.StartFrom = _startFrom;
-				logList.MaxItems = _maxItems;
-				logList.DoLoadMessageList(whereStr, orderStr);
-				_length = logList.Length;
-				rtnList = logList.ListData;
+				tableList.StartFrom = _startFrom;
+				tableList.MaxItems = _maxItems;
+				tableList.DoLoadMessageList(whereStr, orderStr);
+				_length = tableList.Length;
+				rtnList = tableList.ListData;
 			} 
 			catch (Exception ex) 
 			{
@@ -180,15 +180,15 @@ namespace Caltalor.BLL
 		public IList DoLoadByYearMonth() 
 		{
 			IList rtnList = new ArrayList();		
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
-                logList.StartFrom = _startFrom;
-				logList.MaxItems = _maxItems;
-				logList.DoLoadByYearMonth();
-				_length = logList.Length;				
-				rtnList = logList.ListData;
+                tableList.StartFrom = _startFrom;
+				tableList.MaxItems = _maxItems;
+				tableList.DoLoadByYearMonth();
+				_length = tableList.Length;				
+				rtnList = tableList.ListData;
 			} 
 			catch (Exception ex) 
 			{
@@ -204,12 +204,12 @@ namespace Caltalor.BLL
 		public IList DoLoadFullTextSearch(string whereStr, string type) 
 		{
 			IList rtnList = new ArrayList();		
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
-				logList.DoLoadFullTextSearch(whereStr, type);
-				rtnList = logList.ListData;
+				tableList.DoLoadFullTextSearch(whereStr, type);
+				rtnList = tableList.ListData;
 			} 
 			catch (Exception ex) 
 			{
@@ -225,12 +225,12 @@ namespace Caltalor.BLL
 		public IList DoLoadDayInArrange(string whereStr) 
 		{
 			IList rtnList = new ArrayList();		
-			Caltalor.DAL.MessageDataList logList = new Caltalor.DAL.MessageDataList();
+			Caltalor.DAL.MessageDataList tableList = new Caltalor.DAL.MessageDataList();
 
 			try 
 			{
-				logList.DoLoadDayInArrange(whereStr);
-				rtnList = logList.ListData;
+				tableList.DoLoadDayInArrange(whereStr);
+				rtnList = tableList.ListData;
 			} 
 			catch (Exception ex) 
 			{

@@ -125,15 +125,15 @@ namespace Caltalor.BLL
 		public IList DoLoadByFormat(string whereStr, string orderStr) 
 		{
 			IList rtnList = new ArrayList();		
-			Caltalor.DAL.UserDataList logList = new Caltalor.DAL.UserDataList();
+			Caltalor.DAL.UserDataList tableList = new Caltalor.DAL.UserDataList();
 
 			try 
 			{
-				logList.StartFrom = _startFrom;
-				logList.MaxItems = _maxItems;
-				logList.DoLoadByFormat(whereStr, orderStr);
-				_length = logList.Length;
-				rtnList = logList.ListData;
+				tableList.StartFrom = _startFrom;
+				tableList.MaxItems = _maxItems;
+				tableList.DoLoadByFormat(whereStr, orderStr);
+				_length = tableList.Length;
+				rtnList = tableList.ListData;
 			} 
 			catch (Exception ex) 
 			{
