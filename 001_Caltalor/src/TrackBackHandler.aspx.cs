@@ -25,7 +25,7 @@ namespace Caltalor
 
 			string strPathInfo = this.Request.PathInfo;
 			Match m = Regex.Match(strPathInfo, @"^/(?:(\d+)/?)?");
-			bool strCheck = m.Success;
+			bool isMatch = m.Success;
 			string strId = m.Groups[1].Value;
 			
 			Response.ContentType = "application/xml";
@@ -48,7 +48,7 @@ namespace Caltalor
 
 				if(strMsgId != "0")
 				{
-					messageInfo.Id = strMsgId.ToString();
+					messageInfo.Id = strMsgId;
 					message_controller.DoCheckExist(messageInfo);
 				}
 				track_backInfo.Message_id = strMsgId;
@@ -57,9 +57,7 @@ namespace Caltalor
 				track_backInfo.Create_date = System.DateTime.Now.ToString();
 				track_backInfo.Sent_ip = Request.UserHostAddress;
 				track_backInfo.Url = strClientUrl;
-				string strWeblog_name = string.Empty;
-				string strDescription = string.Empty;
-				info = controller.DoLoad(strWeblog_name, strDescription);
+				info = controller.DoLoad(string.Empty, string.Empty);
 
 				track_backInfo.Blog_name = info.Weblog_name;
 				track_back_controller.DoInsert(track_backInfo);
@@ -96,7 +94,7 @@ namespace Caltalor
 
 		private static object fileLock = new object();
 
-		private bool WriteToFile(string blogid, string title, string excerpt, string url, string blog_name)
+		private bool WriteToFile(string messageId, string title, string excerpt, string url, string blog_name)
 		{
 			//同時に届いたトラックバックが同じファイルを書き換えないように
 			lock (fileLock)
