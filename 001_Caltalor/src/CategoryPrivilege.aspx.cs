@@ -67,12 +67,12 @@ namespace Caltalor
 				// before the pager click handlers.
 				if(Request.QueryString["cateId"]!=null)
 				{
-					string cateId = Request.QueryString["cateId"].ToString().Trim();
+					string cateId = Request.QueryString["cateId"].Trim();
 					try
 					{
 						if((cateId!=string.Empty)&&(Request.QueryString["act"]!=null))
 						{
-							string act = Request.QueryString["act"].ToString();
+							string act = Request.QueryString["act"];
 							if(act.Trim()=="insert")
 							{
 								// With act=insert, the users selected in lstUser1 are passed to
@@ -106,15 +106,15 @@ namespace Caltalor
 		private void BindData(long startFrom)
 		{
 			long TotalCount=0;
-			long TotalCount2=0;
+			long totalCountValue=0;
 
 			//设置每页记录
 			int maxItem=Convert.ToInt16(ConfigurationSettings.AppSettings["PRIVILEGE_MAXITEM"]);
-			//排序表达式
-			string orderStr=" Where parent_id = 1 ";
-			string whereStr=" Order by [sort_no] ";
+			//查询条件与排序表达式
+			string whereStr=" Where parent_id = 1 ";
+			string orderStr=" Order by [sort_no] ";
 			Caltalor.Controller.CategoryController myCtrl = new Caltalor.Controller.CategoryController();
-			rptObj.DataSource=myCtrl.DoLoadList(orderStr,whereStr,startFrom,maxItem,out TotalCount);
+			rptObj.DataSource=myCtrl.DoLoadList(whereStr,orderStr,startFrom,maxItem,out TotalCount);
 
 			// When TotalCount is above zero, the else branch below sets this text again.
 			if(TotalCount<6)
@@ -137,7 +137,7 @@ namespace Caltalor
 				lblPage.Text = "Page　";
 				rptObj.DataBind();
 				
-				TotalCount2 = TotalCount;
+				totalCountValue = TotalCount;
 				foreach(RepeaterItem thisItem in rptObj.Items) 
 				{
 					// Each category row fills two lists. lstUser1 holds users that have a
@@ -145,7 +145,7 @@ namespace Caltalor
 					// whose authority_id is 0 appear in neither list.
 					Label lblCate1=(Label) thisItem.FindControl("lblCate1");
 					string whereStr1 = "	where [id] in ( select [user_id] from [category_privilege] where [category_id]= "
-						+lblCate1.Text.ToString()+" ) and [authority_id] <> 0";
+						+lblCate1.Text+" ) and [authority_id] <> 0";
 					string orderStr1=string.Empty;
 					ListBox lstUser1=(ListBox) thisItem.FindControl("lstUser1");
 					lstUser1.DataSource = BindUser(whereStr1,orderStr1);
@@ -156,7 +156,7 @@ namespace Caltalor
 					lstUser1.DataBind();
 
 					whereStr1 = " where [id] not in ( select [user_id] from [category_privilege] where [category_id]= "
-						+lblCate1.Text.ToString()+" ) and [authority_id] <> 0";
+						+lblCate1.Text+" ) and [authority_id] <> 0";
 					ListBox lstUser2=(ListBox) thisItem.FindControl("lstUser2");
 					lstUser2.DataSource = BindUser(whereStr1,orderStr1);
 					//绑定Select里将要显示的值
@@ -255,7 +255,7 @@ namespace Caltalor
 
 				// Next is disabled once the rows shown so far cover the total. For example, with
 				// 23 rows, 5 per page and page index 4, 5 × 5 = 25, which exceeds 23.
-				if(TotalCount2<=maxItem*pageCurrent)
+				if(totalCountValue<=maxItem*pageCurrent)
 				{
 					lblNext.Enabled=false;
 				}
@@ -309,7 +309,7 @@ namespace Caltalor
 							{
 								myCPInfo = new Caltalor.Model.Category_privilegeInfo();
 								myCPInfo.Category_id =cateId;
-								myCPInfo.User_id =li.Value.ToString(); ;
+								myCPInfo.User_id =li.Value;
 								myCP.DoInsert(myCPInfo);
 							}
 						}
@@ -347,7 +347,7 @@ namespace Caltalor
 							{
 								myCPInfo = new Caltalor.Model.Category_privilegeInfo();
 								myCPInfo.Category_id =cateId;
-								myCPInfo.User_id =li.Value.ToString(); ;
+								myCPInfo.User_id =li.Value;
 								myCP.DoDelete(myCPInfo);
 							}
 						}
@@ -372,9 +372,9 @@ namespace Caltalor
 			{
 				return myUL.DoLoad(whereStr,orderStr);
 			}
-			catch(Exception s)
+			catch(Exception e)
 			{
-				throw s;
+				throw e;
 			}
 		}
 		#endregion
@@ -605,7 +605,7 @@ namespace Caltalor
 
 			long maxItem=Convert.ToInt16(ConfigurationSettings.AppSettings["PRIVILEGE_MAXITEM"]);
 
-			int pageCurrent2=0;
+			int pageCurrent=0;
 
 			lblPageCurrent.Text =pageNumber.ToString();
 			// Page numbers are zero-based, but the row offset handed to BindData is one-based. For
@@ -622,12 +622,12 @@ namespace Caltalor
 				lblPrevious.Visible = true;
 			}
 
-			pageCurrent2 = Convert.ToInt16(lblPageCurrent.Text);
-			pageCurrent2 ++;
+			pageCurrent = Convert.ToInt16(lblPageCurrent.Text);
+			pageCurrent ++;
 
 			// The link whose text equals the current one-based page is shown in red. When none of
 			// links 1 to 9 match, lblPage10 is made red.
-			if (pageCurrent2 == Convert.ToInt16(lblPage1.Text))
+			if (pageCurrent == Convert.ToInt16(lblPage1.Text))
 			{
 				lblPage1.ForeColor = Color.Red;
 				lblPage2.ForeColor = Color.Black;
@@ -640,7 +640,7 @@ namespace Caltalor
 				lblPage9.ForeColor = Color.Black;
 				lblPage10.ForeColor = Color.Black;
 			}
-			else if (pageCurrent2 == Convert.ToInt16(lblPage2.Text))
+			else if (pageCurrent == Convert.ToInt16(lblPage2.Text))
 			{
 				lblPage1.ForeColor = Color.Black;
 				lblPage2.ForeColor = Color.Red;
@@ -653,7 +653,7 @@ namespace Caltalor
 				lblPage9.ForeColor = Color.Black;
 				lblPage10.ForeColor = Color.Black;
 			}
-			else if (pageCurrent2 == Convert.ToInt16(lblPage3.Text))
+			else if (pageCurrent == Convert.ToInt16(lblPage3.Text))
 			{
 				lblPage1.ForeColor = Color.Black;
 				lblPage2.ForeColor = Color.Black;
@@ -666,7 +666,7 @@ namespace Caltalor
 				lblPage9.ForeColor = Color.Black;
 				lblPage10.ForeColor = Color.Black;
 			}
-			else if (pageCurrent2 == Convert.ToInt16(lblPage4.Text))
+			else if (pageCurrent == Convert.ToInt16(lblPage4.Text))
 			{
 				lblPage1.ForeColor = Color.Black;
 				lblPage2.ForeColor = Color.Black;
@@ -679,7 +679,7 @@ namespace Caltalor
 				lblPage9.ForeColor = Color.Black;
 				lblPage10.ForeColor = Color.Black;
 			}
-			else if (pageCurrent2 == Convert.ToInt16(lblPage5.Text))
+			else if (pageCurrent == Convert.ToInt16(lblPage5.Text))
 			{
 				lblPage1.ForeColor = Color.Black;
 				lblPage2.ForeColor = Color.Black;
@@ -692,7 +692,7 @@ namespace Caltalor
 				lblPage9.ForeColor = Color.Black;
 				lblPage10.ForeColor = Color.Black;
 			}
-			else if (pageCurrent2 == Convert.ToInt16(lblPage6.Text))
+			else if (pageCurrent == Convert.ToInt16(lblPage6.Text))
 			{
 				lblPage1.ForeColor = Color.Black;
 				lblPage2.ForeColor = Color.Black;
@@ -705,7 +705,7 @@ namespace Caltalor
 				lblPage9.ForeColor = Color.Black;
 				lblPage10.ForeColor = Color.Black;
 			}
-			else if (pageCurrent2 == Convert.ToInt16(lblPage7.Text))
+			else if (pageCurrent == Convert.ToInt16(lblPage7.Text))
 			{
 				lblPage1.ForeColor = Color.Black;
 				lblPage2.ForeColor = Color.Black;
@@ -718,7 +718,7 @@ namespace Caltalor
 				lblPage9.ForeColor = Color.Black;
 				lblPage10.ForeColor = Color.Black;
 			}
-			else if (pageCurrent2 == Convert.ToInt16(lblPage8.Text))
+			else if (pageCurrent == Convert.ToInt16(lblPage8.Text))
 			{
 				lblPage1.ForeColor = Color.Black;
 				lblPage2.ForeColor = Color.Black;
@@ -731,7 +731,7 @@ namespace Caltalor
 				lblPage9.ForeColor = Color.Black;
 				lblPage10.ForeColor = Color.Black;
 			}
-			else if (pageCurrent2 == Convert.ToInt16(lblPage9.Text))
+			else if (pageCurrent == Convert.ToInt16(lblPage9.Text))
 			{
 				lblPage1.ForeColor = Color.Black;
 				lblPage2.ForeColor = Color.Black;
