@@ -317,7 +317,7 @@ namespace Caltalor.DAL
 			)
 		{
 			StringBuilder sb = new StringBuilder();
-			StringBuilder sb2 = new StringBuilder();
+			StringBuilder sbDelete = new StringBuilder();
 			StringBuilder sbSub = new StringBuilder();
 			
 
@@ -336,9 +336,9 @@ namespace Caltalor.DAL
 				{
 					while(dr.Read())
 					{
-						sb2 = new StringBuilder();
-						sb2.Append(_SQL_DELETE);
-						sb2.Append(" where(id = '" + dr["id"].ToString() + "')");
+						sbDelete = new StringBuilder();
+						sbDelete.Append(_SQL_DELETE);
+						sbDelete.Append(" where(id = '" + dr["id"].ToString() + "')");
 
 						sbSub  = new StringBuilder();
 						sbSub.Append("update message set track_back_count = track_back_count - 1");
@@ -364,7 +364,7 @@ namespace Caltalor.DAL
 									SqlDbAccess.ExecuteNonQuery(
 										trn
 										,CommandType.Text
-										,sb2.ToString()
+										,sbDelete.ToString()
 										,this.GetType().Name
 										);
 									trn.Commit();
@@ -388,7 +388,7 @@ namespace Caltalor.DAL
 		public void DoImport(string filepath)
 		{
 			FileInfo fi = new FileInfo(filepath);
-			string directoryPath = string.Format(
+			string connectionString = string.Format(
 				SqlDbAccess.CONN_STRING_CSV
 				,fi.DirectoryName
 				);
@@ -398,7 +398,7 @@ namespace Caltalor.DAL
 			try
 			{
 				using(SqlDataReader dr = SqlDbAccess.ExecuteCSVReader(
-						   directoryPath
+						   connectionString
 						   ,CommandType.Text
 						   ,string.Format(_SQL_CSV,fi.Name)
 						   ,this.GetType().Name 
