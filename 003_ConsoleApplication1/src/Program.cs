@@ -7,8 +7,8 @@ namespace ConsoleApplication1
         [STAThread]
         static void Main(string[] args)
         {
-            // The licence value must be the first argument; the program needs at least one
-            // argument.
+            // The path of the licence file must be the first argument; the program needs at least
+            // one argument.
             string result = Licence1.Code.Check(args[0]);
             Console.WriteLine(result);
         }
