@@ -43,10 +43,10 @@ namespace Caltalor
 			}
 		}
 		private void RepeaterNew()
-		{	string CONN_STRING = string.Empty;
+		{
 			string SQLstrMessage = string.Empty;
-			string SQLstrComment1 = string.Empty;
-			string SQLstrbackTrack = string.Empty;
+			string SQLstrComment = string.Empty;
+			string SQLstrTrackBack = string.Empty;
 			UserInfo objUser = new UserInfo();
 			CategoryController categoryController  = new CategoryController();
 			// ユーザー情報の取得
@@ -55,21 +55,20 @@ namespace Caltalor
 			// 一般ユーザーの時
 			if(objUser.Authority_id == Constant.AUTHOR_USER)
 			{	SQLstrMessage = "select TOP 5 id,title,update_date from  message where user_id=@user_id order by update_date DESC";
-				SQLstrComment1 = "select TOP 5 b.message_id,b.content,b.update_date from message as a, comment as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC";
-				SQLstrbackTrack = "select TOP 5 b.message_id,b.title,b.update_date from message as a, track_back as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC";
+				SQLstrComment = "select TOP 5 b.message_id,b.content,b.update_date from message as a, comment as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC";
+				SQLstrTrackBack = "select TOP 5 b.message_id,b.title,b.update_date from message as a, track_back as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC";
 			}
 			// 管理者ユーザの時
 			else if(objUser.Authority_id == Constant.AUTHOR_ADMIN)
 			{	SQLstrMessage = "select TOP 5 id,title,update_date from  message order by update_date DESC";
-				SQLstrComment1 = "select TOP 5 message_id,content,update_date from  comment order by update_date DESC";
-				SQLstrbackTrack = "select TOP 5 message_id,title,update_date from  track_back order by update_date DESC";
+				SQLstrComment = "select TOP 5 message_id,content,update_date from  comment order by update_date DESC";
+				SQLstrTrackBack = "select TOP 5 message_id,title,update_date from  track_back order by update_date DESC";
 			}
-			CONN_STRING = SqlDbAccess.CONN_STRING_NON_DTC;
 
-			dbConnection = new SqlConnection(CONN_STRING);				
+			dbConnection = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC);				
 			SqlDataAdapter myCommand = new SqlDataAdapter(SQLstrMessage,dbConnection);	//messageをロード
-			SqlDataAdapter myCommand2 = new SqlDataAdapter(SQLstrComment1,dbConnection);//commentをロード
-			SqlDataAdapter myCommand3 = new SqlDataAdapter(SQLstrbackTrack,dbConnection);//track_backをロード
+			SqlDataAdapter myCommand2 = new SqlDataAdapter(SQLstrComment,dbConnection);//commentをロード
+			SqlDataAdapter myCommand3 = new SqlDataAdapter(SQLstrTrackBack,dbConnection);//track_backをロード
 			if(objUser.Authority_id == Constant.AUTHOR_USER)
 			{
 				myCommand.SelectCommand.Parameters.AddWithValue("@user_id", objUser.Id);
@@ -92,23 +91,23 @@ namespace Caltalor
 			DataRowCollection dRows2 = dt2.Rows;
             DataRowCollection dRows3 = dt3.Rows;
 
-			string[] ReplDateMessage = new string[dRows.Count];
+			string[] ReplIdMessage = new string[dRows.Count];
 			string[] ReplTitleMessage =new string[dRows.Count];	//件名 = message.title
 			string[] ReplUpdateDateMessage = new string[dRows.Count];
 
-			string[] ReplDateMessage2 = new string[dRows2.Count];
-			string[] ReplDateContentMessage2 = new string[dRows2.Count];	//内容 = comment.content
-			string[] ReplDateMessage3 = new string[dRows2.Count];			
-			string[] ReplDateMessage4 = new string[dRows3.Count];
-			string[] ReplDateContentMessage3 = new string[dRows3.Count];    //件名 = trackback.title(MessageのDetail画面ではContext)
-			string[] ReplDateMessage5 = new string[dRows3.Count];
+			string[] ReplIdComment = new string[dRows2.Count];
+			string[] ReplContentComment = new string[dRows2.Count];	//内容 = comment.content
+			string[] ReplUpdateDateComment = new string[dRows2.Count];			
+			string[] ReplIdTrackBack = new string[dRows3.Count];
+			string[] ReplTitleTrackBack = new string[dRows3.Count];    //件名 = trackback.title(MessageのDetail画面ではContext)
+			string[] ReplUpdateDateTrackBack = new string[dRows3.Count];
 
 			for(int count = 0; count < dRows.Count; count++  )
-			{	// 件名
-				ReplDateMessage[count] = (dRows[count][0].ToString());
-				if(ReplDateMessage[count].Length >=10)
+			{	// 記事ID
+				ReplIdMessage[count] = (dRows[count][0].ToString());
+				if(ReplIdMessage[count].Length >=10)
 				{
-					ReplDateMessage[count] = ReplDateMessage[count].Substring(0,10);
+					ReplIdMessage[count] = ReplIdMessage[count].Substring(0,10);
 				}
 				
 				ReplTitleMessage[count] = (dRows[count][1].ToString());
@@ -127,131 +126,131 @@ namespace Caltalor
 			
 			for(int count = 0; count < dRows2.Count; count++  )
 			{
-				ReplDateMessage2[count] = (dRows2[count][0].ToString());
-				if(ReplDateMessage2[count].Length >=10)
+				ReplIdComment[count] = (dRows2[count][0].ToString());
+				if(ReplIdComment[count].Length >=10)
 				{
-					ReplDateMessage2[count] = ReplDateMessage2[count].Substring(0,10);
+					ReplIdComment[count] = ReplIdComment[count].Substring(0,10);
 				}
 				
-				ReplDateContentMessage2[count] =(dRows2[count][1].ToString());
-				if(ReplDateContentMessage2[count].Length >=10)
+				ReplContentComment[count] =(dRows2[count][1].ToString());
+				if(ReplContentComment[count].Length >=10)
 				{
-					ReplDateContentMessage2[count] = ReplDateContentMessage2[count].Substring(0,10);
+					ReplContentComment[count] = ReplContentComment[count].Substring(0,10);
 				}
-				ReplDateContentMessage2[count] = HttpUtility.HtmlEncode(ReplDateContentMessage2[count]);
+				ReplContentComment[count] = HttpUtility.HtmlEncode(ReplContentComment[count]);
 				
-				ReplDateMessage3[count] = (dRows2[count][2].ToString());
-				if(ReplDateMessage3[count].Length >=10)
+				ReplUpdateDateComment[count] = (dRows2[count][2].ToString());
+				if(ReplUpdateDateComment[count].Length >=10)
 				{
-					ReplDateMessage3[count] = ReplDateMessage3[count].Substring(0,10);
+					ReplUpdateDateComment[count] = ReplUpdateDateComment[count].Substring(0,10);
 				}
 			}
             
             for(int count = 0; count < dRows3.Count; count++  )
 			{
-				ReplDateMessage4[count] = (dRows3[count][0].ToString());
-				if(ReplDateMessage4[count].Length >=10)
+				ReplIdTrackBack[count] = (dRows3[count][0].ToString());
+				if(ReplIdTrackBack[count].Length >=10)
 				{
-					ReplDateMessage4[count] = ReplDateMessage4[count].Substring(0,10);
+					ReplIdTrackBack[count] = ReplIdTrackBack[count].Substring(0,10);
 				}
 				
-				ReplDateContentMessage3[count] =(dRows3[count][1].ToString());
-				if(ReplDateContentMessage3[count].Length >=10)
+				ReplTitleTrackBack[count] =(dRows3[count][1].ToString());
+				if(ReplTitleTrackBack[count].Length >=10)
 				{
-					ReplDateContentMessage3[count] = ReplDateContentMessage3[count].Substring(0,10);
+					ReplTitleTrackBack[count] = ReplTitleTrackBack[count].Substring(0,10);
 				}
-				ReplDateContentMessage3[count] = HttpUtility.HtmlEncode(ReplDateContentMessage3[count]);
+				ReplTitleTrackBack[count] = HttpUtility.HtmlEncode(ReplTitleTrackBack[count]);
 				
-				ReplDateMessage5[count] = (dRows3[count][2].ToString());
-				if(ReplDateMessage5[count].Length >=10)
+				ReplUpdateDateTrackBack[count] = (dRows3[count][2].ToString());
+				if(ReplUpdateDateTrackBack[count].Length >=10)
 				{
-					ReplDateMessage5[count] = ReplDateMessage5[count].Substring(0,10);
+					ReplUpdateDateTrackBack[count] = ReplUpdateDateTrackBack[count].Substring(0,10);
 				}
 			}
 
-			DataTable x = new DataTable();
-			DataRow r;
+			DataTable messageTable = new DataTable();
+			DataRow messageRow;
 
-			DataTable x2 = new DataTable();
-			DataRow r2;
+			DataTable commentTable = new DataTable();
+			DataRow commentRow;
 
-            DataTable x3 = new DataTable();
+            DataTable trackBackTable = new DataTable();
 
-			x.Columns.Add(new DataColumn("id",typeof(String)));
-			x.Columns.Add(new DataColumn("update_date",typeof(String)));
+			messageTable.Columns.Add(new DataColumn("id",typeof(String)));
+			messageTable.Columns.Add(new DataColumn("update_date",typeof(String)));
 
-			x2.Columns.Add(new DataColumn("id",typeof(String)));
-			x2.Columns.Add(new DataColumn("update_date",typeof(String)));	
+			commentTable.Columns.Add(new DataColumn("id",typeof(String)));
+			commentTable.Columns.Add(new DataColumn("update_date",typeof(String)));	
 
-            x3.Columns.Add(new DataColumn("id",typeof(String)));
-			x3.Columns.Add(new DataColumn("update_date",typeof(String)));	
+            trackBackTable.Columns.Add(new DataColumn("id",typeof(String)));
+			trackBackTable.Columns.Add(new DataColumn("update_date",typeof(String)));	
 
-			DataRow r3;
-            String RDUrl1 = Request.Url.GetLeftPart(UriPartial.Path);
-            String p    = RDUrl1.Substring(0, RDUrl1.LastIndexOf("/") + 1) + "Home.aspx";
+			DataRow trackBackRow;
+            String pageUrl = Request.Url.GetLeftPart(UriPartial.Path);
+            String homeUrl    = pageUrl.Substring(0, pageUrl.LastIndexOf("/") + 1) + "Home.aspx";
 			for(int count = 0; count < dRows.Count; count ++)
 			{
-				r = x.NewRow();
+				messageRow = messageTable.NewRow();
 
                 if (count % 2 ==0)
 					{
-						r[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\""+ p +"?eid=" + ReplDateMessage[count] +"\" target=blank>"+ReplTitleMessage[count]+"</font></td>";
-						r[1]="<td  align=right bgcolor=#e9e9e9 width=50%><font size=3>"+ReplUpdateDateMessage[count]+"</font></td>";
+						messageRow[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\""+ homeUrl +"?eid=" + ReplIdMessage[count] +"\" target=blank>"+ReplTitleMessage[count]+"</font></td>";
+						messageRow[1]="<td  align=right bgcolor=#e9e9e9 width=50%><font size=3>"+ReplUpdateDateMessage[count]+"</font></td>";
 					}
 					else
 					{
-						r[0]="<td align=left width=50%><font size=3><a href=\""+ p+"?eid=" + ReplDateMessage[count] +"\" target=blank>"+ReplTitleMessage[count]+"</font></td>";
-						r[1]="<td  align=right width=50%><font size=3>"+ReplUpdateDateMessage[count]+"</font></td>";
+						messageRow[0]="<td align=left width=50%><font size=3><a href=\""+ homeUrl+"?eid=" + ReplIdMessage[count] +"\" target=blank>"+ReplTitleMessage[count]+"</font></td>";
+						messageRow[1]="<td  align=right width=50%><font size=3>"+ReplUpdateDateMessage[count]+"</font></td>";
 					}
 				
 
-				x.Rows.Add(r);
+				messageTable.Rows.Add(messageRow);
 			}
 
 			for(int count = 0; count < dRows2.Count; count ++)
 			{
-				r2 = x2.NewRow();
+				commentRow = commentTable.NewRow();
                     
                 if (count % 2 ==0)
 					{
-						r2[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\"" +p+"?eid=" + ReplDateMessage2[count] +"#comments\" target=blank>"+ReplDateContentMessage2[count]+"</td>";
-						r2[1]="<td align=right  bgcolor=#e9e9e9 width=50%><font size=3>"+ReplDateMessage3[count] + "</td>";
+						commentRow[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\"" +homeUrl+"?eid=" + ReplIdComment[count] +"#comments\" target=blank>"+ReplContentComment[count]+"</td>";
+						commentRow[1]="<td align=right  bgcolor=#e9e9e9 width=50%><font size=3>"+ReplUpdateDateComment[count] + "</td>";
 					}
 					else
 					{
-						r2[0]="<td align=left width=50%><font size=3><a href=\""+p+"?eid=" + ReplDateMessage2[count] +"#comments\" target=blank>"+ReplDateContentMessage2[count]+"</td>";
-						r2[1]="<td align=right width=50%><font size=3>"+ReplDateMessage3[count] + "</td>";
+						commentRow[0]="<td align=left width=50%><font size=3><a href=\""+homeUrl+"?eid=" + ReplIdComment[count] +"#comments\" target=blank>"+ReplContentComment[count]+"</td>";
+						commentRow[1]="<td align=right width=50%><font size=3>"+ReplUpdateDateComment[count] + "</td>";
 					}
 				
 
-				x2.Rows.Add(r2);
+				commentTable.Rows.Add(commentRow);
 			}
             
             for(int count = 0; count < dRows3.Count; count ++)
 			{
-				r3 = x3.NewRow();
+				trackBackRow = trackBackTable.NewRow();
 
 				if (count % 2 ==0)
 					{
-						r3[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\""+p+"?eid=" + ReplDateMessage4[count] +"#trackback\" target=blank>"+ReplDateContentMessage3[count]+"</td>";
-						r3[1]="<td align=right  bgcolor=#e9e9e9 width=50%><font size=3>"+ReplDateMessage5[count] + "</td>";
+						trackBackRow[0]="<td align=left  bgcolor=#e9e9e9 width=50%><font size=3><a href=\""+homeUrl+"?eid=" + ReplIdTrackBack[count] +"#trackback\" target=blank>"+ReplTitleTrackBack[count]+"</td>";
+						trackBackRow[1]="<td align=right  bgcolor=#e9e9e9 width=50%><font size=3>"+ReplUpdateDateTrackBack[count] + "</td>";
 					}
 					else
 					{
-						r3[0]="<td align=left width=50%><font size=3><a href=\""+ p+"?eid=" + ReplDateMessage4[count] +"#trackback\" target=blank>"+ReplDateContentMessage3[count]+"</td>";
-						r3[1]="<td align=right width=50%><font size=3>"+ReplDateMessage5[count] + "</td>";
+						trackBackRow[0]="<td align=left width=50%><font size=3><a href=\""+ homeUrl+"?eid=" + ReplIdTrackBack[count] +"#trackback\" target=blank>"+ReplTitleTrackBack[count]+"</td>";
+						trackBackRow[1]="<td align=right width=50%><font size=3>"+ReplUpdateDateTrackBack[count] + "</td>";
 					}
 
-				x3.Rows.Add(r3);
+				trackBackTable.Rows.Add(trackBackRow);
 			}
 			
-			DataView myDataView  = new DataView(x);
+			DataView myDataView  = new DataView(messageTable);
 			this.repeater.DataSource	= myDataView;
 			this.repeater.DataBind();
-			DataView myDataView2 = new DataView(x2);
+			DataView myDataView2 = new DataView(commentTable);
 			this.repeater2.DataSource	= myDataView2;
 			this.repeater2.DataBind();
-            DataView myDataView3 = new DataView(x3);
+            DataView myDataView3 = new DataView(trackBackTable);
 			this.repeater3.DataSource	= myDataView3;
 			this.repeater3.DataBind();
 		}
@@ -261,11 +260,11 @@ namespace Caltalor
 			string sort = "id";
 			string whereSql = string.Empty;
 			ArrayList arrL = new ArrayList();
-			TemplateController categoryController  = new TemplateController();
+			TemplateController templateController  = new TemplateController();
 			ConfigureInfo configureInfo = new ConfigureInfo();
 			ConfigureController configureController = new ConfigureController();
 
-			arrL = categoryController.DoLoadList(whereSql, sort, 0, out totalRec);
+			arrL = templateController.DoLoadList(whereSql, sort, 0, out totalRec);
 			totalRec = 0;
 
 			arrL = new ArrayList();
