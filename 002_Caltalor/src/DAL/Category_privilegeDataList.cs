@@ -109,7 +109,7 @@ namespace  Caltalor.DAL {
 
 		/// <summary>
 		/// 渡されたWHERE条件式をセットし、
-		/// データベースから読み込んだレコードをDelteします。
+		/// データベースの該当レコードをDeleteします。
 		/// </summary>
 		/// <param name="whereStr">WHERE条件式</param>
 		public void DoDelete(string whereStr) {

@@ -285,7 +285,6 @@ namespace Caltalor.DAL
 				{
 					if(dr.HasRows)
 					{
-						//リストの要素数の取得指定無しの場合
 						while(dr.Read())
 						{
 							obj = new Track_backInfo();
@@ -517,7 +516,7 @@ namespace Caltalor.DAL
 		}
 
 		/// <summary>
-		/// TrackBack数の多い記事を取得
+		/// 最新のトラックバックを取得（作成日の新しい順に MaxItems 件）
 		/// </summary>
 		public void DoLoadTrackBack()
 		{
@@ -596,7 +595,6 @@ namespace Caltalor.DAL
 				{
 					if(dr.HasRows)
 					{
-						//リストの要素数の取得指定無しの場合
 						while(dr.Read())
 						{
 							obj = new FullTextSearchInfo();
