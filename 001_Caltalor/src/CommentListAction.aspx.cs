@@ -79,7 +79,7 @@ namespace Caltalor
 			UserInfo userInfo = new UserInfo(); //ログインしたユーザーId
 
 			long start = 0;
-			int postback = 0;
+			int selectedFlag = 0;
 			string index = string.Empty;
 			CheckBox chk = null;
 
@@ -118,14 +118,14 @@ namespace Caltalor
 
 
 					//システム管理者
-					if ( userInfo.Authority_id.ToString() == "0")
+					if ( userInfo.Authority_id == Constant.AUTHOR_ADMIN)
 					{
 						BindDataAdmin(0);
 					}
 					//一般の投稿者
 					else
 					{
-						BindData(0, userInfo.Id.ToString());
+						BindData(0, userInfo.Id);
 					}
 
 				}
@@ -137,15 +137,15 @@ namespace Caltalor
 						//checkboxコントロール
 						chk = item.FindControl("chkId") as CheckBox;
 						// On postback the selection is rebuilt from the rows of the current page
-						// only, e.g. "3,7,12". The postback flag stops a leading comma before the
+						// only, e.g. "3,7,12". The selectedFlag stops a leading comma before the
 						// first id.
 						if(chk.Checked == true)
 						{
-							if(postback == 0)
+							if(selectedFlag == 0)
 							{
 								//選択したコメントのId
 								selectedString = (item.FindControl("id") as Label).Text.Trim();
-								postback = 1;
+								selectedFlag = 1;
 							}
 							else
 							{
@@ -168,14 +168,14 @@ namespace Caltalor
 					// A non-numeric index throws and the catch sends the user to Error.aspx.
 					start = System.Convert.ToInt64(index);
 					//システム管理者
-					if ( userInfo.Authority_id.ToString() == "0")
+					if ( userInfo.Authority_id == Constant.AUTHOR_ADMIN)
 					{
 						BindDataAdmin((start - 1) * maxItem);
 					}
 					//一般の投稿者
 					else
 					{
-						BindData((start - 1) * maxItem, userInfo.Id.ToString());
+						BindData((start - 1) * maxItem, userInfo.Id);
 					}
 				}
 
@@ -184,7 +184,7 @@ namespace Caltalor
 				{
 					start = System.Convert.ToInt64(index);
 					//システム管理者
-					if ( userInfo.Authority_id.ToString() == "0")
+					if ( userInfo.Authority_id == Constant.AUTHOR_ADMIN)
 					{
 						// A sort request rebinds from the first page. If index was also given,
 						// this second bind replaces the page bound above.
@@ -193,7 +193,7 @@ namespace Caltalor
 					//一般の投稿者
 					else
 					{
-						BindData(0, userInfo.Id.ToString());
+						BindData(0, userInfo.Id);
 					}
 				}
 			}
@@ -280,11 +280,11 @@ namespace Caltalor
 		/// DB操作(一般投稿者)
 		/// </summary>
 		/// <param name="startFrom"></param>
-		/// <param name="whereStr"></param>
-		private void BindData(long startFrom, string whereStr)
+		/// <param name="userId"></param>
+		private void BindData(long startFrom, string userId)
 		{
 			//コントローラ
-			CommentController common = new CommentController();
+			CommentController controller = new CommentController();
 			string stable = string.Empty;
 			string table = string.Empty;
 			int pageCount = 0;
@@ -297,9 +297,9 @@ namespace Caltalor
 			//コメントのList
 
 			stable = ",[user],message where [user].id = message.user_id and message.id = comment.message_id and [user].id =";
-			// whereStr is the logged-in user's id, appended after "[user].id =", so only that
+			// userId is the logged-in user's id, appended after "[user].id =", so only that
 			// author's comments are listed.
-			table = stable + whereStr;
+			table = stable + userId;
 
 			//[リセット]クリック
 			if("true".Equals(Request.QueryString["reset"]))
@@ -314,7 +314,7 @@ namespace Caltalor
 			try
 			{				
 
-				this.rptObj.DataSource = common.DoLoadList(table,order_Str, startFrom , out cnt);
+				this.rptObj.DataSource = controller.DoLoadList(table,order_Str, startFrom , out cnt);
 				this.rptObj.DataBind();
 
 				//ページ数計算(データ総数 ÷ 一ページ表示データ数)
@@ -359,7 +359,7 @@ namespace Caltalor
 			string newOrder = string.Empty;
 			string newOrderStr = string.Empty;
 
-			bool isDefaultOrder = true;
+			bool notExistOrderFlg = true;
 
 			bool isContent = false;	//comment.contentか
 			ArrayList orderList = new ArrayList();
@@ -426,11 +426,11 @@ namespace Caltalor
 					{
 						orderList.RemoveAt(i);
 						orderList.Insert(0,newOrder);	
-						isDefaultOrder = false;
+						notExistOrderFlg = false;
 						break;
 					}				
 				}
-				if(isDefaultOrder)
+				if(notExistOrderFlg)
 				{
 					orderList.Insert(0,newOrder);	
 				}
@@ -561,13 +561,13 @@ namespace Caltalor
 			string PageStr = string.Empty;
 			string ind = Request.QueryString["index"];
 			string pre = "";
-			int linkIndent = 0;
+			int linkIndex = 0;
 			
 			if(ind != null)
 			{
-				// Without index, linkIndent stays 0, meaning the first load. A non-numeric value
+				// Without index, linkIndex stays 0, meaning the first load. A non-numeric value
 				// throws into the caller's catch.
-				linkIndent = int.Parse(ind);
+				linkIndex = int.Parse(ind);
 			}
 
 			// With one page or none the label stays empty.
@@ -581,7 +581,7 @@ namespace Caltalor
 				return;
 			}
 
-			else if((linkIndent == 0 && total != 0) || (total < linkIndent))
+			else if((linkIndex == 0 && total != 0) || (total < linkIndex))
 			{
 				for(int i = 1; i < total + 1; i++)
 				{
@@ -611,27 +611,27 @@ namespace Caltalor
 				return;
 			}
 			//前へ表示：リンク値　4〜「データ変数　ー　5」
-			else if(( total > 1 ) && (linkIndent > 4) && (linkIndent <= total - (11 - 5)))
+			else if(( total > 1 ) && (linkIndex > 4) && (linkIndex <= total - (11 - 5)))
 			{
-				for(int i = linkIndent - 4; i <= total; i++)
+				for(int i = linkIndex - 4; i <= total; i++)
 				{
-					if(i > 1 && linkIndent > 5)
+					if(i > 1 && linkIndex > 5)
 					{
 						pre = " <a href='javascript:doPaging(" 
-							+ (linkIndent - 1) + ")'>前へ</a>&nbsp;&nbsp;";
+							+ (linkIndex - 1) + ")'>前へ</a>&nbsp;&nbsp;";
 					}
 
-					if ( i == linkIndent + 6 )
+					if ( i == linkIndex + 6 )
 					{
 						PageStr = PageStr + " <a href='javascript:doPaging(" 
-							+ (linkIndent + 1)
+							+ (linkIndex + 1)
 
 
 							+ ")'>次へ</a>";
 						break;
 					}
 
-					if ( linkIndent == i )
+					if ( linkIndex == i )
 					{
 						PageStr = PageStr + "<font color=red>"
 							+ i + "</font>&nbsp;";
@@ -646,11 +646,11 @@ namespace Caltalor
 				return;
 			}
 			//リンク値　1〜１０しか表示しない場合
-			else if(( total > 1 ) && (total < 11 ) && ( linkIndent > 4 ) && (linkIndent < 11 ))
+			else if(( total > 1 ) && (total < 11 ) && ( linkIndex > 4 ) && (linkIndex < 11 ))
 			{
 				for(int i = 1; i <= total; i++)
 				{
-					if ( linkIndent == i )
+					if ( linkIndex == i )
 					{
 						PageStr = PageStr + "<font color=red>"
 							+ i + "</font>&nbsp;";
@@ -665,17 +665,17 @@ namespace Caltalor
 				return;
 			}
 			//次へ
-			else if(( total > 1 ) && (linkIndent > 4) && (linkIndent > total - (11 - 5)))
+			else if(( total > 1 ) && (linkIndex > 4) && (linkIndex > total - (11 - 5)))
 			{
 				for(long i = total - 9; i <= total; i++)
 				{
-					if(i > 1 && linkIndent > 5)
+					if(i > 1 && linkIndex > 5)
 					{
 						pre = " <a href='javascript:doPaging(" 
-							+ (linkIndent - 1) + ")'>前へ</a>&nbsp;&nbsp;";
+							+ (linkIndex - 1) + ")'>前へ</a>&nbsp;&nbsp;";
 					}
 
-					if ( linkIndent == i )
+					if ( linkIndex == i )
 					{
 						PageStr = PageStr + "<font color=red>"
 							+ i + "</font>&nbsp;";
@@ -695,7 +695,7 @@ namespace Caltalor
 				{
 					// Covers an index from 1 to 4: pages 1 to 10 with the current one marked, and
 					// a next link to page 6 at page 11.
-					if ( i != linkIndent && i != 11)
+					if ( i != linkIndex && i != 11)
 					{
 						PageStr = PageStr + " <a href='javascript:doPaging(" 
 							+ i +
@@ -706,15 +706,13 @@ namespace Caltalor
 					{	
 						if(i == 11)
 						{
-							int TPage = 6;
-
 							PageStr = PageStr + " <a href='javascript:doPaging(" 
-								+ TPage + ")'>次へ</a>" 
+								+ 6 + ")'>次へ</a>" 
 								;
 							break;
 						}
 						PageStr = PageStr + "<font color=red>"
-							+ linkIndent + "</font>&nbsp;";
+							+ linkIndex + "</font>&nbsp;";
 					}						
 				}
 				lblPage.Text = "Page　"  + pre + PageStr;
