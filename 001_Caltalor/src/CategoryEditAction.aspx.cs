@@ -72,19 +72,19 @@ namespace Caltalor
 						parentId = String.Empty;
 
 						//hidden
-						((HtmlInputControl) hValue).Value = id;
-						((HtmlInputControl) hAction).Value = "UPDATE";
+						hValue.Value = id;
+						hAction.Value = "UPDATE";
 						//doLoad
 						objInfo = objController.DoLoad(id, parentId);
 						//show category
 						txtName.Text = HttpUtility.HtmlDecode(objInfo.Name);
-						((HtmlInputControl) hParent).Value = objInfo.Parent_id;
+						hParent.Value = objInfo.Parent_id;
 					}
 						//only insert time
 					else
 					{
-						((HtmlInputControl) hParent).Value = Request.QueryString["parent"];
-						((HtmlInputControl) hAction).Value = "INSERT";
+						hParent.Value = Request.QueryString["parent"];
+						hAction.Value = "INSERT";
 					}
 				}
 			}
@@ -116,33 +116,31 @@ namespace Caltalor
 					objInfo.Name = this.txtName.Text;
 
 					//add new
-					if (((HtmlInputControl) hAction).Value.Equals("INSERT"))
+					if (hAction.Value.Equals("INSERT"))
 					{
 						// A parent of "0" marks a new top-level category. It is stored with
 						// Parent_id "1" and Sort_no "0", so its sort number never collides with
 						// subcategory sort numbers.
-						if (((HtmlInputControl) hParent).Value.Equals("0"))
+						if (hParent.Value.Equals("0"))
 						{
 							objInfo.Parent_id = "1";
-							//due to afterInsert method need sort_no,
-							//So parent categoies sort_no is 0, and it didn't overlap
 							objInfo.Sort_no = "0";
 							objController.DoInsertParent(objInfo);
 						
 						}
 						else
 						{
-							objInfo.Parent_id = ((HtmlInputControl) hParent).Value;
+							objInfo.Parent_id = hParent.Value;
 							objController.DoInsertSub(objInfo);
 						}
 					}
 						//update
-					else if (((HtmlInputControl) hAction).Value.Equals("UPDATE"))
+					else if (hAction.Value.Equals("UPDATE"))
 					{
 						// Only the name changes on update. The target row is identified by the id
 						// kept in hValue since the first load.
 						objInfo.Name = this.txtName.Text;
-						objController.DoUpdateName(objInfo, ((HtmlInputControl) hValue).Value);
+						objController.DoUpdateName(objInfo, hValue.Value);
 					}
 					// The redirect runs only when validation passed. Otherwise the page re-renders
 					// with lblError set.
@@ -170,9 +168,9 @@ namespace Caltalor
 				// DoInsertParent.
 				if (String.Empty.Equals(this.txtName.Text))
 				{
-					if("INSERT".Equals(((HtmlInputControl) hAction).Value))
+					if("INSERT".Equals(hAction.Value))
 					{
-						if (((HtmlInputControl)hParent).Value.Equals("0"))
+						if (hParent.Value.Equals("0"))
 						{
 							lblError.Text = this.rsMan.GetString("category.name.input.empty");
 							return false;
@@ -185,7 +183,7 @@ namespace Caltalor
 					}
 					else
 					{
-						if (((HtmlInputControl)hParent).Value.Equals("1"))
+						if (hParent.Value.Equals("1"))
 						{
 							lblError.Text = this.rsMan.GetString("category.name.input.empty");
 							return false;

@@ -53,9 +53,9 @@ namespace Caltalor
 				if (!Page.IsPostBack)
 				{
 					//get category value from before screen
-					((HtmlInputControl) hValue).Value = Request.Form["hValue"];
-					((HtmlInputControl) hParent).Value = Request.Form["hParent"];
-					((HtmlInputControl) hAction).Value = Request.Form["hAction"];
+					hValue.Value = Request.Form["hValue"];
+					hParent.Value = Request.Form["hParent"];
+					hAction.Value = Request.Form["hAction"];
 					// The values are copied from Request.Form only on the first display, because
 					// that is when the post comes from the edit page. On later postbacks, view
 					// state and the hidden fields keep them.
@@ -83,30 +83,28 @@ namespace Caltalor
 				objInfo.Name = this.txtName.Text;
 
 				//add new
-				if (((HtmlInputControl) hAction).Value.Equals("INSERT"))
+				if (hAction.Value.Equals("INSERT"))
 				{
 					// This is the same top-level rule as the edit page: parent "0" is stored as
 					// Parent_id "1" with Sort_no "0".
-					if (((HtmlInputControl) hParent).Value.Equals("0"))
+					if (hParent.Value.Equals("0"))
 					{
 						objInfo.Parent_id = "1";
-						//due to afterInsert method need sort_no,
-						//So parent categoies sort_no is 0, and it didn't overlap
 						objInfo.Sort_no = "0";
 						objController.DoInsertParent(objInfo);
 						
 					}
 					else
 					{
-						objInfo.Parent_id = ((HtmlInputControl) hParent).Value;
+						objInfo.Parent_id = hParent.Value;
 						objController.DoInsertSub(objInfo);
 					}
 				}
 					//update
-				else if (((HtmlInputControl) hAction).Value.Equals("UPDATE"))
+				else if (hAction.Value.Equals("UPDATE"))
 				{
 					objInfo.Name = this.txtName.Text;
-					objController.DoUpdateName(objInfo, ((HtmlInputControl) hValue).Value);
+					objController.DoUpdateName(objInfo, hValue.Value);
 				}
 				// Unlike the edit page, this page keeps the list page index. For example, ?index=3
 				// returns the user to page 3.
