@@ -55,7 +55,7 @@ namespace Caltalor{
 		/// RSS 1.0出力
 		/// </summary>
 		/// <param name="writer">XmlTextWriter</param>
-		/// <param name="list">list of MessagesInfo</param>
+		/// <param name="list">list of MessageInfo</param>
 		private void Rss10(Page page, XmlTextWriter writer, ArrayList list,
 			ConfigureInfo configInfo, UserInfo UsInfo)
 		{
@@ -153,7 +153,7 @@ namespace Caltalor{
 		}
 
 		/// <summary>
-		/// ROSS 個別エントリ部出力
+		/// RSS 1.0 個別エントリ部出力
 		/// </summary>
 		/// <param name="writer">XmlTextWriter</param>
 		/// <param name="info">MessageInfo</param>
@@ -224,7 +224,7 @@ namespace Caltalor{
 		/// RSS 2.0出力
 		/// </summary>
 		/// <param name="writer">XmlTextWriter</param>
-		/// <param name="list">list of MessagesInfo</param>
+		/// <param name="list">list of MessageInfo</param>
 		private void Rss20(Page page, XmlTextWriter writer, ArrayList list, ConfigureInfo configInfo )
 		{
 			//ユーザのRSSを出力
@@ -308,7 +308,7 @@ namespace Caltalor{
 		}
 
 		/// <summary>
-		/// 最終文字以外を取得する
+		/// URLの、最後の目印（value）までを取得する
 		/// </summary>
 		/// <param name="url">対象文字列</param>
 		/// <param name="value">目印</param>
@@ -317,13 +317,11 @@ namespace Caltalor{
 		private string GetHomeLink(string url, string value)
 		{
 			int cutTarget;
-			string reString = string.Empty;
 
 			try
 			{
 				cutTarget = url.LastIndexOf(value, url.Length - 1);
-				reString = url.Substring(0, cutTarget + 1);
-				return reString;
+				return url.Substring(0, cutTarget + 1);
 			}
 			catch (Exception e)
 			{
@@ -361,7 +359,7 @@ namespace Caltalor{
 		/// <summary>
 		/// TimeZone取得メソッド(RSS2.0用)
 		/// </summary>
-		/// <param name="creatdate">時分秒一括文字列</param>
+		/// <param name="createdate">時分秒一括文字列</param>
 		/// <returns name="ret">TimeZone込時分秒文字列</returns>
 		/// 
 		private string GetTimeZone20(string createdate)
@@ -386,7 +384,7 @@ namespace Caltalor{
 			return ret;
 		}
 		/// <summary>
-		/// 対象文字列置き換えメソッド
+		/// 対象文字列をそのまま返す（置き換えは行わない）
 		/// </summary>
 		/// <param name="inputStr">対象文字列</param>
 		/// <returns name="ret">置き換え後文字列</returns>
