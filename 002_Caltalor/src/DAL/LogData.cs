@@ -165,15 +165,15 @@ namespace Caltalor.DAL
 		{
 			StringBuilder sqlScript = new StringBuilder();
 
-			DateTime temp = DateTime.Parse(info.Create_date);
+			DateTime createDate = DateTime.Parse(info.Create_date);
 
 			sqlScript.Append(LogData._SQL_SELECT);
 
 			sqlScript.Append(" where message_id='" + ConvertUtil.SqlLiteral(info.Message_id) + "'");
 			sqlScript.Append(" and ip_address='" + ConvertUtil.SqlLiteral(info.Ip_address) + "'");
-			sqlScript.Append(" and YEAR(create_date)=" + temp.Year);
-			sqlScript.Append(" and MONTH(create_date)=" + temp.Month);
-			sqlScript.Append(" and DAY(create_date)=" + temp.Day);
+			sqlScript.Append(" and YEAR(create_date)=" + createDate.Year);
+			sqlScript.Append(" and MONTH(create_date)=" + createDate.Month);
+			sqlScript.Append(" and DAY(create_date)=" + createDate.Day);
 
 			try {
 				using (SqlDataReader rdData = SqlDbAccess.ExecuteReader(SqlDbAccess.CONN_STRING_NON_DTC, CommandType.Text, sqlScript.ToString(), this.GetType().Name)) {
