@@ -70,8 +70,7 @@ namespace Caltalor
 			//システム管理者か
 			SystemAuthority.CheckAuthority(this.Page);
 
-			// Set on every request, so the confirmation text is also shown again after a failed
-			// update.
+			// Set on every request, postbacks included.
 			rsMan = Application[Constant.APP_RESOURCE] as ResourceManager;
 			lblMess.Text = rsMan.GetString("common.form.editconfirm");
 
@@ -126,7 +125,7 @@ namespace Caltalor
 		{
 			CommentController controller = new CommentController();
 			CommentInfo cinfo = new CommentInfo();
-			string tag = string.Empty;
+			string status = string.Empty;
 			string cId = string.Empty;
 			
 			try
@@ -140,11 +139,11 @@ namespace Caltalor
 						// Label1 holds the raw status. "0" becomes "1" and "1" becomes "0"; other
 						// values are left alone. cinfo is reused, so Status is set again before
 						// each update.
-						tag = (item.FindControl("Label1") as Label).Text.Trim();
+						status = (item.FindControl("Label1") as Label).Text.Trim();
 						cId = (item.FindControl("id") as Label).Text.Trim();
 
 						//ステータスを非公開から公開にする
-						if(tag == Constant.NO_DRAFT_FLAG)
+						if(status == Constant.NO_DRAFT_FLAG)
 						{
 							cinfo.Status =  Constant.COMMENT_STATUS_PUBLIC;
 							//公開させる
@@ -153,7 +152,7 @@ namespace Caltalor
 							controller.DoUpdateStatus(cinfo,cId);
 						}
 						//ステータスを公開から非公開にする
-						else if(tag == Constant.COMMENT_STATUS_PUBLIC)
+						else if(status == Constant.COMMENT_STATUS_PUBLIC)
 						{
 							cinfo.Status =  Constant.NO_DRAFT_FLAG;
 							//非公開にする

@@ -97,7 +97,7 @@ namespace Caltalor
 		private void BindDataDel(long startFrom)
 		{
 			ArrayList list = new ArrayList();
-			CommentController common = new CommentController();
+			CommentController controller = new CommentController();
 			string strWhere = string.Empty;
 			string orderStr = string.Empty;
 			long cnt = 0;
@@ -106,7 +106,7 @@ namespace Caltalor
 			// delete.
 			strWhere = " where id in (" + (string)Session["SelectedList"] + ")";
 
-			list = common.DoLoadList(strWhere,orderStr, 0 , out cnt);
+			list = controller.DoLoadList(strWhere,orderStr, 0 , out cnt);
 
 			rptObj.DataSource = list;
 			rptObj.DataBind();
