@@ -65,10 +65,10 @@ namespace Caltalor
 				// On every postback, the ticked ids are rebuilt as a quoted comma list. For
 				// example, ids 4 and 7 give "'4','7'". When nothing is ticked, the value is an
 				// empty string, which btnDelete_Click checks for.
-				foreach(RepeaterItem temp in this.rptObj.Items)
+				foreach(RepeaterItem item in this.rptObj.Items)
 				{
-					CheckBox cb = temp.FindControl("chkId") as CheckBox;
-					Label id = temp.FindControl("id") as Label;
+					CheckBox cb = item.FindControl("chkId") as CheckBox;
+					Label id = item.FindControl("id") as Label;
 
 					if(cb.Checked)
 					{
@@ -97,7 +97,7 @@ namespace Caltalor
 			// The page is rebound only when the requested index differs from the one stored in
 			// hindex, so ordinary postbacks keep the repeater items and their checkbox state. The
 			// page index is 1-based, so index 3 with maxItem 10 gives an offset of 20.
-			if ((!String.Empty.Equals(index) && index != null) && !index.Equals(((HtmlInputControl) hindex).Value))
+			if ((!String.Empty.Equals(index) && index != null) && !index.Equals(hindex.Value))
 			{
 				//To change the page data.
 				//startFrom = 0 is page 1.
@@ -107,7 +107,7 @@ namespace Caltalor
 				
 				BindData((startfrom - 1) * maxItem, whereStr);
 				VisibleControl();
-				((HtmlInputControl) hindex).Value = index;
+				hindex.Value = index;
 			}
 		}
 
@@ -261,7 +261,7 @@ namespace Caltalor
 					lblPage.Text = "Page　" + pageStr + s;
 					return;
 				}
-				//When it's more than four page, to show nineteen paging
+				//When the current page is past 4 and not near the end, show ten pages around it
 				if (total > 1 && page > 4 && page <= (total-6))
 				{
 					// This is the middle window. It starts four pages before the current one and
@@ -271,13 +271,13 @@ namespace Caltalor
 					{
 						if (i>1 && page > 5)
 						{
-							int p = page - 1;
-							pageStr = " <a href='javascript:doPaging(" + p + ")'>前へ</a>&nbsp;&nbsp;";
+							int previousPage = page - 1;
+							pageStr = " <a href='javascript:doPaging(" + previousPage + ")'>前へ</a>&nbsp;&nbsp;";
 						}
 						if (i == page + 6)
 						{
-							int j = page + 1;
-							s = s + " <a href='javascript:doPaging(" + j + ")'>次へ</a>";
+							int nextPage = page + 1;
+							s = s + " <a href='javascript:doPaging(" + nextPage + ")'>次へ</a>";
 							break;
 						}
 						else 
@@ -296,7 +296,7 @@ namespace Caltalor
 					return;
 				}
 
-				//When it's less than four page, to show nineteen or below paging
+				//When there are fewer than eleven pages and the current page is past 4, show all pages
 				if (total > 1 && total < 11 && page > 4 && page < 11)
 				{
 					for (int i=1 ; i <= total ; i++)
@@ -322,8 +322,8 @@ namespace Caltalor
 					{
 						if (i>1 && page > 5)
 						{
-							int p = page - 1;
-							pageStr = " <a href='javascript:doPaging(" + p + ")'>前へ</a>&nbsp;&nbsp;";
+							int previousPage = page - 1;
+							pageStr = " <a href='javascript:doPaging(" + previousPage + ")'>前へ</a>&nbsp;&nbsp;";
 						}
 						if (page == i)
 						{
@@ -374,42 +374,42 @@ namespace Caltalor
 					if (lbParentId.Text.Equals("0"))
 					{
 						CheckBox chkid = ri.FindControl("chkId") as CheckBox;
-						((WebControl)chkid).Visible = false;
+						chkid.Visible = false;
 						
 						LinkButton btn_addnew = ri.FindControl("btnAddnew_subcategory") as LinkButton;
-						((WebControl)btn_addnew).Visible = false;
+						btn_addnew.Visible = false;
 
 						LinkButton btn_move = ri.FindControl("btnMove_subcategory") as LinkButton;
-						((WebControl)btn_move).Visible = false;
+						btn_move.Visible = false;
 						
 						LinkButton btn_moveUp = ri.FindControl("lbMove_up") as LinkButton;
-						((WebControl)btn_moveUp).Visible = false;
+						btn_moveUp.Visible = false;
 						
 						LinkButton btn_moveDown = ri.FindControl("lbMove_down") as LinkButton;
-						((WebControl)btn_moveDown).Visible = false;
+						btn_moveDown.Visible = false;
 						
 						Label lb_space = ri.FindControl("lbSpace") as Label;
-						((WebControl)lb_space).Visible = false;
+						lb_space.Visible = false;
 					}
 						//if this item is child category
 					else if (lbParentId.Text.Equals("1"))
 					{
 						LinkButton btn_move = ri.FindControl("btnMove_subcategory") as LinkButton;
-						((WebControl)btn_move).Visible = false;
+						btn_move.Visible = false;
 						
 						LinkButton btn_moveUp = ri.FindControl("lbMove_up") as LinkButton;
-						((WebControl)btn_moveUp).Visible = false;
+						btn_moveUp.Visible = false;
 						
 						LinkButton btn_moveDown = ri.FindControl("lbMove_down") as LinkButton;
-						((WebControl)btn_moveDown).Visible = false;
+						btn_moveDown.Visible = false;
 						
 						Label lb_space = ri.FindControl("lbSpace") as Label;
-						((WebControl)lb_space).Visible = false;
+						lb_space.Visible = false;
 					}
 					else 
 					{
 						LinkButton btn_addnew = ri.FindControl("btnAddnew_subcategory") as LinkButton;
-						((WebControl)btn_addnew).Visible = false;
+						btn_addnew.Visible = false;
 					}
 				}
 			}
@@ -519,34 +519,34 @@ namespace Caltalor
 		private void Move(string id, string mode )
 		{
 			ArrayList list = new ArrayList();
-			CategoryInfo temp = new CategoryInfo ();
-            CategoryInfo tableInfo = new CategoryInfo();
+			CategoryInfo current = new CategoryInfo ();
+            CategoryInfo neighbour = new CategoryInfo();
 			CategoryController objController = new CategoryController ();
 			String swap = String.Empty;
 
 			list = objController.DoLoadListSubCategory (id);
 			for ( int i = 0;  i < list.Count;  i++ ) 
 			{
-				temp = (CategoryInfo)list[i];
-				if (id.Equals(temp.Id)) 
+				current = (CategoryInfo)list[i];
+				if (id.Equals(current.Id)) 
 				{
-					tableInfo = new CategoryInfo();
+					neighbour = new CategoryInfo();
 					if (mode.Equals("up")) 
 					{
 						if (i==0) 
 						{
-							tableInfo = (CategoryInfo)list[list.Count-1];
+							neighbour = (CategoryInfo)list[list.Count-1];
 						} 
 						else
 						{
-							tableInfo = (CategoryInfo)list[i-1];
+							neighbour = (CategoryInfo)list[i-1];
 						}
 
 						swap = String.Empty;
-						swap = temp.Sort_no;
-						temp.Sort_no = tableInfo.Sort_no;
-						tableInfo.Sort_no = swap;
-						objController.DoUpdate(temp, tableInfo);
+						swap = current.Sort_no;
+						current.Sort_no = neighbour.Sort_no;
+						neighbour.Sort_no = swap;
+						objController.DoUpdate(current, neighbour);
 						break;
 					}
 					else if (mode.Equals("down"))
@@ -554,18 +554,18 @@ namespace Caltalor
 						
 						if (i== (list.Count-1)) 
 						{
-							tableInfo = (CategoryInfo)list[0];
+							neighbour = (CategoryInfo)list[0];
 						} 
 						else
 						{
-							tableInfo = (CategoryInfo)list[i+1];
+							neighbour = (CategoryInfo)list[i+1];
 						}
 
 						swap = String.Empty;
-						swap = temp.Sort_no;
-						temp.Sort_no = tableInfo.Sort_no;
-						tableInfo.Sort_no = swap;
-						objController.DoUpdate(temp, tableInfo);
+						swap = current.Sort_no;
+						current.Sort_no = neighbour.Sort_no;
+						neighbour.Sort_no = swap;
+						objController.DoUpdate(current, neighbour);
 						break;
                     }
                     else
