@@ -69,7 +69,7 @@ namespace Caltalor
 		public static string AUTHOR_ADMIN = "0";
 
 		/// <summary> 
-		/// 常数:一報投稿者
+		/// 常数:一般投稿者
 		/// </summary>
 		public static string AUTHOR_USER = "1";
 

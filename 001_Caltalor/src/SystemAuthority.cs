@@ -9,7 +9,7 @@ namespace Caltalor
 	using Licence1;
 
 	/// <summary>
-	/// システムで使用する共通クラスの操作性を禁止する。
+	/// 管理画面の権限チェックとメニュー作成を行う共通クラス
 	/// </summary>
 	public class SystemAuthority
 	{
