@@ -139,7 +139,7 @@ namespace Caltalor.DAL {
 			StringBuilder sql = new StringBuilder( ) ;
 
 			long endTo = 0;
-			long startFrom = 0;
+			long index = 0;
 
 			UserInfo _userInfo = new UserInfo() ;
 
@@ -186,14 +186,14 @@ namespace Caltalor.DAL {
 							}
 						} else {
 							while ( rdr.Read( ) ) {
-								if ( startFrom >= _startFrom && startFrom < endTo ) {
+								if ( index >= _startFrom && index < endTo ) {
 									_userInfo = SetObjectValues(rdr);
 									_objList.Add( _userInfo ) ;
 								}
-								if ( startFrom >= endTo ) {
+								if ( index >= endTo ) {
 									break;
 								}
-								startFrom++;
+								index++;
 							}
 						}			
 					}
@@ -245,7 +245,7 @@ namespace Caltalor.DAL {
             StringBuilder sql = new StringBuilder();
 
             long endTo = 0;
-            long startFrom = 0;
+            long index = 0;
 			string strSQLSelect = string.Empty ;
 
             UserInfo objDto = new UserInfo();
@@ -292,15 +292,15 @@ namespace Caltalor.DAL {
                             }
                         } else {
                             while ( rdr.Read( ) ) {
-                                if ( startFrom >= _startFrom && startFrom < endTo ) {
+                                if ( index >= _startFrom && index < endTo ) {
                                     objDto = new UserInfo();
                                     objDto = this.SetObjectValues( rdr );
                                     _objList.Add( objDto ) ;
                                 }
-                                if ( startFrom >= endTo ) {
+                                if ( index >= endTo ) {
                                     break;
                                 }
-                                startFrom++;
+                                index++;
                             }
                         }
                     }
