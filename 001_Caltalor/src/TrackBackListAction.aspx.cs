@@ -96,9 +96,9 @@ namespace Caltalor
 					intIndex = (intIndex * intPaging) + 1;
 				}
 
-				if(!"0".Equals(userInfo.Authority_id))//admin
+				if(!Constant.AUTHOR_ADMIN.Equals(userInfo.Authority_id))//admin以外は自分の記事のみ
 				{
-					strWhere = "where([user].user_id = '" + System.Convert.ToString(userInfo.User_id).Replace("'", "''") + "')";
+					strWhere = "where([user].user_id = '" + userInfo.User_id.Replace("'", "''") + "')";
 				}
 
 				//Repeater
@@ -132,33 +132,33 @@ namespace Caltalor
 
         #region バインドデータ
         /// <summary>
-		/// 行薄一覧表示
+		/// トラックバック一覧表示
 		/// </summary>
 		private void BindData(long startFrom, string whereStr)
 		{
-			long totalFrom = 0;
+			long totalCount = 0;
 			int maxPage = 0;
-			int intPage = 0;
+			int intMaxItem = 0;
 			string orderStr = GetOrderStr();
-			//■オーダリストさ
-			ArrayList orderList = new ArrayList();
+			//■トラックバック一覧
+			ArrayList list = new ArrayList();
 			//■バインドデータオブジェクト
 			Caltalor.Controller.Track_backController controller = new Caltalor.Controller.Track_backController();
 
-			orderList = controller.DoLoadList(whereStr,orderStr,startFrom,out totalFrom);
+			list = controller.DoLoadList(whereStr,orderStr,startFrom,out totalCount);
 			//バインド処理
-			rptObj.DataSource = orderList;
+			rptObj.DataSource = list;
 			rptObj.DataBind();
 
 			//Paging処理
-			intPage = controller.DoGetMaxItem();
-			if(totalFrom % intPage==0)
+			intMaxItem = controller.DoGetMaxItem();
+			if(totalCount % intMaxItem==0)
 			{
-				maxPage = (int)(totalFrom/intPage);
+				maxPage = (int)(totalCount/intMaxItem);
 			}
 			else
 			{
-				maxPage = (int)(totalFrom/intPage)+1;
+				maxPage = (int)(totalCount/intMaxItem)+1;
 			}
 			FillPaging(maxPage);
 		}
@@ -172,9 +172,9 @@ namespace Caltalor
 			string pOrder = Request.QueryString["order"];
 			//■属性
 			string tmpOrderStr = string.Empty;
-			string oldStr = string.Empty;
-			bool compare = true;
-			bool flagTmp = false;
+			string newOrderStr = string.Empty;
+			bool notExistOrderFlg = true;
+			bool isSubstringOrder = false;
 			//■オーダ代入使っている
 			ArrayList orderList = new ArrayList();
 
@@ -193,17 +193,17 @@ namespace Caltalor
 				//先確認ａｎｙｔｈｉｎｇがＥｘｃｅｒｐｔすかあ		
 				if(pOrderBy.Length>=7 && pOrderBy.Substring(pOrderBy.Length-7,7).ToLower().Equals("excerpt"))
 				{
-					flagTmp = true;
+					isSubstringOrder = true;
 					pOrderBy = "substring(Track_back.Excerpt,1,30)";
 					tmpOrderStr = pOrderBy + " " + pOrder;
 				}
-				if(flagTmp==false && pOrderBy.Length>=5 && pOrderBy.Substring(pOrderBy.Length-5,5).ToLower().Equals("title"))
+				if(isSubstringOrder==false && pOrderBy.Length>=5 && pOrderBy.Substring(pOrderBy.Length-5,5).ToLower().Equals("title"))
 				{
-					flagTmp = true;
+					isSubstringOrder = true;
 					pOrderBy = "substring(Track_back.Title,1,30)";
 					tmpOrderStr = pOrderBy + " " + pOrder;
 				}
-				if(flagTmp==false)
+				if(isSubstringOrder==false)
 				{
 					tmpOrderStr = pOrderBy + " "+pOrder;
 				}
@@ -217,39 +217,39 @@ namespace Caltalor
 					for(int i=0; i < orderList.Count; i++)
 					{
 						int pos = orderList[i].ToString().IndexOf(" ");
-						string sub = (orderList[i].ToString()).Substring(0,pos);
-						if( sub.Equals(pOrderBy) )
+						string orderName = (orderList[i].ToString()).Substring(0,pos);
+						if( orderName.Equals(pOrderBy) )
 						{	
 							orderList.RemoveAt(i);
 							orderList.Insert(0,tmpOrderStr);
-							compare = false;
+							notExistOrderFlg = false;
 							break;
 						}
 					}
-					if(compare)
+					if(notExistOrderFlg)
 					{
 						orderList.Insert(0,tmpOrderStr);
 					}
 				}
 
 				//■Order文字列さ
-				oldStr =tmpOrderStr;
+				newOrderStr =tmpOrderStr;
 				for(int i=0; i < orderList.Count; i++)
 				{
 					if(!tmpOrderStr.Equals(orderList[i].ToString()))
 					{
-						if(string.Empty.Equals(oldStr))
+						if(string.Empty.Equals(newOrderStr))
 						{
-							oldStr = orderList[i].ToString();
+							newOrderStr = orderList[i].ToString();
 						}
 						else
 						{
-							oldStr = oldStr + "," + orderList[i].ToString();
+							newOrderStr = newOrderStr + "," + orderList[i].ToString();
 						}
 					}
 				}
 				Session["TrackBackListActionOrderList"] = orderList;
-				return " order by " + oldStr;
+				return " order by " + newOrderStr;
 			}
 			else
 			{
@@ -321,7 +321,7 @@ namespace Caltalor
 			string actualStr = tmpStr.Substring(0,tmpStr.LastIndexOf("/"));
 
 			//■ＨｏｍｅＰａｇｅ
-			string strHomePage = System.Configuration.ConfigurationSettings.AppSettings["HomePages"].ToString().Trim();
+			string strHomePage = System.Configuration.ConfigurationSettings.AppSettings["HomePages"].Trim();
 
 			return actualStr + "/" + strHomePage +"?eid="+ message_id + "#trackback";
 
@@ -388,13 +388,11 @@ namespace Caltalor
 						{
 							if(intTotalIndex > 1 && intIndex > 5)
 							{
-								int Index = intIndex-1;
-								preStr = " <a href='javascript:doPaging(" + Index + ")'>前へ</a>&nbsp;&nbsp;";
+								preStr = " <a href='javascript:doPaging(" + (intIndex-1) + ")'>前へ</a>&nbsp;&nbsp;";
 							}
 							if(intTotalIndex ==(intIndex+6))
 							{
-								int Index = intIndex+1;
-								strPaging = strPaging + " <a href='javascript:doPaging(" + Index + ")'>次へ</a>";
+								strPaging = strPaging + " <a href='javascript:doPaging(" + (intIndex+1) + ")'>次へ</a>";
 								break;
 							}
 							if(intIndex == intTotalIndex)
@@ -429,8 +427,7 @@ namespace Caltalor
 						{
 							if(intTotalIndex > 1 && intIndex > 5)
 							{
-								int Index = intIndex-1;
-								preStr = " <a href='javascript:doPaging(" + Index + ")'>前へ</a>&nbsp;&nbsp;";
+								preStr = " <a href='javascript:doPaging(" + (intIndex-1) + ")'>前へ</a>&nbsp;&nbsp;";
 							}
 							
 							if(intIndex == intTotalIndex)
