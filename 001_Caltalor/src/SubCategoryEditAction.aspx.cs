@@ -87,8 +87,8 @@ namespace Caltalor
 				//ポストバック対応
 				item = ddlCategory.Items.FindByValue(this.ddlCategory.SelectedValue);
 				intCategory = this.ddlCategory.Items.IndexOf(item);
-				hCategory_name.Value = ddlCategory.Items[intCategory].Text.ToString();
-				hSubcategory_name.Value = lbSubcategory_name.Text.ToString();
+				hCategory_name.Value = ddlCategory.Items[intCategory].Text;
+				hSubcategory_name.Value = lbSubcategory_name.Text;
 			}
 				
 		}
