@@ -242,11 +242,9 @@ namespace Caltalor.DAL {
 		public void DoLoadByFormat (string whereStr , string orderStr) {
             StringBuilder sqlCount = new StringBuilder();
             StringBuilder sqlSelect = new StringBuilder();
-            StringBuilder sql = new StringBuilder();
 
             long endTo = 0;
             long index = 0;
-			string strSQLSelect = string.Empty ;
 
             UserInfo objDto = new UserInfo();
 
@@ -260,9 +258,7 @@ namespace Caltalor.DAL {
             sqlCount.Append( whereStr );
 
             // SELECT SQLの作成
-			strSQLSelect = _SQL_SELECT ;
-			
-			sqlSelect.Append( strSQLSelect );
+			sqlSelect.Append( _SQL_SELECT );
 			sqlSelect.Append( whereStr );
 			sqlSelect.Append( orderStr );
 
