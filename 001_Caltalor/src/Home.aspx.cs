@@ -701,7 +701,7 @@ namespace Caltalor
             string fields = "";
             string sort = " order by message_count desc";
             long to_record_count = 0;
-            ArrayList list = cc.DoLoadListForMenu(fields, sort, (long) 0, out to_record_count);
+            ArrayList list = cc.DoLoadListForMenu(fields, sort, 0, out to_record_count);
 
             ArrayList parentList = new ArrayList();
             ArrayList childList = new ArrayList();
@@ -942,7 +942,7 @@ namespace Caltalor
 			long to_record_count = 0;
 
 			// アーカイブ年月の取得
-			ArrayList arr = mc.DoLoadByYearMonth((long) 0, out to_record_count);
+			ArrayList arr = mc.DoLoadByYearMonth(0, out to_record_count);
 			foreach (MessageInfo mess in arr) 
 			{
 				string loop = loopStr;
@@ -1000,7 +1000,7 @@ namespace Caltalor
 			string fields = "";
 			string sort = " order by authority_id";
 			long to_record_count = 0;
-			ArrayList list = uc.DoLoadList(fields, sort, (long) 0, out to_record_count);
+			ArrayList list = uc.DoLoadList(fields, sort, 0, out to_record_count);
 
 			StringBuilder sb = new StringBuilder();
 
@@ -1036,7 +1036,7 @@ namespace Caltalor
 			string where = " where draft_flag=" + Constant.NO_DRAFT_FLAG;
 			string sort = " order by kizi_date desc";
 			long to_record_count = 0;
-			ArrayList list = mc.DoLoadMessageList(where, sort, (long) 0, out to_record_count);
+			ArrayList list = mc.DoLoadMessageList(where, sort, 0, out to_record_count);
 
 			StringBuilder ret = new StringBuilder();
 
@@ -1050,8 +1050,7 @@ namespace Caltalor
 					loop = loop.Replace("m", dt.ToString("MM"));
 					loop = loop.Replace("d", dt.ToString("dd"));
 
-					string linkStr = "<a href=\"" + ASPX_SELF + "?eid=" + info.Id + "\">";
-					loop = loop.Replace("{NELINK}", linkStr);
+					loop = loop.Replace("{NELINK}", "<a href=\"" + ASPX_SELF + "?eid=" + info.Id + "\">");
 					loop = loop.Replace("{NETITLE}", info.Title);
 					loop = loop.Replace("{NEYMD}", "");
 					loop = loop.Replace("{/NEYMD}", "");
@@ -1398,15 +1397,13 @@ namespace Caltalor
                         pageNumber = Convert.ToInt32(sPage);
                     }
 
-					ArrayList list = mc.DoLoadMessageList(where + " and draft_flag=" + Constant.NO_DRAFT_FLAG, " order by kizi_date desc", (long) (pageNumber * PAGESIZE), out to_record_count);
+					ArrayList list = mc.DoLoadMessageList(where + " and draft_flag=" + Constant.NO_DRAFT_FLAG, " order by kizi_date desc", pageNumber * PAGESIZE, out to_record_count);
 
                     // ログのループ部分のスキンを作る     
                     StringBuilder sb = new StringBuilder();
                     foreach (MessageInfo mInfo in list) 
                     {
-                        string LoopLog = GetMessage(loopStr, mInfo, comment, trackback, int.Parse(content_len));                       
-                       
-                        sb.Append(LoopLog);
+                        sb.Append(GetMessage(loopStr, mInfo, comment, trackback, int.Parse(content_len)));
                     }                
                 
                     // ログのループ部分を削除する
@@ -1567,7 +1564,7 @@ namespace Caltalor
                 }
 
                 // トラックバック件数
-                if (Constant.COMMENT_PERMISSION_FLAG.Equals(messInfo.Track_back_flag)) 
+                if (Constant.TRACK_BACK_PERMISSION_FLAG.Equals(messInfo.Track_back_flag)) 
                 {
                     logloopStr = logloopStr.Replace("{LOGTRACKBACK}", MakeHyperLink(ASPX_SELF + "?eid=" + messInfo.Id + "#trackback", String.Format(trackbackStr + "({0})", messInfo.Track_back_count)));
                 } 
@@ -1648,7 +1645,7 @@ namespace Caltalor
 
                 loopStr = skinBuf.Substring(raListIndex, raListEndIndex - raListIndex + "{/COMMENTLOOP}".Length);
 
-                ArrayList list = cc.DoLoadCommentList(" where status=1 and message_id=" + message_id, " order by create_date desc", (long) 0, out to_record_count);
+                ArrayList list = cc.DoLoadCommentList(" where status=1 and message_id=" + message_id, " order by create_date desc", 0, out to_record_count);
 
                 StringBuilder sb = new StringBuilder();
                 if (to_record_count > 0) 
@@ -1911,7 +1908,7 @@ namespace Caltalor
 
 				string content_len = System.Configuration.ConfigurationSettings.AppSettings["TRACKBACK_CONTENT_LENGTH"];
 
-                ArrayList list = tc.DoLoadTrackBackList(" and t.message_id=" + message_id, " order by create_date desc", (long) 0, out to_record_count);
+                ArrayList list = tc.DoLoadTrackBackList(" and t.message_id=" + message_id, " order by create_date desc", 0, out to_record_count);
             
                 StringBuilder sb = new StringBuilder();
                 if (to_record_count > 0) 
@@ -1977,8 +1974,7 @@ namespace Caltalor
             logloopStr = logloopStr.Replace("{TRACKBACKLOOP}", "");
 
             // タイトル
-			string bTitle = tbInfo.Title;
-            logloopStr = logloopStr.Replace("{TRACKBACKTITLE}", bTitle);
+            logloopStr = logloopStr.Replace("{TRACKBACKTITLE}", tbInfo.Title);
 
             // 本文
 			string excerpt = tbInfo.Excerpt;
@@ -2335,7 +2331,7 @@ namespace Caltalor
 
 			StreamReader rd = new StreamReader(realPath, Encoding.GetEncoding("shift-jis"));
 
-            head = rd.ReadToEnd().ToString();
+            head = rd.ReadToEnd();
 			rd.Close();
 
 			
@@ -2421,7 +2417,7 @@ namespace Caltalor
 			ConfigureInfo cinfo = new ConfigureInfo();
 			ConfigureController cconf = new ConfigureController();
 
-			list  = cconf.DoLoadList(fields, sort, (long) 0, out to_record_count);
+			list  = cconf.DoLoadList(fields, sort, 0, out to_record_count);
 
 			if(to_record_count > 0) 
 			{
@@ -2484,12 +2480,11 @@ namespace Caltalor
 				// 記事を検索
 				try 
 				{
-					list = mc.DoLoadListByFormat(where, sort, (long) 0, out toRecordCount);
+					list = mc.DoLoadListByFormat(where, sort, 0, out toRecordCount);
 					mInfo = list[0] as MessageInfo;
 					
-					string draftFlag = mInfo.Draft_flag;
 					// 下書きの場合は
-					if(draftFlag == "1") 
+					if(mInfo.Draft_flag == Constant.DRAFT_FLAG) 
 					{
 						Response.Redirect("Home.aspx");
 					}
