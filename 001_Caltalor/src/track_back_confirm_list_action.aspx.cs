@@ -88,12 +88,11 @@ namespace Caltalor
 			ArrayList			arrL 	= new ArrayList();
 			string			strSql  = string.Empty;
 			int				intcounter = 0;
-			int				intcount   = 0;
 			// トラックバック情報モデル 宣言
 			Track_backController track_backController  = new Track_backController();
 
 			//　Sessionから、
-			// 選択したトラックバックIDが、コンマ区切りで入る
+			// 選択したトラックバックIDの where 句（" where id in (…)"）を取得
 			strSql = Session["selID"].ToString();
 	
 			// 選択したIDのトラックバック情報を取得
@@ -111,18 +110,17 @@ namespace Caltalor
 				foreach (RepeaterItem ri in this.rptObj.Items)
 				{
 					intcounter++;
-					intcount =intcounter;
 					
 					
-					((Label)ri.FindControl("index")).Text = (intcount).ToString();
+					((Label)ri.FindControl("index")).Text = intcounter.ToString();
 
 					ri.FindControl("track_back_id");
 
-					CheckBox chkTxt	= ri.FindControl("chkDeleteItem") as CheckBox;
+					CheckBox chkDelete	= ri.FindControl("chkDeleteItem") as CheckBox;
 
 					// 常時、チェックは入れた状態にして、チェックは外せないように
-					chkTxt.Checked = true;
-					chkTxt.Enabled=false;
+					chkDelete.Checked = true;
+					chkDelete.Enabled=false;
 					
 				}
 			}
@@ -181,33 +179,33 @@ namespace Caltalor
 		//--------------------------
 		public static string ReplaceTags (string inputStr)
 		{
-			string str = string.Empty;
+			string strRep = string.Empty;
 			
 			if(inputStr != null && inputStr.Length > Constant.NUMBER_CHAR_CONTENT_MESSAGE)
 			{
 				// Length Check
-				str = inputStr.Substring(0,Constant.NUMBER_CHAR_CONTENT_MESSAGE) + "...";
+				strRep = inputStr.Substring(0,Constant.NUMBER_CHAR_CONTENT_MESSAGE) + "...";
 			}
 			else
 			{
-				str = inputStr;
+				strRep = inputStr;
 			}
 			
-			return str;
+			return strRep;
 		}
 
 		public static string ReplaceDelTags(string inputStr)
 		{
-			string str = string.Empty;
-			str=CaltalorNetLib.ConvertUtil.RemoveTagHTML(inputStr);
-			str=System.Web.HttpUtility.HtmlDecode(str);
-			if(str.Length > Constant.NUMBER_CHAR_CONTENT_MESSAGE)
+			string strRep = string.Empty;
+			strRep=CaltalorNetLib.ConvertUtil.RemoveTagHTML(inputStr);
+			strRep=System.Web.HttpUtility.HtmlDecode(strRep);
+			if(strRep.Length > Constant.NUMBER_CHAR_CONTENT_MESSAGE)
 			{
 				// Length Check
-				str = str.Substring(0,Constant.NUMBER_CHAR_CONTENT_MESSAGE) + "...";
+				strRep = strRep.Substring(0,Constant.NUMBER_CHAR_CONTENT_MESSAGE) + "...";
 			}
-			str=System.Web.HttpUtility.HtmlEncode(str);
-			return str;
+			strRep=System.Web.HttpUtility.HtmlEncode(strRep);
+			return strRep;
 		}
 	}
 }
