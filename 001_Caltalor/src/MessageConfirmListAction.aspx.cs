@@ -65,13 +65,12 @@ namespace Caltalor
 			string orderStr = string.Empty;
 			ArrayList objList = new ArrayList();
 			MessageController objController = new MessageController();
-			// jugdge whether it is a new item related to the whereStr's build
-			// after pressing search button
+			// the entries ticked on the list page (Session["SelectedList"])
 			string strWhere = " where id in (" + (string)Session["SelectedList"] + ")";
-			long xTotalCount = 0;
+			long total = 0;
 
-			// Add information to Message_obj defined above.
-			objList = objController.DoLoadListByFormat(strWhere,orderStr,0,out xTotalCount);
+			// load the entries
+			objList = objController.DoLoadListByFormat(strWhere,orderStr,0,out total);
 			//必要となる情報が揃いましたので表示部件に値を入れます
 			rptObj.DataSource = objList; //画面上に表示したいオブジェクト情報を指定します
 			rptObj.DataBind();
@@ -171,7 +170,7 @@ namespace Caltalor
 				if (!string.Empty.Equals(Session["SelectedList"].ToString()))
 				{
 					whereStr = "(" + (string)Session["SelectedList"] + ")";
-					//delete the reader
+					//delete the selected entries
 					objController.DoDeleteListMessage(whereStr);
 					//delete the selected list at last after delete and you need not consider the search string relateing to this
 					Session.Contents.Remove("SelectedList");
