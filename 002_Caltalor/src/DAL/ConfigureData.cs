@@ -151,7 +151,7 @@ namespace Caltalor.DAL
 
 			if(whereStr.Trim() == string.Empty)
 			{
-				sbSQL.Append(" where id='" + info.Id.ToString().Replace("'", "''") + "' ");
+				sbSQL.Append(" where id='" + info.Id.Replace("'", "''") + "' ");
 			}
 			else
 			{
@@ -194,7 +194,7 @@ namespace Caltalor.DAL
 			StringBuilder	sbSQL = new StringBuilder();
 			
 			sbSQL.Append(_SQL_DELETE);
-			sbSQL.Append(" where id='" + info.Id.ToString().Replace("'", "''") + "' ");
+			sbSQL.Append(" where id='" + info.Id.Replace("'", "''") + "' ");
 						
 			try
 			{
@@ -230,7 +230,7 @@ namespace Caltalor.DAL
 			StringBuilder sbSQL = new StringBuilder();
 
 			sbSQL.Append(_SQL_SELECT);
-			sbSQL.Append(" where id='" + info.Id.ToString().Replace("'", "''") + "' ");
+			sbSQL.Append(" where id='" + info.Id.Replace("'", "''") + "' ");
 
 			try
 			{
