@@ -309,7 +309,7 @@ namespace Caltalor
 		/// カレンダーの生成
 		/// </summary>
 		/// <returns></returns>
-		private StringBuilder RenderCalendar(StringBuilder skin, string query) 
+		private StringBuilder RenderCalendar(StringBuilder skin, string month) 
 		{
 			StringBuilder calendar = new StringBuilder();
 
@@ -331,7 +331,7 @@ namespace Caltalor
 			try 
 			{
 				// Messageの表示用
-				if(query == "")
+				if(month == "")
 				{
 					// 引数が空だったら本日の年月
 					dt = new DateTime(today_year, today_month, 1);
@@ -339,7 +339,7 @@ namespace Caltalor
 				else 
 				{
 					// 引数が指定された
-					dt = new DateTime(Convert.ToInt16(query.Substring(0, query.Length - 2)), Convert.ToInt16(query.Substring(4)) , 1);
+					dt = new DateTime(Convert.ToInt16(month.Substring(0, month.Length - 2)), Convert.ToInt16(month.Substring(4)) , 1);
 
 					// カレンダーで表示月の年月
 					today_year = dt.Year;
@@ -698,10 +698,10 @@ namespace Caltalor
 
 			CategoryController cc = new CategoryController();
 
-            string fields = "";
+            string where = "";
             string sort = " order by message_count desc";
             long to_record_count = 0;
-            ArrayList list = cc.DoLoadListForMenu(fields, sort, 0, out to_record_count);
+            ArrayList list = cc.DoLoadListForMenu(where, sort, 0, out to_record_count);
 
             ArrayList parentList = new ArrayList();
             ArrayList childList = new ArrayList();
@@ -824,7 +824,7 @@ namespace Caltalor
 				}
 			}
 
-			StringBuilder rbStr = new StringBuilder();
+			StringBuilder rtLoop1Buffer = new StringBuilder();
 
 			// 外側のループ処理
 			for(int loop1 = 0 ; loop1 < tbList.Count ; loop1++ ) 
@@ -844,12 +844,12 @@ namespace Caltalor
 				int rtLoop2EndIndex = recTbStr.IndexOf("{/RTLOOP2}");
 				string loop2 = TagValue(recTbStr, rtLoop2Index, rtLoop2EndIndex, "{RTLOOP2}", "{/RTLOOP2}");
 
-				StringBuilder rbLoop2Buffer = new StringBuilder();
+				StringBuilder rtLoop2Buffer = new StringBuilder();
 
 				// 内側のループ文字列
 				for(int loop2Count = 0 ; loop2Count < list.Count ; loop2Count++) 
 				{
-					string rbLoop = loop2;
+					string rtLoop = loop2;
 					Track_backInfo info = list[loop2Count] as Track_backInfo;
 					if(info.Message_id.Equals(mainInfo.Message_id)) 
 					{
@@ -857,33 +857,33 @@ namespace Caltalor
 						try 
 						{
 							DateTime dt = DateTime.Parse(info.Create_date);
-							rbLoop = rbLoop.Replace("m", dt.ToString("MM"));
-							rbLoop = rbLoop.Replace("d", dt.ToString("dd"));
+							rtLoop = rtLoop.Replace("m", dt.ToString("MM"));
+							rtLoop = rtLoop.Replace("d", dt.ToString("dd"));
 						}
 						catch 
 						{
 						}
-						rbLoop = rbLoop.Replace("{RTYMD}", "");
-						rbLoop = rbLoop.Replace("{/RTYMD}", "");
+						rtLoop = rtLoop.Replace("{RTYMD}", "");
+						rtLoop = rtLoop.Replace("{/RTYMD}", "");
 
 						// リンク  
-						rbLoop = rbLoop.Replace("{RTLINK}", "<a href=\"" + ASPX_SELF + "?eid=" + mainInfo.Message_id + "#trackback" + "\">");
-                        rbLoop = rbLoop.Replace("{RTNAME}", HttpUtility.HtmlEncode(info.Sent_ip));
+						rtLoop = rtLoop.Replace("{RTLINK}", "<a href=\"" + ASPX_SELF + "?eid=" + mainInfo.Message_id + "#trackback" + "\">");
+                        rtLoop = rtLoop.Replace("{RTNAME}", HttpUtility.HtmlEncode(info.Sent_ip));
 
 						// リンク終了
-						rbLoop = rbLoop.Replace("{/RTLINK}", "</a>");
+						rtLoop = rtLoop.Replace("{/RTLINK}", "</a>");
 
-						rbLoop2Buffer.Append(rbLoop);
+						rtLoop2Buffer.Append(rtLoop);
 					}
 				}
 				recTbStr = RemoveTag(recTbStr, "{RTLOOP2}", "{/RTLOOP2}").ToString();
-				recTbStr = recTbStr.Insert(rtLoop2Index, rbLoop2Buffer.ToString());
+				recTbStr = recTbStr.Insert(rtLoop2Index, rtLoop2Buffer.ToString());
 			
-				rbStr.Append(recTbStr);
+				rtLoop1Buffer.Append(recTbStr);
 			}
 
 			skin = RemoveTag(skin.ToString(), "{RTLOOP1}", "{/RTLOOP1}");
-			skin.Insert(rtLoop1Index, rbStr.ToString());
+			skin.Insert(rtLoop1Index, rtLoop1Buffer.ToString());
 
 			// Menu（最新トラックバック）タグを削除
 			skin = skin.Replace("{/RECENTTRACKBACK}", "");
@@ -913,7 +913,7 @@ namespace Caltalor
 			arLoop = arLoop.Replace(prefix.Trim(), "");
 
 			// アーカイブのスキンを作る
-			string arStr = GetMenuAcrchive(prefix.Trim(), arLoop).ToString();
+			string arStr = GetMenuArchive(prefix.Trim(), arLoop).ToString();
 
             // ログのループ部分を削除する
 			skin = RemoveTag(skin.ToString(), "{ARLOOP}", "{/ARLOOP}");
@@ -933,7 +933,7 @@ namespace Caltalor
         /// <param name="prefix"></param>
         /// <param name="loopStr"></param>
         /// <returns></returns>
-		private StringBuilder GetMenuAcrchive(string prefix, string loopStr) 
+		private StringBuilder GetMenuArchive(string prefix, string loopStr) 
 		{
 			StringBuilder ret = new StringBuilder();
 
@@ -997,10 +997,10 @@ namespace Caltalor
 			loopStr = loopStr.Replace(prefix, "");
 
 			UserController uc = new UserController();
-			string fields = "";
+			string where = "";
 			string sort = " order by authority_id";
 			long to_record_count = 0;
-			ArrayList list = uc.DoLoadList(fields, sort, 0, out to_record_count);
+			ArrayList list = uc.DoLoadList(where, sort, 0, out to_record_count);
 
 			StringBuilder sb = new StringBuilder();
 
@@ -1074,9 +1074,9 @@ namespace Caltalor
 		/// <returns></returns>
 		private bool InArray(int d_date, int d_month, int d_year, string[] arrdata) 
 		{
-			foreach(string str in arrdata) 
+			foreach(string date in arrdata) 
 			{
-				if(d_year.ToString() + fillMonthDay(d_month) + fillMonthDay(d_date) == str) 
+				if(d_year.ToString() + fillMonthDay(d_month) + fillMonthDay(d_date) == date) 
 				{
 					return true;
 				}
@@ -1239,14 +1239,14 @@ namespace Caltalor
                         // コメント部分（登録者は掲示しない仕様）
                         if(Constant.TYPE_SEARCH_COMMENT.Equals(info.Type)) 
                         {
-                            string loop = ASPX_SELF + "?eid=" + info.Message_id + "#comments";
-                            sb.Append("<li>" + MakeHyperLink(loop, HttpUtility.HtmlEncode(info.Message_title) + "=>" + HttpUtility.HtmlEncode(info.Actor_comment) + "(" + info.Create_date + ")") + "</li>");
+                            string link = ASPX_SELF + "?eid=" + info.Message_id + "#comments";
+                            sb.Append("<li>" + MakeHyperLink(link, HttpUtility.HtmlEncode(info.Message_title) + "=>" + HttpUtility.HtmlEncode(info.Actor_comment) + "(" + info.Create_date + ")") + "</li>");
                         }
                         // TrackBack部分
                         if(Constant.TYPE_SEARCH_TRACKBACK.Equals(info.Type)) 
                         {
-                            string loop = ASPX_SELF + "?eid=" + info.Message_id + "#trackback";
-                            sb.Append("<li>" + MakeHyperLink(loop, HttpUtility.HtmlEncode(info.Message_title) + "=>" + HttpUtility.HtmlEncode(info.Weblog_name) + "(" + info.Create_date + ")") + "</li>");
+                            string link = ASPX_SELF + "?eid=" + info.Message_id + "#trackback";
+                            sb.Append("<li>" + MakeHyperLink(link, HttpUtility.HtmlEncode(info.Message_title) + "=>" + HttpUtility.HtmlEncode(info.Weblog_name) + "(" + info.Create_date + ")") + "</li>");
                         }
                     }
 
@@ -1418,33 +1418,33 @@ namespace Caltalor
                         skin.Insert(loopStart, rsMan.GetString("home.parameter.datetime.error"));
                     }
                     #region 前へ・次へを枠で囲む
-                    string prevNumber = ASPX_SELF + "?page=" + (pageNumber - 1);
-                    string nextNumber = ASPX_SELF + "?page=" + (pageNumber + 1);
+                    string prevUrl = ASPX_SELF + "?page=" + (pageNumber - 1);
+                    string nextUrl = ASPX_SELF + "?page=" + (pageNumber + 1);
 
                     if(Request.QueryString["cid"] != null) 
                     {
-                        prevNumber = prevNumber + "&cid=" + HttpUtility.UrlEncode(Request.QueryString["cid"].Trim());
-                        nextNumber = nextNumber + "&cid=" + HttpUtility.UrlEncode(Request.QueryString["cid"].Trim());
+                        prevUrl = prevUrl + "&cid=" + HttpUtility.UrlEncode(Request.QueryString["cid"].Trim());
+                        nextUrl = nextUrl + "&cid=" + HttpUtility.UrlEncode(Request.QueryString["cid"].Trim());
                     }
                     if(Request.QueryString["month"] != null) 
                     {
-                        prevNumber = prevNumber + "&month=" + HttpUtility.UrlEncode(Request.QueryString["month"].Trim());
-                        nextNumber = nextNumber + "&month=" + HttpUtility.UrlEncode(Request.QueryString["month"].Trim());
+                        prevUrl = prevUrl + "&month=" + HttpUtility.UrlEncode(Request.QueryString["month"].Trim());
+                        nextUrl = nextUrl + "&month=" + HttpUtility.UrlEncode(Request.QueryString["month"].Trim());
                     }
                     if(Request.QueryString["uid"] != null) 
                     {
-                        prevNumber = prevNumber + "&uid=" + HttpUtility.UrlEncode(Request.QueryString["uid"].Trim());
-                        nextNumber = nextNumber + "&uid=" + HttpUtility.UrlEncode(Request.QueryString["uid"].Trim());
+                        prevUrl = prevUrl + "&uid=" + HttpUtility.UrlEncode(Request.QueryString["uid"].Trim());
+                        nextUrl = nextUrl + "&uid=" + HttpUtility.UrlEncode(Request.QueryString["uid"].Trim());
                     }
                     if(Request.QueryString["day"] != null) 
                     {
-                        prevNumber = prevNumber + "&day=" + HttpUtility.UrlEncode(Request.QueryString["day"].Trim());
-                        nextNumber = nextNumber + "&day=" + HttpUtility.UrlEncode(Request.QueryString["day"].Trim());
+                        prevUrl = prevUrl + "&day=" + HttpUtility.UrlEncode(Request.QueryString["day"].Trim());
+                        nextUrl = nextUrl + "&day=" + HttpUtility.UrlEncode(Request.QueryString["day"].Trim());
                     }
 
                     if (pageNumber > 0) 
                     {
-                        skin = ReplaceByHyperLink(skin, prevNumber, "{NEXTPAGE}", "{/NEXTPAGE}");
+                        skin = ReplaceByHyperLink(skin, prevUrl, "{NEXTPAGE}", "{/NEXTPAGE}");
                     } 
                     else 
                     {
@@ -1452,7 +1452,7 @@ namespace Caltalor
                     }
                     if ((PAGESIZE * (pageNumber + 1)) < to_record_count) 
                     {
-                        skin = ReplaceByHyperLink(skin, nextNumber, "{BACKPAGE}", "{/BACKPAGE}");
+                        skin = ReplaceByHyperLink(skin, nextUrl, "{BACKPAGE}", "{/BACKPAGE}");
                     } 
                     else 
                     {
@@ -1640,10 +1640,10 @@ namespace Caltalor
 
                 long to_record_count = 0;
 
-				int raListIndex = skinBuf.IndexOf("{COMMENTLOOP}");
-				int raListEndIndex = skinBuf.IndexOf("{/COMMENTLOOP}");
+				int commentLoopIndex = skinBuf.IndexOf("{COMMENTLOOP}");
+				int commentLoopEndIndex = skinBuf.IndexOf("{/COMMENTLOOP}");
 
-                loopStr = skinBuf.Substring(raListIndex, raListEndIndex - raListIndex + "{/COMMENTLOOP}".Length);
+                loopStr = skinBuf.Substring(commentLoopIndex, commentLoopEndIndex - commentLoopIndex + "{/COMMENTLOOP}".Length);
 
                 ArrayList list = cc.DoLoadCommentList(" where status=1 and message_id=" + message_id, " order by create_date desc", 0, out to_record_count);
 
@@ -1664,8 +1664,8 @@ namespace Caltalor
                     sb.Append(loop);
                 }            
 
-                skin = skin.Remove(raListIndex, raListEndIndex - raListIndex + "{/COMMENTLOOP}".Length);
-                skin.Insert(raListIndex, sb.ToString());
+                skin = skin.Remove(commentLoopIndex, commentLoopEndIndex - commentLoopIndex + "{/COMMENTLOOP}".Length);
+                skin.Insert(commentLoopIndex, sb.ToString());
 
                 skin = skin.Replace("{CID}", HttpUtility.HtmlEncode(message_id));
 
@@ -1902,9 +1902,9 @@ namespace Caltalor
 
                 long to_record_count = 0;
 
-				int pattern2ndIndex = skinBuf.IndexOf("{TRACKBACKLOOP}");
-				int pattern2ndEndIndex = skinBuf.IndexOf("{/TRACKBACKLOOP}");
-                loopStr = skinBuf.Substring(pattern2ndIndex, (pattern2ndEndIndex - pattern2ndIndex) + "{/TRACKBACKLOOP}".Length);
+				int trackBackLoopIndex = skinBuf.IndexOf("{TRACKBACKLOOP}");
+				int trackBackLoopEndIndex = skinBuf.IndexOf("{/TRACKBACKLOOP}");
+                loopStr = skinBuf.Substring(trackBackLoopIndex, (trackBackLoopEndIndex - trackBackLoopIndex) + "{/TRACKBACKLOOP}".Length);
 
 				string content_len = System.Configuration.ConfigurationSettings.AppSettings["TRACKBACK_CONTENT_LENGTH"];
 
@@ -1927,8 +1927,8 @@ namespace Caltalor
 					sb.Append(loop);
                 }
 
-                skin = skin.Remove(pattern2ndIndex, (pattern2ndEndIndex - pattern2ndIndex) + "{/TRACKBACKLOOP}".Length);
-                skin.Insert(pattern2ndIndex, sb.ToString());
+                skin = skin.Remove(trackBackLoopIndex, (trackBackLoopEndIndex - trackBackLoopIndex) + "{/TRACKBACKLOOP}".Length);
+                skin.Insert(trackBackLoopIndex, sb.ToString());
 
             } 
             else 
@@ -2219,7 +2219,7 @@ namespace Caltalor
             string mail = Request.Form["c_email"];
             string url = Request.Form["c_url"];
             string body = Request.Form["c_mes"];
-            string macaddr = string.Empty;
+            string ipAddress = string.Empty;
 			string where = string.Empty;
 
             string comment_flag = "0";
@@ -2242,11 +2242,11 @@ namespace Caltalor
             info.Actor           =  name;
                         
             //接続元IP取得
-            macaddr = Request.ServerVariables["REMOTE_ADDR"];
+            ipAddress = Request.ServerVariables["REMOTE_ADDR"];
 
-            if ("127.0.0.1".Equals(macaddr)) 
+            if ("127.0.0.1".Equals(ipAddress)) 
             {
-                macaddr = Request.ServerVariables["LOCAL_ADDR"];
+                ipAddress = Request.ServerVariables["LOCAL_ADDR"];
             }
 
             if (!string.Empty.Equals(url) && url.IndexOf("http://") != 0 && url.IndexOf("https://") != 0) 
@@ -2255,7 +2255,7 @@ namespace Caltalor
             }
 
 			info.Url             =  url;            
-            info.Ip              =  macaddr;
+            info.Ip              =  ipAddress;
             info.Browser_flatform =  Request.ServerVariables["HTTP_USER_AGENT"];
 
             try
@@ -2327,15 +2327,15 @@ namespace Caltalor
 		{
 			// skinのロード
 			string realPath = this.Page.MapPath(path);
-            string head = string.Empty;
+            string skinText = string.Empty;
 
 			StreamReader rd = new StreamReader(realPath, Encoding.GetEncoding("shift-jis"));
 
-            head = rd.ReadToEnd();
+            skinText = rd.ReadToEnd();
 			rd.Close();
 
 			
-			return new StringBuilder(head);
+			return new StringBuilder(skinText);
 		}
 		#endregion
 
@@ -2408,7 +2408,7 @@ namespace Caltalor
 		/// <returns></returns>
 		private string ShowMessageCommentPrivate() 
 		{
-			string fields = string.Empty;
+			string where = string.Empty;
 			string sort = string.Empty;
 			long to_record_count = 0;
 
@@ -2417,7 +2417,7 @@ namespace Caltalor
 			ConfigureInfo cinfo = new ConfigureInfo();
 			ConfigureController cconf = new ConfigureController();
 
-			list  = cconf.DoLoadList(fields, sort, 0, out to_record_count);
+			list  = cconf.DoLoadList(where, sort, 0, out to_record_count);
 
 			if(to_record_count > 0) 
 			{
