@@ -39,7 +39,7 @@ namespace Caltalor
 			// first request. Postbacks rebuild it through the click handlers and ShowPage.
 			if( !this.IsPostBack && Request.QueryString["id"] != null ) 
 			{
-				strKey = Request.QueryString["id"].ToString();
+				strKey = Request.QueryString["id"];
 				
 				if( strKey.Trim() != string.Empty ) 
 				{
@@ -118,12 +118,12 @@ namespace Caltalor
 			int maxItem = 0;
 			//當前日誌頁次
 			int iPageCurrent = Convert.ToInt32(lblPageCurrent.Text);
-			Controller.LogController obj = new LogController();
+			Controller.LogController controller = new LogController();
 
 			//每頁顯示筆數
-			maxItem = obj.DoGetMaxItem();
+			maxItem = controller.DoGetMaxItem();
 
-			rptObj.DataSource = obj.DoLoadList(whereStr,order, startFrom, maxItem, out totalCount);
+			rptObj.DataSource = controller.DoLoadList(whereStr,order, startFrom, maxItem, out totalCount);
 			rptObj.DataBind();
 
 			if( totalCount < 6)
@@ -160,7 +160,7 @@ namespace Caltalor
 				
 					if( totalCount <= 0)
 					{
-						//判斷下面的for迴圈中若第一次就離開了，表示總筆數只是小於10頁
+						//判斷下面的for迴圈中若第一次就離開了，表示總筆數只有一頁
 						//所以頁碼的那幾顆button要全部不顯示
 						inVisibleGotoPage();
 					}
@@ -241,8 +241,8 @@ namespace Caltalor
 
 
 		/// <summary>
-		/// Replaces the shown address with the DNS host name for each row. Lookup failures are
-		/// ignored, so the row keeps its existing text.
+		/// Fills each row's computer-name and description labels with the DNS host name of its IP
+		/// address. Lookup failures are ignored, so those labels keep their existing text.
 		/// </summary>
 		private void SetData()
 		{
@@ -273,7 +273,7 @@ namespace Caltalor
 		}
 
 		/// <summary>
-		/// 當總日誌筆數小於10筆時，show出來的顯示下一頁或前一頁的按鈕全部設定
+		/// 當總日誌筆數不滿一頁(或為0)時，show出來的顯示下一頁或前一頁的按鈕全部設定
 		/// 為不可見。
 		/// </summary>
 		private void inVisibleGotoPage()
@@ -534,11 +534,11 @@ namespace Caltalor
 
 		private void ShowPage(int pageNumber)
 		{
-			Controller.LogController obj = new LogController();
-			long startTo = 0;
+			Controller.LogController controller = new LogController();
+			long startFrom = 0;
 
 			//每頁顯示資料筆數
-			long maxItem = obj.DoGetMaxItem();
+			long maxItem = controller.DoGetMaxItem();
 			string strWhere = string.Empty;
 			string strOrder = string.Empty;
 			//讀取網頁資料
@@ -550,7 +550,7 @@ namespace Caltalor
 			// Without a valid id nothing is rebound.
 			if( Request.QueryString["id"] != null ) 
 			{
-				strKey = Request.QueryString["id"].ToString();
+				strKey = Request.QueryString["id"];
 				
 				if( strKey.Trim() != string.Empty && long.TryParse(strKey.Trim(), out messageId)) 
 				{
@@ -562,9 +562,9 @@ namespace Caltalor
 					// Next stays enabled.
 					lblPageCurrent.Text = pageNumber.ToString();
 					//取得目前查詢起始筆數的參數
-					startTo = maxItem * pageNumber + 1;
+					startFrom = maxItem * pageNumber + 1;
 
-					BindData(startTo, strWhere, strOrder);
+					BindData(startFrom, strWhere, strOrder);
 
 					//判斷前後Previous、Next 顯不顯示
 					if( pageNumber > 0)
