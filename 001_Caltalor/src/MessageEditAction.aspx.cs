@@ -47,12 +47,10 @@ namespace Caltalor
 			if (!this.Page.IsPostBack)
 			{
 				//if not back
-				string strBase = string.Empty;
-				string tempUrl = Request.Url.AbsolutePath;
-				int beginIndex = tempUrl.LastIndexOf("/");
-				tempUrl = tempUrl.Remove(beginIndex+1,tempUrl.Length-(beginIndex+1));
-				strBase = tempUrl;
-				fckMessage.BasePath = strBase;
+				string strBasePath = Request.Url.AbsolutePath;
+				int beginIndex = strBasePath.LastIndexOf("/");
+				strBasePath = strBasePath.Remove(beginIndex+1,strBasePath.Length-(beginIndex+1));
+				fckMessage.BasePath = strBasePath;
 
 				// adding in this for user uploaded folder
 				string path = ConfigurationSettings.AppSettings["UserFilesPath"];
@@ -63,22 +61,20 @@ namespace Caltalor
 				path = GetFolder(path);
 
 				// currentPath
-				string currentPath = string.Concat(tempUrl,path);
-				string directoryPath = currentPath;
+				string currentPath = string.Concat(strBasePath,path);
 
 				// serverPath
-				path =  string.Concat(tempUrl,path);
-				string serverPath = path;
+				path =  string.Concat(strBasePath,path);
 
 				// set value to FCKeditor
 				fckMessage.ImageBrowserURL = string.Concat(
-					tempUrl,
+					strBasePath,
 					"editor/filemanager/browser/default/browser.html?Type=Image&Connector=connectors/aspx/connector.aspx",
 					"&currentfolder=",
-					directoryPath,
+					currentPath,
 					"&Command=GetFoldersAndFiles",
 					"&serverpath=",
-					serverPath
+					path
 					);
 
 				BindDataCategory();
@@ -167,7 +163,7 @@ namespace Caltalor
 			// 本Session情報をユーザ情報に転送
 			objUser = Session[Constant.LOGIN_USER] as UserInfo;
 
-			objInfo.Category_id = ddlCategory.SelectedValue.ToString();
+			objInfo.Category_id = ddlCategory.SelectedValue;
 			objInfo.User_id = objUser.Id;
 			objInfo.Title = txtTitle.Text;
 			objInfo.Content = fckMessage.Value;
@@ -207,7 +203,7 @@ namespace Caltalor
 			{
 				objList.Add(rsMan.GetString("message.content.input.error") + "\n");
 			}
-			string cateID = ddlCategory.SelectedValue.ToString();
+			string cateID = ddlCategory.SelectedValue;
 			//if error do return false else 
 			if (objList.Count > 0)
 			{
@@ -244,7 +240,7 @@ namespace Caltalor
 				// clear session value refered the relational and message list obj
 				Session.Contents.Remove("MessageListActionSearch");
 				Session.Contents.Remove("MessageListActionPageIndex");
-				Session["MessageListActionCategoryID"] = ddlCategory.SelectedValue.ToString();
+				Session["MessageListActionCategoryID"] = ddlCategory.SelectedValue;
 				//cannot use transfer as the javascript op for retain the browser's back page operatoin
 				Response.Redirect("MessageListAction.aspx?cate_id="+objInfo.Category_id);
 			}
