@@ -178,7 +178,7 @@ namespace Caltalor.DAL
 		}
 
 
-		public void DoUpdateMessage(string whereStr)
+		public void DoUpdateMessage(string commentId)
 		{
 			StringBuilder sbSQL = new StringBuilder();
 			string sbUpdateMsg = "update message set comment_count = comment_count -1 WHERE(message.id IN(SELECT message.id FROM comment, message "+
@@ -187,7 +187,7 @@ namespace Caltalor.DAL
 				" AND comment.status = '1' "+
 				" AND comment.id =";
 			sbSQL.Append(sbUpdateMsg);
-			sbSQL.Append(whereStr);
+			sbSQL.Append(commentId);
 			sbSQL.Append("))");
 
 			using(SqlConnection conn = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
@@ -455,7 +455,7 @@ namespace Caltalor.DAL
 		// コード体系及び文字列の長短の判別に使用する Encoding
 		private static Encoding sjisEnc = Encoding.GetEncoding("Shift_JIS");
 
-        public void DoUpdateMessagePublic(string whereStr)
+        public void DoUpdateMessagePublic(string commentId)
         {
             StringBuilder sbSQL = new StringBuilder();
             string sbUpdateMsg = "update message set comment_count = comment_count +1 WHERE(message.id IN(SELECT message.id FROM comment, message " +
@@ -464,7 +464,7 @@ namespace Caltalor.DAL
                 " AND comment.status = '0' " +
                 " AND comment.id =";
             sbSQL.Append(sbUpdateMsg);
-            sbSQL.Append(whereStr);
+            sbSQL.Append(commentId);
             sbSQL.Append("))");
 
             using (SqlConnection conn = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC))
