@@ -115,7 +115,7 @@ namespace Caltalor
                 month = Request.QueryString["month"].Trim();
             }
 
-            // 入力された検索条件(日考事ID)の取得
+            // 入力された検索条件(記事ID)の取得
             if (Request.QueryString["eid"] == null) 
             {
                 eId = string.Empty;
@@ -165,7 +165,7 @@ namespace Caltalor
                 uId = Request.QueryString["uid"].Trim();
             }
 
-			// mode指定で表示エリグループ切替え
+			// mode指定で表示エリア切替え
 			if (Request.QueryString["mode"] != null) 
 			{
 				mode = Request.QueryString["mode"].Trim();
@@ -521,7 +521,7 @@ namespace Caltalor
 		}
         #endregion
 
-        #region setMonth
+        #region 記事のある日付の取得
 
 
         /// <summary>
@@ -1025,7 +1025,7 @@ namespace Caltalor
 		}
 		#endregion
 
-		#region ログ素取得処理
+		#region 最新記事の取得処理
 		/// <summary>
 		/// 最新記事の取得
 		/// </summary>
@@ -1795,7 +1795,7 @@ namespace Caltalor
             } 
             else 
             {
-                // コメント処理の場合削除する
+                // 記事指定なし、またはコメント不可の場合はコメント欄をコメントアウトする
                 skin = skin.Replace("{COMMENT}", "<!--{COMMENT}");
                 skin = skin.Replace("{/COMMENT}", "{/COMMENT}!-->");
             }
@@ -1854,7 +1854,7 @@ namespace Caltalor
                 logloopStr = logloopStr.Replace("{/COMMENTURL}", "</a>");
             }
 
-            // コメント者ＩＤ
+            // コメントID
             logloopStr = logloopStr.Replace("{COMMENTID}", comInfo.Id);
             logloopStr = logloopStr.Replace("{COMMENTLOOP}", "");
             logloopStr = logloopStr.Replace("{/COMMENTLOOP}", "");
@@ -1933,7 +1933,7 @@ namespace Caltalor
             } 
             else 
             {
-                // トラックバック処理の場合削除する
+                // 記事指定なし、またはトラックバック不可の場合はトラックバック欄をコメントアウトする
                 skin = skin.Replace("{TRACKBACK}", "<!--{TRACKBACK}");
                 skin = skin.Replace("{/TRACKBACK}", "{/TRACKBACK}!-->");
             }
@@ -2002,7 +2002,7 @@ namespace Caltalor
         }
         #endregion
 
-        #region スキタグを画面に挿入するメソッド
+        #region スキンタグを画面に挿入するメソッド
         /// <summary>
         /// XHTML→アンカータグに変更する部分を置き換える
         /// </summary>
@@ -2027,7 +2027,7 @@ namespace Caltalor
         }
 
         /// <summary>
-        /// 指定した直線に対しタグで置き換えを行う
+        /// 指定した範囲に対しタグで置き換えを行う
         /// </summary>
         /// <param name="hrefStr"></param>
         /// <param name="textStr"></param>
@@ -2062,12 +2062,12 @@ namespace Caltalor
         }
         #endregion
 
-        #region 置換え用スキタグ用メソッド
+        #region 置換え用スキンタグ用メソッド
         /// <summary>
         /// 指定した位置にタグを挿入する
         /// </summary>
         /// <param name="buffer"></param>
-        /// <param name="rstr"></param>
+        /// <param name="replaceStr"></param>
         /// <returns></returns>
         private StringBuilder ReplaceByGroupName(StringBuilder buffer, string beginTag, string endTag, string replaceStr) 
         {
@@ -2085,7 +2085,7 @@ namespace Caltalor
         /// 指定した位置にタグを挿入する
         /// </summary>
         /// <param name="buffer"></param>
-        /// <param name="rstr"></param>
+        /// <param name="replaceStr"></param>
         /// <returns></returns>
         private StringBuilder ReplaceByGroupName(StringBuilder buffer, int beginIndex, int endIndex, string beginTag, string endTag, string replaceStr) 
         {
@@ -2100,7 +2100,7 @@ namespace Caltalor
         /// 指定した文字列の位置にタグを挿入する
         /// </summary>
         /// <param name="input"></param>
-        /// <param name="rstr"></param>
+        /// <param name="replaceStr"></param>
         /// <returns></returns>
         private string ReplaceByGroupName(string input, int beginIndex, int endIndex, string beginTag, string endTag, string replaceStr) 
         {
