@@ -61,13 +61,12 @@ namespace Caltalor
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			long tagStart = 0;
+			long start = 0;
 			string index = string.Empty;
-			UserInfo userInfoLang = new UserInfo();
+			UserInfo userInfo = new UserInfo();
 			ConfigureController configureController = new ConfigureController();
 			string selectedList = String.Empty;
-			string aSlectedList = String.Empty;
-			int isNull = 0;
+			int selectedFlag = 0;
 
 			Response.AddHeader("pragma", "no-cache");
 			Response.AddHeader("cache-control", "private");
@@ -76,7 +75,7 @@ namespace Caltalor
 			SystemAuthority.CheckAdmin(this.Page);
 
 			//session値
-			userInfoLang = (UserInfo)Session[Constant.LOGIN_USER];
+			userInfo = (UserInfo)Session[Constant.LOGIN_USER];
 
 			//maxitemを設定用のクラスから取得
 			maxItem = configureController.DoGetMaxItem();
@@ -91,7 +90,7 @@ namespace Caltalor
 			else
 			{
 				//Repeaterからcheckboxを取得
-				isNull = 0;
+				selectedFlag = 0;
 				CheckBox repeaterItemCheckbox;
 				foreach(RepeaterItem repeaterItem in rptObj.Items)
 				{
@@ -99,10 +98,10 @@ namespace Caltalor
 					//checkboxの状態確認
 					if(repeaterItemCheckbox.Checked)
 					{
-						if(isNull == 0)
+						if(selectedFlag == 0)
 						{
 							selectedList = ((Label)repeaterItem.FindControl("id")).Text.Trim();
-							isNull = 1;
+							selectedFlag = 1;
 						}
 						else
 						{
@@ -117,17 +116,17 @@ namespace Caltalor
 
 			if((!string.Empty.Equals(index)) && (index != null))
 			{
-				tagStart = Convert.ToInt64(index);
-				this.BindData((tagStart -1) * maxItem,aSlectedList);
+				start = Convert.ToInt64(index);
+				this.BindData((start -1) * maxItem,String.Empty);
 			}
 		}
 
 		private string GetOrderStr()
 		{
 			string returnStr = String.Empty;
-			string orderby = string.Empty;
+			string order = string.Empty;
 			string orderName = string.Empty;
-			string getOrderStr = string.Empty;
+			string newOrder = string.Empty;
 			string checkOrderStr = string.Empty;
 			bool notExistOrderFlg	= true;
 			ArrayList arrOrder = new ArrayList();
@@ -135,34 +134,34 @@ namespace Caltalor
 			string headOrder = string.Empty;
 
 			orderName	= Request.QueryString["order_by"];
-			orderby		= Request.QueryString["order"];
+			order		= Request.QueryString["order"];
 			//項目名と並び順の検証
 			if(!IsSafeOrderName(orderName))
 			{
 				orderName = null;
 			}
-			if(!IsSafeOrderDirection(orderby))
+			if(!IsSafeOrderDirection(order))
 			{
-				orderby = string.Empty;
+				order = string.Empty;
 			}
 			if(orderName != null)
 			{
-				getOrderStr		= orderName + " " + orderby;
+				newOrder		= orderName + " " + order;
 			}
 			if(Session["OrderList"] == null)
 			{
-				if(getOrderStr.Equals(String.Empty))
+				if(newOrder.Equals(String.Empty))
 				{
 					return returnStr;
 				}
-				arrOrder.Add(getOrderStr);
+				arrOrder.Add(newOrder);
 				Session["OrderList"] = arrOrder;
-				return " order by " +getOrderStr;
+				return " order by " +newOrder;
 			}
 
 			arrOrder = (ArrayList)Session["OrderList"];
 
-			if(!getOrderStr.Equals(String.Empty))
+			if(!newOrder.Equals(String.Empty))
 			{
 				//キャッシュにorder条件有り
 				for(int i = 0; i < arrOrder.Count; i++)
@@ -173,14 +172,14 @@ namespace Caltalor
 					if(headOrder.Equals(orderName))
 					{
 						arrOrder.RemoveAt(i);
-						arrOrder.Add(getOrderStr);
+						arrOrder.Add(newOrder);
 						notExistOrderFlg = false;
 						break;
 					}
 				}	
 				if(notExistOrderFlg)
 				{
-					arrOrder.Add(getOrderStr);
+					arrOrder.Add(newOrder);
 				}
 			}
 			for(int i = 0; i < arrOrder.Count; i++)
@@ -215,24 +214,24 @@ namespace Caltalor
 			return true;
 		}
 
-		private bool IsSafeOrderDirection(string orderby)
+		private bool IsSafeOrderDirection(string order)
 		{
-			if(orderby == null)
+			if(order == null)
 			{
 				return false;
 			}
-			string direction = orderby.Trim().ToLower();
+			string direction = order.Trim().ToLower();
 			return direction.Equals("asc") || direction.Equals("desc");
 		}
 
 		private void BindData(long startFrom, string whereStr)
 		{
 			int icountpage = 0;
-			long from1 = 0;
-			long to1 = 0;
+			long start = 0;
+			long end = 0;
 			long itemCount = 0;
 			string orderStr = String.Empty;
-			ArrayList listRetun = new ArrayList();
+			ArrayList userList = new ArrayList();
 
 			// ソート情報を含んでいるクエリストリング
 			UserController userController = new UserController();
@@ -265,15 +264,15 @@ namespace Caltalor
 				FillPaging(icountpage);
 
 				//記録数
-				from1 = startFrom * maxItem;
+				start = startFrom * maxItem;
 				if(itemCount == 0)
 				{
-					from1 = from1 - 1;
+					start = start - 1;
 				}
-				to1 = startFrom * maxItem + maxItem;
-				if(to1 >= itemCount)
+				end = startFrom * maxItem + maxItem;
+				if(end >= itemCount)
 				{
-					to1 = itemCount;
+					end = itemCount;
 				}
 			}
 			catch(Exception ex)
@@ -338,13 +337,11 @@ namespace Caltalor
 								if(j>1 && i > 5)
 								{
 									//前へ
-									int	specialG = i -1;
-									prePage = " <a href='javascript:doPaging("+specialG+")'>前へ</a>&nbsp;&nbsp;";
+									prePage = " <a href='javascript:doPaging("+(i -1)+")'>前へ</a>&nbsp;&nbsp;";
 								}
 								if(j==i+6)
 								{
-									int spec = i +1;
-									totalStr = totalStr +" <a href='javascript:doPaging("+spec+")'>次へ</a>";
+									totalStr = totalStr +" <a href='javascript:doPaging("+(i +1)+")'>次へ</a>";
 									break;
 								}
 								if(i==j)
@@ -380,8 +377,7 @@ namespace Caltalor
 								if(j > 1 && i > 5)
 								{
 									//前へ
-									int	specialG = i -1;
-									prePage = " <a href='javascript:doPaging("+specialG+")'>前へ</a>&nbsp;&nbsp;";
+									prePage = " <a href='javascript:doPaging("+(i -1)+")'>前へ</a>&nbsp;&nbsp;";
 								}
 								if(i==j)
 								{
