@@ -39,7 +39,7 @@ namespace Caltalor
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			SystemAuthority.CheckAuthority(this.Page);
-			ConfigureController configlObj = new ConfigureController();
+			ConfigureController configObj = new ConfigureController();
 			string strCateID = string.Empty;
 			string indexStr = string.Empty;
 			string whereStr = string.Empty;
@@ -47,8 +47,8 @@ namespace Caltalor
 			CheckBox objCheck;
 			long startFrom = 0;
 			bool bExecute = false;
-			bool btnbActiveFlag = false;
-			bool btncActiveFlag = false; 
+			bool searchChanged = false;
+			bool categoryChanged = false; 
 
 			Response.AddHeader("pragma","no-cache");
 			Response.AddHeader("cache-control", "private");
@@ -59,14 +59,14 @@ namespace Caltalor
 			lblError.Visible = false;
 			lblError.Text = "";
 			//get the info for the max number of the message per page
-			maxItem = configlObj.DoGetMaxItem();
+			maxItem = configObj.DoGetMaxItem();
 			
 			// ページ内の正常な最初のロードのみ、必要な情報をセッションに保存
 			// after deleted st the confirmed page
 			if (!this.Page.IsPostBack)
 			{
 				Session["PageIndex"] = 0;
-				BindDataCategory();  // メッセージカテゴリオートコンプリートされました。
+				BindDataCategory();  // カテゴリーのドロップダウンを作る
 				strCateID = Request.QueryString["cate_id"];
 				// when rendered from other pages,display as set stat;
 				if (!string.Empty.Equals(strCateID) && strCateID != null)
@@ -127,20 +127,20 @@ namespace Caltalor
 			{
 				// to get the list selected after triger the button with server controller event
 				count = 0;
-				foreach (RepeaterItem Items in rptObj.Items)
+				foreach (RepeaterItem item in rptObj.Items)
 				{
-					objCheck = Items.FindControl("chkId") as CheckBox;
+					objCheck = item.FindControl("chkId") as CheckBox;
 					if (objCheck.Checked)
 					{
 						// to deal with the first condition
 						if (count == 0)
 						{
-							selectedString = (Items.FindControl("id") as Label).Text.Trim();
+							selectedString = (item.FindControl("id") as Label).Text.Trim();
 							count = 1;
 						}
 						else
 						{
-							selectedString = selectedString + "," + (Items.FindControl("id") as Label).Text.Trim();
+							selectedString = selectedString + "," + (item.FindControl("id") as Label).Text.Trim();
 						}
 					}
 				}
@@ -160,17 +160,17 @@ namespace Caltalor
 			{
 				if (Session["MessageListActionSearch"] != null)
 				{
-					btnbActiveFlag = !(txtSearch.Text.Equals(Session["MessageListActionSearch"].ToString()));
+					searchChanged = !(txtSearch.Text.Equals(Session["MessageListActionSearch"].ToString()));
 				}
-				if (btnbActiveFlag)
+				if (searchChanged)
 				{
 					Session["MessageListActionSearch"] = txtSearch.Text;
 				}
 				if (Session["MessageListActionCategoryID"] != null)
 				{
-					btncActiveFlag = !(Convert.ToInt16(ddlCategory.SelectedValue) == Convert.ToInt16(Session["MessageListActionCategoryID"].ToString()));
+					categoryChanged = !(Convert.ToInt16(ddlCategory.SelectedValue) == Convert.ToInt16(Session["MessageListActionCategoryID"].ToString()));
 				}
-				if (btncActiveFlag)
+				if (categoryChanged)
 				{
 					Session["MessageListActionCategoryID"] = ddlCategory.SelectedValue;
 				}
@@ -186,17 +186,17 @@ namespace Caltalor
 			{
 				if (Session["MessageListActionSearch"] != null)
 				{
-					btnbActiveFlag = !(txtSearch.Text.Equals(Session["MessageListActionSearch"].ToString()));
+					searchChanged = !(txtSearch.Text.Equals(Session["MessageListActionSearch"].ToString()));
 				}
-				if (btnbActiveFlag)
+				if (searchChanged)
 				{
 					Session["MessageListActionSearch"] = txtSearch.Text;
 				}
 				if (Session["MessageListActionCategoryID"] != null)
 				{
-					btncActiveFlag = !(Convert.ToInt16(ddlCategory.SelectedValue) == Convert.ToInt16(Session["MessageListActionCategoryID"].ToString()));
+					categoryChanged = !(Convert.ToInt16(ddlCategory.SelectedValue) == Convert.ToInt16(Session["MessageListActionCategoryID"].ToString()));
 				}
-				if (btncActiveFlag)
+				if (categoryChanged)
 				{
 					Session["MessageListActionCategoryID"] = ddlCategory.SelectedValue;
 				}
@@ -280,13 +280,12 @@ namespace Caltalor
 			string whereStr = string.Empty;
 			ArrayList objList = new ArrayList();
 			MessageController objController = new MessageController();
-			long index = 0;
 			Session["MessageListActionCategoryID"] = ddlCategory.SelectedValue;
 			Session["MessageListActionSearch"] = txtSearch.Text;
 			Session["MessageListActionPageIndex"] = Request.QueryString["index"];
 			whereStr = GetWhereStr();
 			//ページの総ページ数
-			BindData(index,whereStr);
+			BindData(0,whereStr);
 		}
 
 		/// <summary>
@@ -374,7 +373,7 @@ namespace Caltalor
 		private void BindData(long startFrom,string whereStr)
 		{
 			//ページの総ページ数
-			int page_size = 0;
+			int pageTotal = 0;
 			long total = 0;
 			long frontTotal = 0;
 			long lastTotal = 0;
@@ -382,16 +381,14 @@ namespace Caltalor
 			ArrayList objList = new ArrayList();
 			
 			MessageController messageObj = new MessageController();
-			// jugdge whether it is a new item related to the whereStr's build
-			// after pressing search button
 			
 			// get order condition
 			orderStr = GetOrderStr();
 			try
 			{
-				// Add information to Message_obj defined
+				// load the entries
 				objList = messageObj.DoLoadListByFormat(whereStr,orderStr,startFrom,out total);
-				//display la repeater with all objects of Message_obj
+				// bind the repeater to the loaded entries
 				rptObj.DataSource = objList; 
 				rptObj.DataBind();
 
@@ -399,14 +396,14 @@ namespace Caltalor
 				// get the total number of the page
 				if ((total % maxItem) == 0)
 				{
-					page_size = (int)(total/maxItem);
+					pageTotal = (int)(total/maxItem);
 				}
 				else
 				{
-					page_size = (int)(total/maxItem) + 1;
+					pageTotal = (int)(total/maxItem) + 1;
 				}
 				//display the page info 
-				FillPaging(page_size);
+				FillPaging(pageTotal);
 				// please refer to the sql for the calculating check
 				// need front check
 				frontTotal = startFrom * maxItem;
@@ -456,7 +453,7 @@ namespace Caltalor
 			}
 			
 			//when a single category is selected
-			if (!("0".Equals(id)))
+			if (!(Constant.CONDITION_ALL_VALUE.ToString().Equals(id)))
 			{
 				strCateID = objController.GetListCategoryID(id);
 				//if any one can be logged in,the first condition is true;
@@ -506,7 +503,7 @@ namespace Caltalor
 			if (strOrder != null)
 			{
 				strOrder = strOrder.Trim();
-				// connot use Sling or it is no diff with the content such as zaas and laas;
+				// any column name ending in "content" sorts by the start of the content
 				if (strOrder.Length >=7 && strOrder.Substring(strOrder.Length-7,7).ToLower().Equals("content"))
 				{
 					isPropertyMatched = true;
@@ -588,7 +585,7 @@ namespace Caltalor
 		/// <summary>
 		/// to create the page data
 		/// </summary>
-		/// <param name="total">the record number</param>
+		/// <param name="total">the number of pages</param>
 		private void FillPaging(long total)
 		{
 			lblPage.Text = string.Empty;
@@ -608,7 +605,7 @@ namespace Caltalor
 			{
 				indexNum = int.Parse(strIndex);
 			}
-			// if there are more than two pages ,display
+			// links only when there is more than one page
 			if (total != 1)
 			{
 				// if no one page
@@ -642,8 +639,7 @@ namespace Caltalor
 						lblPage.Text = "Page" + "　" + fronPageStr + strPageResult;
 						return;
 					}
-					// other conditions when the page number is beyond 11 for next forward back
-					// the middle condition
+					// the current page is past 4 and at least six pages before the end: ten pages around it
 					else if(total > 1 && indexNum > 4 && indexNum <= total - 6)
 					{
 						for (int i = indexNum-4;i <= total;i++)
@@ -651,15 +647,15 @@ namespace Caltalor
 							//if it is not the first page
 							if (i > 1 && indexNum > 5)
 							{
-								int fore = indexNum-1;
+								int previousPage = indexNum-1;
 								// the foreward button
-								fronPageStr = " <a href='javascript:doPaging(" + fore + ")'>前へ</a>" + "&nbsp;" + "&nbsp;";
+								fronPageStr = " <a href='javascript:doPaging(" + previousPage + ")'>前へ</a>" + "&nbsp;" + "&nbsp;";
 							}
 
 							if (i == indexNum+6)
 							{
-								int last = indexNum + 1;
-								strPageResult = strPageResult + " <a href='javascript:doPaging(" + last + ")'>次へ</a>";
+								int nextPage = indexNum + 1;
+								strPageResult = strPageResult + " <a href='javascript:doPaging(" + nextPage + ")'>次へ</a>";
 								break;
 							}
 
@@ -675,12 +671,12 @@ namespace Caltalor
 						lblPage.Text = "Page" + "　" + fronPageStr + strPageResult;
 						return;
 					}
-						// the middle condition
+						// fewer than eleven pages and the current page past 4: all pages
 					else if(total > 1 && total < 11 && indexNum > 4 && indexNum < 11)
 					{
 						for (int i = 1;i <= total;i++)
 						{
-							//if it is not the first page
+							//the current page in red
 							if (indexNum == i)
 							{
 								strPageResult = strPageResult + "<font color=red>" + i + "</font>" + "&nbsp;";
@@ -701,9 +697,9 @@ namespace Caltalor
 							//if it is not the first page
 							if (i > 1 && indexNum > 5)
 							{
-								int fore = indexNum-1;
+								int previousPage = indexNum-1;
 								// the foreward button
-								fronPageStr = " <a href='javascript:doPaging(" + fore + ")'>前へ</a>" + "&nbsp;" + "&nbsp;";
+								fronPageStr = " <a href='javascript:doPaging(" + previousPage + ")'>前へ</a>" + "&nbsp;" + "&nbsp;";
 							}
 							if (indexNum == i)
 							{
