@@ -86,20 +86,20 @@ namespace Caltalor
 			string orderStr = String.Empty;
 			long itemCount = 0;
 
-			ArrayList listRetun = new ArrayList();
+			ArrayList userList = new ArrayList();
 			UserController userController = new UserController();
 
 			string whereStr = " where id in (" 
 				+ GetSafeIdList((string)Session["SelectedList"])
 				+ ")";
 
-			listRetun = userController.DoLoadListByFormat(
+			userList = userController.DoLoadListByFormat(
 				whereStr,
 				orderStr, 
 				0, 
 				out itemCount);
 
-			this.rptObj.DataSource = listRetun;
+			this.rptObj.DataSource = userList;
 			this.rptObj.DataBind();
 		}
 

@@ -65,7 +65,7 @@ namespace Caltalor
 			if(userInfo != null)
 			{
 				//データを取得する
-				userInfoReturn = userController.DoLoad(userInfo.Id.ToString(), string.Empty);
+				userInfoReturn = userController.DoLoad(userInfo.Id, string.Empty);
 
 				Session["id"] = userInfoReturn.Id;
 			
@@ -86,7 +86,7 @@ namespace Caltalor
 			UserInfo userInfo = new UserInfo();		//hidden用の値を持つため
 			UserInfo userInfoForm = new UserInfo();	//画面値保持用
 			UserController userController = new UserController();
-			bool bRetrun = false;
+			bool bExist = false;
 
 			SystemAuthority.CheckAuthority(this.Page);
 
@@ -98,14 +98,14 @@ namespace Caltalor
 				lbMess.Visible = false;
 				
 				userInfoForm.User_id = GetString( Request.Form["txtUserName"].ToString(),20);
-				bRetrun = userController.DoCheckExist(
+				bExist = userController.DoCheckExist(
 					userInfoForm, 
-					userInfo.Id.ToString());
-				if(bRetrun == false)
+					userInfo.Id);
+				if(bExist == false)
 				{
 					userInfoForm.Id = Session["id"].ToString();
 					userInfoForm.User_id = GetString(Request.Form["txtUserName"].ToString(),20);
-					//ConfirmPasswordが入力しない場合、原パスワードを利用
+					//パスワードが入力されない場合、元のパスワードを利用
 					if(String.Empty.Equals(GetString(Request.Form["txtPassWord"].ToString(),20)))
 					{
 						userInfoForm.Password = userInfo.Password;
@@ -118,13 +118,13 @@ namespace Caltalor
 					userInfoForm.Mail = GetString(Request.Form["txtEmail"].ToString(),100);
 					userInfoForm.Description = GetString(Request.Form["txtDesc"].ToString(),100);
 					
-					if(userInfo.Authority_id.ToString() == "0" )
+					if(userInfo.Authority_id == Constant.AUTHOR_ADMIN )
 					{
-						userInfoForm.Authority_id = "0";
+						userInfoForm.Authority_id = Constant.AUTHOR_ADMIN;
 					}
 					else
 					{
-						userInfoForm.Authority_id = "1";
+						userInfoForm.Authority_id = Constant.AUTHOR_USER;
 					}
 				
 					Session["info"]= userInfoForm;
@@ -141,7 +141,7 @@ namespace Caltalor
 					//文書翻訳
 					lbMess.Text = rsMan.GetString("userlist.action");
 							
-					userInfoForm = userController.DoLoad(userInfo.Id.ToString(), string.Empty);
+					userInfoForm = userController.DoLoad(userInfo.Id, string.Empty);
 					//画面右側各項目に
 					this.txtUserName.Text = userInfoForm.User_id;
 					this.txtPassWord.Text = userInfoForm.Password;

@@ -96,20 +96,20 @@ namespace Caltalor
 			UserController userController = new UserController();		//DBとのアクセス用
 			UserInfo userInfoForm = new UserInfo();
 			UserInfo userInfoSearched = new UserInfo();
-			bool bRetrun = false;
+			bool bExist = false;
 
 			try
 			{
 				lbMess.Visible = false;
 				userInfoSearched.User_id = GetString(Request.Form["txtUserName"].ToString(),20);
-				bRetrun = userController.DoCheckExist(
+				bExist = userController.DoCheckExist(
 					userInfoSearched,
 					Session["SelectedEditList"].ToString());
-				if(bRetrun == false)
+				if(bExist == false)
 				{
 					userInfoForm.Id = Session["id"].ToString();
 					userInfoForm.User_id = GetString(Request.Form["txtUserName"].ToString(),20);
-					//ConfirmPasswordが入力しない場合、原パスワードを利用
+					//パスワードが入力されない場合、元のパスワードを利用
 					if(String.Empty.Equals(GetString(Request.Form["txtPassWord"].ToString(),20)))
 					{
 						userInfoSearched = userController.DoLoad(Session["SelectedEditList"].ToString(), string.Empty);
@@ -121,7 +121,7 @@ namespace Caltalor
 					}
 					userInfoForm.Mail = GetString(Request.Form["txtEmail"].ToString(),100);
 					userInfoForm.Description = GetString(Request.Form["txtDesc"].ToString(),100);
-					userInfoForm.Authority_id = "1";
+					userInfoForm.Authority_id = Constant.AUTHOR_USER;
 				
 					Session["userInfo"]= userInfoForm;
 

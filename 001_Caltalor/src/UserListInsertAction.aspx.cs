@@ -58,8 +58,8 @@ namespace Caltalor
         private void btnConfirm_Click(object sender, System.EventArgs e)
         {
             UserInfo userInfo = new UserInfo();
-            UserInfo userInfo1 = new UserInfo();
-            bool tFlag = false;
+            UserInfo userInfoForm = new UserInfo();
+            bool bExist = false;
             UserController controller = new UserController();
             SystemAuthority.CheckAdmin(this.Page);
             try
@@ -67,21 +67,21 @@ namespace Caltalor
                 this.lbMesssError.Visible = false;
                 // 验证UserId是否已经存在
                 userInfo.User_id = this.GetString(Request.Form["txtUserName"].ToString(), 20);
-                tFlag = controller.DoCheckExistUser(userInfo);
+                bExist = controller.DoCheckExistUser(userInfo);
 
-                if (tFlag == false)
+                if (bExist == false)
                 {
                     this.lbMesssError.Visible = false;
-                    userInfo1.User_id = this.GetString(this.txtUserName.Text, 20);
-                    userInfo1.Password = this.GetString(this.txtPassWord.Text, 20);
-                    userInfo1.Mail = this.GetString(this.txtEmail.Text, 100);
-                    userInfo1.Description = this.GetString(this.txtDesc.Text, 100);
+                    userInfoForm.User_id = this.GetString(this.txtUserName.Text, 20);
+                    userInfoForm.Password = this.GetString(this.txtPassWord.Text, 20);
+                    userInfoForm.Mail = this.GetString(this.txtEmail.Text, 100);
+                    userInfoForm.Description = this.GetString(this.txtDesc.Text, 100);
                     // Every user added here gets authority id "1".
-                    userInfo1.Authority_id = "1";
+                    userInfoForm.Authority_id = Constant.AUTHOR_USER;
 
                     // The details go on through the session under "UserInfo" and are not saved
                     // here.
-                    Session["UserInfo"] = userInfo1;
+                    Session["UserInfo"] = userInfoForm;
                     // The false argument keeps the thread from being aborted, so no
                     // ThreadAbortException lands in the catch below and sends the admin to the
                     // list page instead.
