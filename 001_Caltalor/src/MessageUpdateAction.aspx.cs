@@ -57,7 +57,7 @@ namespace Caltalor
 			// Chekc authority
 			SystemAuthority.CheckAuthority(Page);
 
-			string messageID = String.Empty;
+			string id = String.Empty;
 			string pingID = String.Empty;
 
 			// Acquisition resource. 
@@ -86,7 +86,7 @@ namespace Caltalor
 				// It sets BasePath attribute.
 				fckMessage.BasePath = strBasePath;
 
-				// /Modules/[UserFilePath]/
+				// <page folder>/[UserFilesPath]/
 				string userFolder = null;
 				userFolder = ConfigurationSettings.AppSettings["UserFilesPath"];
 				if(userFolder == null)
@@ -96,13 +96,10 @@ namespace Caltalor
 				userFolder = this.GetFolder(userFolder);
 				userFolder = strBasePath + userFolder;
 
-				string imageFolder = null;
-				imageFolder = userFolder;
-
 				fckMessage.ImageBrowserURL 
 					= strBasePath 
 					+ "editor/filemanager/browser/default/browser.html?Type=Image&Connector=connectors/aspx/connector.aspx&currentfolder=" 
-					+ imageFolder 
+					+ userFolder 
 					+ "&Command=GetFoldersAndFiles&serverpath=" 
 					+ userFolder;
 
@@ -113,9 +110,9 @@ namespace Caltalor
 				// Read the ID from the request parameters.
 				if (Request.Params["id"] != null && !Request.Params["id"].Equals(string.Empty))
 				{
-					messageID = Request.Params["id"];
-					this.messageID.Value = messageID.ToString();
-					DislayMessage(messageID);
+					id = Request.Params["id"];
+					this.messageID.Value = id;
+					DislayMessage(id);
 				}
 			}
 		}
@@ -219,7 +216,7 @@ namespace Caltalor
 			ListItem categoryItem;
 
 			string user_id = string.Empty;
-			int num = 0;
+			int categoryIndex = 0;
 
 			string hour = string.Empty;
 			string minute = string.Empty;
@@ -232,8 +229,8 @@ namespace Caltalor
 				
 				// Confirm category is contained in the category list.
 				categoryItem = this.ddlCategory.Items.FindByValue(info.Category_id);
-				num = this.ddlCategory.Items.IndexOf(categoryItem);
-				if(num == -1)
+				categoryIndex = this.ddlCategory.Items.IndexOf(categoryItem);
+				if(categoryIndex == -1)
 				{
 					bean = cateFactory.DoLoad(info.Category_id, "");
 
@@ -242,7 +239,7 @@ namespace Caltalor
 				}
 				else
 				{
-					ddlCategory.SelectedIndex = num;
+					ddlCategory.SelectedIndex = categoryIndex;
 				}
 
 				// Write code to show created date.
@@ -302,7 +299,7 @@ namespace Caltalor
 		private ArrayList TrackBack_send()
 		{
 			int num = 0;
-			int iUrlLenth = 0;
+			int slashIndex = 0;
 			int id = 0;
 
 			string[] arrString;
@@ -311,8 +308,6 @@ namespace Caltalor
 			string title = string.Empty;
 			string url = string.Empty;
 			string trackList = string.Empty;
-			string path = string.Empty;
-			string host = string.Empty;
 
 			// Return array List
 			ArrayList arrResult = new ArrayList();
@@ -332,8 +327,8 @@ namespace Caltalor
 
 				// Get url
 				url = this.Request.Url.ToString();
-				iUrlLenth = url.LastIndexOf("/", url.Length - 1);
-				url = url.Substring(0, iUrlLenth + 1) + "Home.aspx?eid=" + this.messageID.Value;
+				slashIndex = url.LastIndexOf("/", url.Length - 1);
+				url = url.Substring(0, slashIndex + 1) + "Home.aspx?eid=" + this.messageID.Value;
 
 				// Get trackbackUrl
 				trackList = this.txtTrackBack.Text;
@@ -353,9 +348,9 @@ namespace Caltalor
 						}
 
 						// Acquire messageID from URL.
-						iUrlLenth = 0;
-						iUrlLenth = trackUrl.LastIndexOf("/", trackUrl.Length - 1);
-						id = Convert.ToInt32((trackUrl.Substring(iUrlLenth + 1,trackUrl.Length-(iUrlLenth + 1))));
+						slashIndex = 0;
+						slashIndex = trackUrl.LastIndexOf("/", trackUrl.Length - 1);
+						id = Convert.ToInt32((trackUrl.Substring(slashIndex + 1,trackUrl.Length-(slashIndex + 1))));
 						
 						info = new Track_backInfo();
 						info.Message_id = id.ToString();
@@ -364,7 +359,7 @@ namespace Caltalor
 						info.Create_date = DateTime.Now.ToString();
 						info.Sent_ip = Request.UserHostAddress;
 						info.Url = url;
-						configureInfo = cfController.DoLoad(path, host);
+						configureInfo = cfController.DoLoad(string.Empty, string.Empty);
 						info.Blog_name = configureInfo.Weblog_name;
 						factory.DoInsert(info);
 					}
@@ -383,7 +378,7 @@ namespace Caltalor
 		private string GetErrorStr(string url, int num)
 		{
 			int index = 0;
-			int readFlag = 0;
+			int trackBackFlag = 0;
 			int id = 0;
 			string errStr = string.Empty;
 			MessageController factory = new MessageController();
@@ -406,14 +401,14 @@ namespace Caltalor
 				if(id != 0)
 				{
 					info.Id = id.ToString();
-					readFlag = factory.DoCheckExist(info);
-					if(readFlag == -1)
+					trackBackFlag = factory.DoCheckExist(info);
+					if(trackBackFlag == -1)
 					{
 						errStr = rsMan.GetString("message.update.trackback.invalid");
 						errStr = string.Format(errStr, num) + "\n";
 					}
 					// Permission confirm processing.
-					else if(readFlag.ToString().Equals(Constant.TRACK_BACK_NO_PERMISSION_FLAG))
+					else if(trackBackFlag.ToString().Equals(Constant.TRACK_BACK_NO_PERMISSION_FLAG))
 					{
 						errStr = rsMan.GetString("message.update.trackback.permission");
 						errStr = string.Format(errStr, num) + "\n";
@@ -428,7 +423,7 @@ namespace Caltalor
 			return errStr;
 		}
 
-		// It is used by method TrackeBack_send.
+		// It is used by method GetErrorStr.
 		private bool CheckValidTrackbackUrl(string Url)
 		{
 			int index = 0;
@@ -463,7 +458,7 @@ namespace Caltalor
 		{
 			string url = string.Empty;
 			string host = string.Empty;
-			string id = this.rdblPing.SelectedValue.ToString();
+			string id = this.rdblPing.SelectedValue;
 			PingController factory = new PingController();
 			PingInfo info = new PingInfo();
 
@@ -485,7 +480,7 @@ namespace Caltalor
 			return true;
 		}
 
-		private bool Send_ping(string url, bool status)
+		private bool Send_ping(string url, bool useProxy)
 		{
 			WebRequest request;
 			WebProxy proxyObject;
@@ -495,7 +490,7 @@ namespace Caltalor
 
 			try
 			{
-				if(status == false)
+				if(useProxy == false)
 				{
 					// Get url content
 					request = WebRequest.Create(url);
@@ -579,7 +574,7 @@ namespace Caltalor
 				arrError.Add(rsMan.GetString("message.content.input.error") + "\n");
 			}
 
-			categoryId = this.ddlCategory.SelectedValue.ToString();
+			categoryId = this.ddlCategory.SelectedValue;
 
 			// Check input data
 			ret = txtYear.Text != string.Empty 
@@ -634,7 +629,7 @@ namespace Caltalor
 			bool ret = false;
 
 			info.Id = this.messageID.Value;
-			info.Category_id = this.ddlCategory.SelectedValue.ToString();
+			info.Category_id = this.ddlCategory.SelectedValue;
 			info.Title = this.txtTitle.Text;
 			info.Content = fckMessage.Value;
 			if(rdbCommentPermission.Checked)
@@ -655,7 +650,7 @@ namespace Caltalor
 				info.Track_back_flag = Constant.TRACK_BACK_NO_PERMISSION_FLAG;
 			}
 
-			id = this.rdblPing.SelectedValue.ToString();
+			id = this.rdblPing.SelectedValue;
 			if((string.Empty.Equals(id)) == false)
 			{
 				if(Update_ping())
@@ -708,7 +703,7 @@ namespace Caltalor
 					}
 				}
 				
-				id = this.rdblPing.SelectedValue.ToString();
+				id = this.rdblPing.SelectedValue;
 				if(!(string.Empty.Equals(id)) && string.Empty.Equals(info.Ping_id))
 				{
 					this.rdblPing.ClearSelection();
