@@ -11,7 +11,7 @@ using Xunit;
 namespace Caltalor.Tests
 {
     // Mono's SqlClient against the SQL Server stand-in, through the DAL's own statements and
-    // transactions, and top.aspx.cs's parameterized queries. The database is shared: unique values.
+    // transactions, and Top.aspx.cs's parameterized queries. The database is shared: unique values.
     public class SqlServerStandInTests
     {
         static readonly string Tag = "si" + Guid.NewGuid().ToString("N");
@@ -96,7 +96,7 @@ namespace Caltalor.Tests
                 new CommentData().DoInsert(c, true);
             }
 
-            // top.aspx.cs RepeaterNew for a general user
+            // Top.aspx.cs RepeaterNew for a general user
             SqlConnection dbConnection = new SqlConnection(SqlDbAccess.CONN_STRING_NON_DTC);
             SqlDataAdapter myCommand = new SqlDataAdapter("select TOP 5 a.id,a.title,a.update_date from  message as a, comment as b where a.id =b.message_id  and user_id=@user_id order by a.update_date DESC", dbConnection);
             SqlDataAdapter myCommand2 = new SqlDataAdapter("select TOP 5 b.message_id,b.content,b.update_date from message as a, comment as b where a.id = b.message_id and a.user_id=@user_id order by b.update_date DESC", dbConnection);

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="false" Codebehind="top.aspx.cs" Inherits="Caltalor.Top" %>
+<%@ Page Language="C#" AutoEventWireup="false" Codebehind="Top.aspx.cs" Inherits="Caltalor.Top" %>
 <!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.01 Transitional//EN">
 <html>
 <head>

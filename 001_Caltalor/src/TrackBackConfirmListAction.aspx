@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="false" Codebehind="track_back_confirm_list_action.aspx.cs" Inherits="Caltalor.TrackBackConfirmListAction" %>
+<%@ Page Language="C#" AutoEventWireup="false" Codebehind="TrackBackConfirmListAction.aspx.cs" Inherits="Caltalor.TrackBackConfirmListAction" %>
 <!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.01 Transitional//EN">
 <html>
 <head>
