@@ -70,7 +70,7 @@ http {
     scgi_temp_path $RUN_DIR/nginx/scgi;
     server {
         listen 127.0.0.1:$WEB_PORT;
-        root $ROOT/001_Caltalor/src;
+        root $ROOT/Caltalor.Web/src;
         # request bodies up to ASP.NET's own default limit (maxRequestLength 4096 KB)
         client_max_body_size 4m;
         # the site root serves the blog's home page, as a default document
@@ -87,7 +87,7 @@ http {
     }
 }
 EOF
-    HOME=$RUN_DIR fastcgi-mono-server4 /applications=/:"$ROOT/001_Caltalor/src" \
+    HOME=$RUN_DIR fastcgi-mono-server4 /applications=/:"$ROOT/Caltalor.Web/src" \
         /socket=tcp:127.0.0.1:$FCGI_PORT >"$RUN_DIR/fastcgi.log" 2>&1 &
     echo $! >"$RUN_DIR/fastcgi.pid"
     nginx -e "$RUN_DIR/nginx/error.log" -p "$RUN_DIR/nginx" -c "$RUN_DIR/nginx/nginx.conf"

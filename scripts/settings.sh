@@ -7,7 +7,7 @@ XUNIT_CONSOLE=${XUNIT_CONSOLE:-${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.ru
 export TDS_PORT=${TDS_PORT:-14330}
 export DB_SOCKET=${DB_SOCKET:-$RUN_DIR/mariadb.sock}
 export DB_NAME=${DB_NAME:-caltalor}
-export DB_SCHEMA=${DB_SCHEMA:-$ROOT/002_Caltalor/sql/schema.sql}
+export DB_SCHEMA=${DB_SCHEMA:-$ROOT/Caltalor/sql/schema.sql}
 # The site: nginx on 127.0.0.1:WEB_PORT in front of fastcgi-mono-server4 on 127.0.0.1:FCGI_PORT.
 export WEB_PORT=${WEB_PORT:-8080}
 export FCGI_PORT=${FCGI_PORT:-9000}

@@ -11,7 +11,7 @@ static class Program
     static readonly int Port = int.Parse(Setting("TDS_PORT", "14330"));
     static readonly string Socket = Setting("DB_SOCKET", "run/mariadb.sock");
     public static readonly string Database = Setting("DB_NAME", "caltalor");
-    static readonly string Schema = Setting("DB_SCHEMA", "002_Caltalor/sql/schema.sql");
+    static readonly string Schema = Setting("DB_SCHEMA", "Caltalor/sql/schema.sql");
 
     static string Setting(string name, string fallback) => Environment.GetEnvironmentVariable(name) is { Length: > 0 } v ? v : fallback;
 
